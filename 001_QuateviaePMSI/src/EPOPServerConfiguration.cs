@@ -1,0 +1,438 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Xml;
+using Quatevia.ePMSI.Tools;
+
+namespace Quatevia.ePMSI
+{
+	public class EPOPServerConfiguration
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public EPOPServerConfiguration(string _fileName)
+		{
+			this.fileName = _fileName;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void LoadDefault()
+		{
+			this.runAtStart = true;
+			this.silentTray = false;
+			this.serverAddress = string.Empty;
+			this.serverPort = 3358;
+			this.useProxy = false;
+			this.proxyHost = string.Empty;
+			this.proxyPort = 0;
+			this.proxyAutentification = false;
+			this.proxyUser = string.Empty;
+			this.proxyPassword = string.Empty;
+			this.allowAllClients = true;
+			this.allowedClients.Clear();
+			this.runAsTrayIcon = false;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void LoadFromFile()
+		{
+			if (File.Exists(this.fileName))
+			{
+				try
+				{
+					if (!Directory.Exists(Path.GetDirectoryName(this.fileName)))
+					{
+						Directory.CreateDirectory(Path.GetDirectoryName(this.fileName));
+					}
+					XmlTextReader xmlTextReader = new XmlTextReader(this.fileName);
+					xmlTextReader.DtdProcessing = DtdProcessing.Prohibit;
+					if (xmlTextReader.Read())
+					{
+						while (true)
+						{
+							if (xmlTextReader.NodeType == XmlNodeType.Element)
+							{
+								string name = xmlTextReader.Name;
+								if (name == StringPool.GetString(6016))
+								{
+									this.runAtStart = Convert.ToBoolean(xmlTextReader.ReadElementContentAsBoolean());
+									continue;
+								}
+								if (name == StringPool.GetString(6040))
+								{
+									this.silentTray = Convert.ToBoolean(xmlTextReader.ReadElementContentAsBoolean());
+									continue;
+								}
+								if (name == StringPool.GetString(6064))
+								{
+									this.serverPort = Convert.ToInt32(xmlTextReader.ReadElementContentAsInt());
+									continue;
+								}
+								if (name == StringPool.GetString(6084))
+								{
+									this.serverAddress = Convert.ToString(xmlTextReader.ReadElementContentAsString());
+									continue;
+								}
+								if (name == StringPool.GetString(5644))
+								{
+									this.useProxy = Convert.ToBoolean(xmlTextReader.ReadElementContentAsBoolean());
+									continue;
+								}
+								if (name == StringPool.GetString(5664))
+								{
+									this.proxyHost = Convert.ToString(xmlTextReader.ReadElementContentAsString());
+									continue;
+								}
+								if (name == StringPool.GetString(5686))
+								{
+									this.proxyPort = Convert.ToInt32(xmlTextReader.ReadElementContentAsInt());
+									continue;
+								}
+								if (name == StringPool.GetString(5708))
+								{
+									this.proxyAutentification = Convert.ToBoolean(xmlTextReader.ReadElementContentAsBoolean());
+									continue;
+								}
+								if (name == StringPool.GetString(5758))
+								{
+									this.proxyUser = Convert.ToString(xmlTextReader.ReadElementContentAsString());
+									continue;
+								}
+								if (name == StringPool.GetString(5780))
+								{
+									this.proxyPassword = this.rijndael.Decrypt(Convert.ToString(xmlTextReader.ReadElementContentAsString()));
+									continue;
+								}
+								if (name == StringPool.GetString(5862))
+								{
+									this.epmsiURL = Convert.ToString(xmlTextReader.ReadElementContentAsString());
+									continue;
+								}
+								if (name == StringPool.GetString(6114))
+								{
+									this.allowAllClients = Convert.ToBoolean(xmlTextReader.ReadElementContentAsBoolean());
+									continue;
+								}
+								if (name == StringPool.GetString(6148))
+								{
+									this.allowedClients.Add(Convert.ToString(xmlTextReader.ReadElementContentAsString()));
+									continue;
+								}
+								if (name == StringPool.GetString(6170))
+								{
+									this.runAsTrayIcon = Convert.ToBoolean(xmlTextReader.ReadElementContentAsBoolean());
+									continue;
+								}
+							}
+							if (!xmlTextReader.Read())
+							{
+								break;
+							}
+						}
+					}
+					xmlTextReader.Close();
+				}
+				catch (Exception ex)
+				{
+					this.LoadDefault();
+					throw ex;
+				}
+			}
+			else
+			{
+				this.LoadDefault();
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SaveToFile()
+		{
+			if (!Directory.Exists(Path.GetDirectoryName(this.fileName)))
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(this.fileName));
+			}
+			XmlTextWriter xmlTextWriter = new XmlTextWriter(this.fileName, System.Text.Encoding.Default);
+			try
+			{
+				xmlTextWriter.WriteStartDocument(true);
+				xmlTextWriter.WriteStartElement(StringPool.GetString(5944));
+				xmlTextWriter.WriteStartElement(StringPool.GetString(6016));
+				xmlTextWriter.WriteValue(this.runAtStart);
+				xmlTextWriter.WriteEndElement();
+				xmlTextWriter.WriteStartElement(StringPool.GetString(6040));
+				xmlTextWriter.WriteValue(this.silentTray);
+				xmlTextWriter.WriteEndElement();
+				xmlTextWriter.WriteStartElement(StringPool.GetString(6084));
+				xmlTextWriter.WriteValue(this.serverAddress);
+				xmlTextWriter.WriteEndElement();
+				xmlTextWriter.WriteStartElement(StringPool.GetString(6064));
+				xmlTextWriter.WriteValue(this.serverPort);
+				xmlTextWriter.WriteEndElement();
+				xmlTextWriter.WriteStartElement(StringPool.GetString(5644));
+				xmlTextWriter.WriteValue(this.useProxy);
+				xmlTextWriter.WriteEndElement();
+				xmlTextWriter.WriteStartElement(StringPool.GetString(5664));
+				xmlTextWriter.WriteValue(this.proxyHost);
+				xmlTextWriter.WriteEndElement();
+				xmlTextWriter.WriteStartElement(StringPool.GetString(5686));
+				xmlTextWriter.WriteValue(this.proxyPort);
+				xmlTextWriter.WriteEndElement();
+				xmlTextWriter.WriteStartElement(StringPool.GetString(5708));
+				xmlTextWriter.WriteValue(this.proxyAutentification);
+				xmlTextWriter.WriteEndElement();
+				xmlTextWriter.WriteStartElement(StringPool.GetString(5758));
+				xmlTextWriter.WriteValue(this.proxyUser);
+				xmlTextWriter.WriteEndElement();
+				xmlTextWriter.WriteStartElement(StringPool.GetString(5780));
+				xmlTextWriter.WriteValue(this.rijndael.Encrypt(this.proxyPassword));
+				xmlTextWriter.WriteEndElement();
+				xmlTextWriter.WriteStartElement(StringPool.GetString(5862));
+				xmlTextWriter.WriteValue(this.epmsiURL);
+				xmlTextWriter.WriteEndElement();
+				xmlTextWriter.WriteStartElement(StringPool.GetString(6170));
+				xmlTextWriter.WriteValue(this.runAsTrayIcon);
+				xmlTextWriter.WriteEndElement();
+				xmlTextWriter.WriteStartElement(StringPool.GetString(6114));
+				xmlTextWriter.WriteValue(this.allowAllClients);
+				xmlTextWriter.WriteEndElement();
+				xmlTextWriter.WriteStartElement(StringPool.GetString(6200));
+				foreach (string value in this.allowedClients)
+				{
+					xmlTextWriter.WriteStartElement(StringPool.GetString(6148));
+					xmlTextWriter.WriteValue(value);
+					xmlTextWriter.WriteEndElement();
+				}
+				xmlTextWriter.WriteEndElement();
+				xmlTextWriter.WriteEndElement();
+				xmlTextWriter.WriteEndDocument();
+			}
+			finally
+			{
+				xmlTextWriter.Flush();
+				xmlTextWriter.Close();
+			}
+		}
+
+		public bool RunAtStart
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.runAtStart;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.runAtStart = value;
+			}
+		}
+
+		public bool SilentTray
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.silentTray;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.silentTray = value;
+			}
+		}
+
+		public int UsedPort
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.serverPort;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.serverPort = value;
+			}
+		}
+
+		public string UsedIPAddress
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.serverAddress;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.serverAddress = value;
+			}
+		}
+
+		public bool UseProxy
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.useProxy;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.useProxy = value;
+			}
+		}
+
+		public bool RunAsTrayIcon
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.runAsTrayIcon;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.runAsTrayIcon = value;
+			}
+		}
+
+		public string ProxyHost
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.proxyHost;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.proxyHost = value;
+			}
+		}
+
+		public int ProxyPort
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.proxyPort;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.proxyPort = value;
+			}
+		}
+
+		public bool UseProxyAutentification
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.proxyAutentification;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.proxyAutentification = value;
+			}
+		}
+
+		public string ProxyUser
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.proxyUser;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.proxyUser = value;
+			}
+		}
+
+		public string ProxyPassword
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.proxyPassword;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.proxyPassword = value;
+			}
+		}
+
+		public string EpmsiURL
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.epmsiURL;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.epmsiURL = value;
+			}
+		}
+
+		public bool AllowAllClients
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.allowAllClients;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.allowAllClients = value;
+			}
+		}
+
+		public List<string> AllowedClients
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.allowedClients;
+			}
+		}
+
+		public string FileName
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.fileName;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.fileName = value;
+			}
+		}
+
+		private bool runAtStart = true;
+		private bool silentTray;
+		private string serverAddress = string.Empty;
+		private int serverPort = 3358;
+		private bool useProxy;
+		private string proxyHost = string.Empty;
+		private int proxyPort;
+		private bool proxyAutentification;
+		private string proxyUser = string.Empty;
+		private string proxyPassword = string.Empty;
+		private bool allowAllClients = true;
+		private List<string> allowedClients = new List<string>();
+		private string fileName = string.Empty;
+		private string epmsiURL = string.Empty;
+		private bool runAsTrayIcon;
+		private Rijndael rijndael = new Rijndael(Constants.Cryptography.PasswordCryptographyKey);
+	}
+}

@@ -1,0 +1,754 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
+using Quatevia.ePMSI.Tools;
+
+namespace Quatevia.ePMSI.Network
+{
+    public class NetworkConnection : IDisposable
+    {
+        private int id;
+        private Socket socket;
+        private string remoteIPAdress;
+        private byte[] receptionBuffer;
+        private byte[] cryptBuffer;
+        protected List<ISerializable> unsendedQueue;
+        protected List<ISerializable> sendedQueue;
+        protected NetworkConnectionState state;
+        protected List<ISerializable> sendQueue;
+        protected List<object> receptionQueue;
+        protected List<object> receivedQueue;
+        protected bool closing;
+        protected bool autorized;
+        protected Exception abortException;
+        protected bool sending;
+        protected bool sendingFile;
+        protected bool waitingAsyncSendEnd;
+        private int lastAcknowledgedId;
+        private bool receivingFile;
+        private bool receivingFileIsMessage;
+        private string receivingSourceFilePath;
+        private string receivingFilePath;
+        private FileStream receivingFileStream;
+        private List<string> uploadedFiles;
+        internal static RSA masterRsa;
+        private RSA exchangeRsa;
+        private RSA transmissionRsa;
+        private NetworkReceptionEventHandler dataReceived;
+        private NetworkEmissionEventHandler dataSended;
+        private NetworkConnectionClosedEventHandler closed;
+        private NetworkConnectionStateChangedEventHandler stateChanged;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static NetworkConnection()
+        {
+            masterRsa = new RSA(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11986));
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected ISerializable GetDataToSend(ISerializable _dataToSend)
+        {
+          ISerializable serializable = (ISerializable)null;
+          if (_dataToSend == null)
+          {
+            if (this.sendQueue.Count > 0)
+              serializable = this.sendQueue[0];
+          }
+          else
+            serializable = _dataToSend;
+          return serializable;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void InternalSend(ISerializable _dataToSend)
+        {
+            while (!this.sendingFile && this.sending && this.Connected)
+                this.DoEvents();
+            if (!this.sendingFile)
+                this.sending = true;
+            try
+            {
+                _dataToSend = this.GetDataToSend(_dataToSend);
+                if (_dataToSend == null)
+                    return;
+                if (!this.Connected)
+                {
+                    this.unsendedQueue.Add(_dataToSend);
+                    return;
+                }
+                NetworkConnectionState state = this.State;
+                try
+                {
+                    try
+                    {
+                        this.ConnectionStateChange(NetworkConnectionState.Sending);
+                        if (this.ConnectionDataSended(_dataToSend))
+                        {
+                            FileInfo fileInfo = (FileInfo)null;
+                            bool isMessage = false;
+                            if (_dataToSend is FileInfo)
+                                fileInfo = _dataToSend as FileInfo;
+                            else if (_dataToSend is NetworkMessageValue && (_dataToSend as NetworkMessageValue).Value is FileInfo)
+                            {
+                                fileInfo = (_dataToSend as NetworkMessageValue).Value as FileInfo;
+                                isMessage = true;
+                            }
+                            if (fileInfo != null)
+                            {
+                                using (FileStream fileStream = File.OpenRead(fileInfo.FullName))
+                                {
+                                    this.sendingFile = true;
+                                    try
+                                    {
+                                        byte[] buffer = new byte[128450];
+                                        int length = 0;
+                                        this.InternalSend((ISerializable)new NetworkPacket((ISerializable)new NetworkMessageFileSendBegin(fileInfo.FullName, isMessage)));
+                                        while ((length = fileStream.Read(buffer, 0, buffer.Length)) > 0)
+                                            this.InternalSend((ISerializable)new NetworkPacket((ISerializable)new NetworkMessageFileSend(buffer, length)));
+                                        this.InternalSend((ISerializable)new NetworkPacket((ISerializable)new NetworkMessageFileSendEnd()));
+                                    }
+                                    finally
+                                    {
+                                        this.sendingFile = false;
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                int packetId = _dataToSend is NetworkPacket ? ((NetworkPacket)_dataToSend).Id : 0;
+                                MemoryStream memoryStream = new MemoryStream();
+                                new BinaryFormatter().Serialize((Stream)memoryStream, _dataToSend);
+                                byte[] serialized = memoryStream.ToArray();
+                                memoryStream.Close();
+                                byte[] sendBuffer;
+                                int size;
+                                if (this.transmissionRsa == null)
+                                {
+                                    sendBuffer = serialized;
+                                    size = serialized.Length;
+                                }
+                                else
+                                {
+                                    sendBuffer = this.cryptBuffer;
+                                    size = this.transmissionRsa.Encrypt(serialized, 0, serialized.Length, this.cryptBuffer);
+                                }
+                                this.socket.Send(sendBuffer, size, SocketFlags.None);
+                                if (packetId > 0)
+                                {
+                                    while (this.Connected && this.lastAcknowledgedId < packetId)
+                                    {
+                                        this.DoEvents();
+                                        this.InternalReceive();
+                                    }
+                                }
+                            }
+                            this.sendedQueue.Add(_dataToSend);
+                        }
+                        else
+                            this.unsendedQueue.Add(_dataToSend);
+                    }
+                    finally
+                    {
+                        this.ConnectionStateChange(state);
+                    }
+                }
+                catch
+                {
+                    this.unsendedQueue.Add(_dataToSend);
+                }
+            }
+            finally
+            {
+                if (!this.sendingFile)
+                    this.sending = false;
+            }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void ReadCallback(IAsyncResult ar)
+        {
+            if (!this.Connected)
+                return;
+            try
+            {
+                object _data = (object)null;
+                int length;
+                try
+                {
+                    length = this.socket.EndReceive(ar);
+                    if (length == 0)
+                    {
+                        this.Close();
+                        return;
+                    }
+                }
+                catch
+                {
+                    length = 0;
+                }
+                if (length <= 0 && _data == null)
+                    return;
+                if (_data == null)
+                {
+                    lock (this.ReceptionBuffer)
+                    {
+                        byte[] buffer = (byte[])null;
+                        if (this.transmissionRsa == null)
+                        {
+                            buffer = this.ReceptionBuffer;
+                        }
+                        else
+                        {
+                            buffer = this.cryptBuffer;
+                            length = this.transmissionRsa.Decrypt(this.ReceptionBuffer, 0, length, this.cryptBuffer);
+                        }
+                        MemoryStream memoryStream = new MemoryStream(buffer, 0, length, false);
+                        BinaryFormatter binaryFormatter = new BinaryFormatter();
+                        try
+                        {
+                            _data = binaryFormatter.Deserialize((Stream)memoryStream);
+                        }
+                        catch (Exception ex)
+                        {
+                            this.Send(new NetworkMessageValue((object)new NetworkException(length.ToString() + cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(10872) + string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(10904), (object)ex.Message), ex)));
+                            return;
+                        }
+                        memoryStream.Close();
+                    }
+                }
+                if (_data is NetworkPacketAcknowledgment)
+                {
+                    this.lastAcknowledgedId = (_data as NetworkPacketAcknowledgment).Id;
+                }
+                else
+                {
+                    int packetId = 0;
+                    RSA rsa = (RSA)null;
+                    if (_data is NetworkPacket)
+                    {
+                      NetworkPacket networkPacket = _data as NetworkPacket;
+                      packetId = networkPacket.Id;
+                      _data = networkPacket.Content;
+                    }
+                    try
+                    {
+                        if (_data is NetworkMessageConnectionAutorization)
+                          this.autorized = true;
+                        else if (_data is NetworkMessageCryptographyFirstKey)
+                        {
+                            this.exchangeRsa = new RSA(NetworkConnection.masterRsa.Decrypt(((NetworkMessageCryptographyFirstKey)_data).CryptographyKey));
+                            rsa = new RSA();
+                            this.InternalSend((ISerializable)new NetworkMessageCryptographySecondKey(this.exchangeRsa.Encrypt(rsa.PublicKey)));
+                        }
+                        else if (_data is NetworkMessageCryptographySecondKey)
+                        {
+                          if (this.exchangeRsa != null)
+                          {
+                            string rsaKey = this.exchangeRsa.Decrypt(((NetworkMessageCryptographySecondKey)_data).CryptographyKey);
+                            rsa = new RSA(rsaKey);
+                          }
+                        }
+                        else if (_data is NetworkMessageFileSendBegin)
+                          this.BeginReceiveFile((_data as NetworkMessageFileSendBegin).SourceFilePath, (_data as NetworkMessageFileSendBegin).IsMessage);
+                        else if (_data is NetworkMessageFileSendEnd)
+                        {
+                          FileInfo receivedFile = new FileInfo(this.EndReceiveFile());
+                          if (this.receivingFileIsMessage)
+                            this.AssigneReceivedData((object)new NetworkMessageValue((object)receivedFile));
+                          else
+                            this.AssigneReceivedData((object)receivedFile);
+                        }
+                        else if (_data is NetworkMessageFileSend)
+                          this.ReceiveFile((_data as NetworkMessageFileSend).Buffer, (_data as NetworkMessageFileSend).BufferLength);
+                        else
+                          this.AssigneReceivedData(_data);
+                    }
+                    finally
+                    {
+                        if (packetId > 0)
+                            this.Send(new NetworkPacketAcknowledgment(packetId));
+                        if (rsa != null)
+                            this.transmissionRsa = rsa;
+                    }
+                }
+            }
+            finally
+            {
+                if (this.Connected)
+                {
+                    try
+                    {
+                        this.socket.BeginReceive(this.ReceptionBuffer, 0, 262144, SocketFlags.None, new AsyncCallback(this.ReadCallback), (object)this);
+                    }
+                    catch
+                    {
+                    }
+                }
+            }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void AssigneReceivedData(object _data)
+        {
+            this.receptionQueue.Add(_data);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void InternalReceive()
+        {
+            if (this.receptionQueue.Count <= 0)
+                return;
+            object data = this.receptionQueue[0];
+            this.receptionQueue.RemoveAt(0);
+            if (data == null)
+                return;
+            this.ConnectionDataReceived(data);
+            this.receivedQueue.Add(data);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void InternalListen()
+        {
+            if (this.closing || !this.Connected)
+                return;
+            this.ConnectionStateChange(NetworkConnectionState.Listening);
+            this.InternalReceive();
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected string BeginReceiveFile(string _sourceFilePath, bool _isMessage)
+        {
+            this.receivingFile = true;
+            this.receivingFileIsMessage = _isMessage;
+            this.receivingSourceFilePath = _sourceFilePath;
+            string tempPath = Path.GetTempFileName();
+            File.Delete(tempPath);
+            Directory.CreateDirectory(tempPath);
+            this.receivingFilePath = tempPath + cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(984) + Path.GetFileName(_sourceFilePath);
+            return this.receivingFilePath;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void ReceiveFile(byte[] _buffer, int _length)
+        {
+            if (!this.receivingFile)
+                throw new NetworkException(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11206));
+            try
+            {
+              if (this.receivingFileStream == null)
+              {
+                this.receivingFileStream = File.Create(this.receivingFilePath);
+                this.uploadedFiles.Add(this.receivingFilePath);
+              }
+              this.receivingFileStream.Write(_buffer, 0, _length);
+              this.receivingFileStream.Flush();
+            }
+            catch (Exception ex)
+            {
+              throw new NetworkException(string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11074), (object)Path.GetFileName(this.receivingSourceFilePath), (object)ex.Message), ex);
+            }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected string EndReceiveFile()
+        {
+            if (!this.receivingFile)
+                throw new NetworkException(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11206));
+            try
+            {
+              if (this.receivingFileStream != null)
+              {
+                try
+                {
+                  this.receivingFileStream.Close();
+                  this.receivingFileStream = (FileStream)null;
+                  return this.receivingFilePath;
+                }
+                catch (Exception ex)
+                {
+                  throw new NetworkException(string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11074), (object)Path.GetFileName(this.receivingSourceFilePath), (object)ex.Message), ex);
+                }
+              }
+              else
+                throw new NetworkException(string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11442), (object)Path.GetFileName(this.receivingSourceFilePath)));
+            }
+            finally
+            {
+                this.receivingFile = false;
+            }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void ConnectionStateChange(NetworkConnectionState _state)
+        {
+            this.DoConnectionStateChange(_state);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void DoConnectionStateChange(NetworkConnectionState _state)
+        {
+            if (_state == this.state)
+                return;
+            this.state = _state;
+            if (this.stateChanged == null)
+                return;
+            this.stateChanged((object)this, new NetworkConnectionEventArgs(this));
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual bool ConnectionDataReceived(object receivedData)
+        {
+            bool handled = this.DoDataReceived(receivedData);
+            if (receivedData is NetworkMessageConnectionAbort)
+                this.Abort(((NetworkMessageConnectionAbort)receivedData).Exception);
+            else if (receivedData is NetworkMessageConnectionShutdown)
+                this.Close();
+            else if (!handled)
+            {
+                if (receivedData is NetworkMessageValue && (receivedData as NetworkMessageValue).Value is Exception)
+                    this.Abort(((NetworkMessageValue)receivedData).Value as Exception);
+                else
+                    this.Abort(new NetworkException(string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11502), (object)receivedData.GetType().Name, (object)this.Id)));
+            }
+            return handled;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual bool DoDataReceived(object receivedData)
+        {
+          if (this.dataReceived != null)
+          {
+            NetworkDataReceivedEventArgs e = new NetworkDataReceivedEventArgs(this, receivedData);
+            this.dataReceived((object)this, e);
+            return e.Handled;
+          }
+          return false;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual bool ConnectionDataSended(object sendedData)
+        {
+            return this.DoDataSended(sendedData);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual bool DoDataSended(object sendedData)
+        {
+          if (this.dataSended != null)
+          {
+            NetworkDataSendedEventArgs e = new NetworkDataSendedEventArgs(this, sendedData);
+            this.dataSended((object)this, e);
+            return e.Allow;
+          }
+          return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NetworkConnection(int _id, Socket _socket)
+        {
+            this.remoteIPAdress = string.Empty;
+            this.unsendedQueue = new List<ISerializable>();
+            this.sendedQueue = new List<ISerializable>();
+            this.state = NetworkConnectionState.Listening;
+            this.sendQueue = new List<ISerializable>();
+            this.receptionQueue = new List<object>();
+            this.receivedQueue = new List<object>();
+            this.receivingSourceFilePath = string.Empty;
+            this.receivingFilePath = string.Empty;
+            this.uploadedFiles = new List<string>();
+            this.receptionBuffer = new byte[262144];
+            this.cryptBuffer = new byte[262144];
+            this.id = _id;
+            this.socket = _socket;
+            IPEndPoint remoteEndPoint = (IPEndPoint)_socket.RemoteEndPoint;
+            this.remoteIPAdress = remoteEndPoint.Address.ToString() + cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(5996) + remoteEndPoint.Port.ToString();
+            this.Socket.BeginReceive(this.ReceptionBuffer, 0, 262144, SocketFlags.None, new AsyncCallback(this.ReadCallback), (object)this);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NetworkConnection(int _id, string _address, Exception _exception)
+        {
+            this.remoteIPAdress = string.Empty;
+            this.unsendedQueue = new List<ISerializable>();
+            this.sendedQueue = new List<ISerializable>();
+            this.state = NetworkConnectionState.Listening;
+            this.sendQueue = new List<ISerializable>();
+            this.receptionQueue = new List<object>();
+            this.receivedQueue = new List<object>();
+            this.receivingSourceFilePath = string.Empty;
+            this.receivingFilePath = string.Empty;
+            this.uploadedFiles = new List<string>();
+            this.id = _id;
+            this.socket = (Socket)null;
+            this.remoteIPAdress = string.Empty;
+            this.abortException = _exception;
+            this.remoteIPAdress = _address;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void Listen()
+        {
+            this.InternalListen();
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SocketShutDown()
+        {
+          if (this.socket != null && this.socket.Connected)
+          {
+            if (Quatevia.ePMSI.Tools.Library.GetSystemVersion() == WindowsVersion.WindowsXP)
+              this.socket.Disconnect(false);
+            this.socket.Shutdown(SocketShutdown.Both);
+            this.socket.Close();
+            this.receptionBuffer = (byte[])null;
+            this.cryptBuffer = (byte[])null;
+          }
+          this.socket = (Socket)null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void Close()
+        {
+            if (this.State == NetworkConnectionState.Closed || this.closing)
+                return;
+            this.closing = true;
+            if (this.closed != null)
+                this.closed((object)this, new NetworkConnectionEventArgs(this));
+            this.SocketShutDown();
+            this.ConnectionStateChange(NetworkConnectionState.Closed);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void Abort(Exception ex)
+        {
+            this.abortException = ex;
+            this.Close();
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void Send(ISerializable _dataToSend)
+        {
+            if (_dataToSend == null)
+                return;
+            if (!this.Connected)
+                throw new NetworkException(string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11638), (object)this.id));
+            this.InternalSend(_dataToSend);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void Flush()
+        {
+            while (this.Connected && this.receptionQueue.Count > 0)
+                this.InternalReceive();
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DoEvents()
+        {
+            Thread.Sleep(1);
+        }
+        public Socket Socket
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.socket;
+            }
+        }
+        public int Id
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.id;
+            }
+        }
+        public byte[] ReceptionBuffer
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.receptionBuffer;
+            }
+        }
+        public string RemoteIPAdress
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.remoteIPAdress;
+            }
+        }
+        public NetworkConnectionState State
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.state;
+            }
+        }
+        public bool Autorized
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.autorized;
+            }
+        }
+        public bool Connected
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                if (this.State != NetworkConnectionState.Closed && this.socket != null)
+                    return this.socket.Connected;
+                return false;
+            }
+        }
+        public Exception AbortException
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.abortException;
+            }
+        }
+        public List<string> UploadedFiles
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.uploadedFiles;
+            }
+        }
+        public bool EncryptTransmission
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.transmissionRsa != null;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+              if (value)
+              {
+                RSA previousRsa = this.transmissionRsa;
+                this.exchangeRsa = new RSA();
+                this.InternalSend((ISerializable)new NetworkMessageCryptographyFirstKey(NetworkConnection.masterRsa.Encrypt(this.exchangeRsa.PublicKey)));
+                DateTime now = DateTime.Now;
+                while (this.transmissionRsa == previousRsa && this.Connected && DateTime.Now.Subtract(now).TotalSeconds < 5.0)
+                {
+                  this.InternalReceive();
+                  this.DoEvents();
+                }
+              }
+              else if (this.transmissionRsa != null)
+                throw new NetworkException(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11792));
+            }
+        }
+        public event NetworkReceptionEventHandler DataReceived
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add
+            {
+                NetworkReceptionEventHandler receptionEventHandler1 = this.dataReceived;
+                NetworkReceptionEventHandler receptionEventHandler2;
+                do
+                {
+                    receptionEventHandler2 = receptionEventHandler1;
+                    NetworkReceptionEventHandler receptionEventHandler3 = (NetworkReceptionEventHandler)Delegate.Combine((Delegate)receptionEventHandler2, (Delegate)value);
+                    receptionEventHandler1 = Interlocked.CompareExchange<NetworkReceptionEventHandler>(ref this.dataReceived, receptionEventHandler3, receptionEventHandler2);
+                }
+                while (receptionEventHandler1 != receptionEventHandler2);
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove
+            {
+                NetworkReceptionEventHandler receptionEventHandler1 = this.dataReceived;
+                NetworkReceptionEventHandler receptionEventHandler2;
+                do
+                {
+                    receptionEventHandler2 = receptionEventHandler1;
+                    NetworkReceptionEventHandler receptionEventHandler3 = (NetworkReceptionEventHandler)Delegate.Remove((Delegate)receptionEventHandler2, (Delegate)value);
+                    receptionEventHandler1 = Interlocked.CompareExchange<NetworkReceptionEventHandler>(ref this.dataReceived, receptionEventHandler3, receptionEventHandler2);
+                }
+                while (receptionEventHandler1 != receptionEventHandler2);
+            }
+        }
+        public event NetworkEmissionEventHandler DataSended
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add
+            {
+                NetworkEmissionEventHandler emissionEventHandler1 = this.dataSended;
+                NetworkEmissionEventHandler emissionEventHandler2;
+                do
+                {
+                    emissionEventHandler2 = emissionEventHandler1;
+                    NetworkEmissionEventHandler emissionEventHandler3 = (NetworkEmissionEventHandler)Delegate.Combine((Delegate)emissionEventHandler2, (Delegate)value);
+                    emissionEventHandler1 = Interlocked.CompareExchange<NetworkEmissionEventHandler>(ref this.dataSended, emissionEventHandler3, emissionEventHandler2);
+                }
+                while (emissionEventHandler1 != emissionEventHandler2);
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove
+            {
+                NetworkEmissionEventHandler emissionEventHandler1 = this.dataSended;
+                NetworkEmissionEventHandler emissionEventHandler2;
+                do
+                {
+                    emissionEventHandler2 = emissionEventHandler1;
+                    NetworkEmissionEventHandler emissionEventHandler3 = (NetworkEmissionEventHandler)Delegate.Remove((Delegate)emissionEventHandler2, (Delegate)value);
+                    emissionEventHandler1 = Interlocked.CompareExchange<NetworkEmissionEventHandler>(ref this.dataSended, emissionEventHandler3, emissionEventHandler2);
+                }
+                while (emissionEventHandler1 != emissionEventHandler2);
+            }
+        }
+        public event NetworkConnectionClosedEventHandler Closed
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add
+            {
+                NetworkConnectionClosedEventHandler connectionClosedEventHandler1 = this.closed;
+                NetworkConnectionClosedEventHandler connectionClosedEventHandler2;
+                do
+                {
+                    connectionClosedEventHandler2 = connectionClosedEventHandler1;
+                    NetworkConnectionClosedEventHandler connectionClosedEventHandler3 = (NetworkConnectionClosedEventHandler)Delegate.Combine((Delegate)connectionClosedEventHandler2, (Delegate)value);
+                    connectionClosedEventHandler1 = Interlocked.CompareExchange<NetworkConnectionClosedEventHandler>(ref this.closed, connectionClosedEventHandler3, connectionClosedEventHandler2);
+                }
+                while (connectionClosedEventHandler1 != connectionClosedEventHandler2);
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove
+            {
+                NetworkConnectionClosedEventHandler connectionClosedEventHandler1 = this.closed;
+                NetworkConnectionClosedEventHandler connectionClosedEventHandler2;
+                do
+                {
+                    connectionClosedEventHandler2 = connectionClosedEventHandler1;
+                    NetworkConnectionClosedEventHandler connectionClosedEventHandler3 = (NetworkConnectionClosedEventHandler)Delegate.Remove((Delegate)connectionClosedEventHandler2, (Delegate)value);
+                    connectionClosedEventHandler1 = Interlocked.CompareExchange<NetworkConnectionClosedEventHandler>(ref this.closed, connectionClosedEventHandler3, connectionClosedEventHandler2);
+                }
+                while (connectionClosedEventHandler1 != connectionClosedEventHandler2);
+            }
+        }
+        public event NetworkConnectionStateChangedEventHandler StateChanged
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add
+            {
+                NetworkConnectionStateChangedEventHandler connectionStateChangedEventHandler1 = this.stateChanged;
+                NetworkConnectionStateChangedEventHandler connectionStateChangedEventHandler2;
+                do
+                {
+                    connectionStateChangedEventHandler2 = connectionStateChangedEventHandler1;
+                    NetworkConnectionStateChangedEventHandler connectionStateChangedEventHandler3 = (NetworkConnectionStateChangedEventHandler)Delegate.Combine((Delegate)connectionStateChangedEventHandler2, (Delegate)value);
+                    connectionStateChangedEventHandler1 = Interlocked.CompareExchange<NetworkConnectionStateChangedEventHandler>(ref this.stateChanged, connectionStateChangedEventHandler3, connectionStateChangedEventHandler2);
+                }
+                while (connectionStateChangedEventHandler1 != connectionStateChangedEventHandler2);
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove
+            {
+                NetworkConnectionStateChangedEventHandler connectionStateChangedEventHandler1 = this.stateChanged;
+                NetworkConnectionStateChangedEventHandler connectionStateChangedEventHandler2;
+                do
+                {
+                    connectionStateChangedEventHandler2 = connectionStateChangedEventHandler1;
+                    NetworkConnectionStateChangedEventHandler connectionStateChangedEventHandler3 = (NetworkConnectionStateChangedEventHandler)Delegate.Remove((Delegate)connectionStateChangedEventHandler2, (Delegate)value);
+                    connectionStateChangedEventHandler1 = Interlocked.CompareExchange<NetworkConnectionStateChangedEventHandler>(ref this.stateChanged, connectionStateChangedEventHandler3, connectionStateChangedEventHandler2);
+                }
+                while (connectionStateChangedEventHandler1 != connectionStateChangedEventHandler2);
+            }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Dispose()
+        {
+            this.Close();
+        }
+    }
+}
