@@ -34,14 +34,6 @@ namespace Quatevia.ePMSI.Network
         Receiving=3
     }
 
-    //permet de savoir dans quel état on se trouve pour un dialogue bidirectionnel
-    public enum NetworkDialogState
-    {
-        Begun=0,
-        Terminated=1,
-        TerminatedNotCompleted=2
-    }
-
     //indique un état de connexion
     public enum NetworkListenerState
     {

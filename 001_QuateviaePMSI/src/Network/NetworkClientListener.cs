@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
-using Quatevia.ePMSI.Framework.Logging;
 
 namespace Quatevia.ePMSI.Network
 {

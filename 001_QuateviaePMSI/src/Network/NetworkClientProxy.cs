@@ -92,7 +92,7 @@ namespace Quatevia.ePMSI.Network
 		/// <summary>
 		/// Level 1 skips this method so the frame read is that of the proxy method that called it.
 		/// </summary>
-		protected object CallCurrentMethod(object[] parametersValues)
+		protected object CallCurrentMethod(params object[] parametersValues)
 		{
 			return this.CallMethod(1, parametersValues);
 		}

@@ -48,7 +48,7 @@ namespace Quatevia.ePMSI.Network
         [MethodImpl(MethodImplOptions.NoInlining)]
         static NetworkConnection()
         {
-            masterRsa = new RSA(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11986));
+            masterRsa = new RSA(Constants.Cryptography.PublicCryptographyKey);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected ISerializable GetDataToSend(ISerializable _dataToSend)
@@ -175,6 +175,7 @@ namespace Quatevia.ePMSI.Network
             try
             {
                 object _data = (object)null;
+                List<object> received = new List<object>();
                 int length;
                 try
                 {
@@ -209,7 +210,8 @@ namespace Quatevia.ePMSI.Network
                         BinaryFormatter binaryFormatter = new BinaryFormatter();
                         try
                         {
-                            _data = binaryFormatter.Deserialize((Stream)memoryStream);
+                            do received.Add(binaryFormatter.Deserialize((Stream)memoryStream)); // several messages may come in one read
+                            while (memoryStream.Position < length);
                         }
                         catch (Exception ex)
                         {
@@ -219,6 +221,9 @@ namespace Quatevia.ePMSI.Network
                         memoryStream.Close();
                     }
                 }
+                foreach (object receivedData in received)
+                {
+                _data = receivedData;
                 if (_data is NetworkPacketAcknowledgment)
                 {
                     this.lastAcknowledgedId = (_data as NetworkPacketAcknowledgment).Id;
@@ -274,6 +279,7 @@ namespace Quatevia.ePMSI.Network
                             this.transmissionRsa = rsa;
                     }
                 }
+                }
             }
             finally
             {
@@ -292,15 +298,20 @@ namespace Quatevia.ePMSI.Network
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void AssigneReceivedData(object _data)
         {
-            this.receptionQueue.Add(_data);
+            lock (this.receptionQueue) // filled by the socket callbacks, emptied by the listening thread
+                this.receptionQueue.Add(_data);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void InternalReceive()
         {
-            if (this.receptionQueue.Count <= 0)
-                return;
-            object data = this.receptionQueue[0];
-            this.receptionQueue.RemoveAt(0);
+            object data;
+            lock (this.receptionQueue)
+            {
+                if (this.receptionQueue.Count <= 0)
+                    return;
+                data = this.receptionQueue[0];
+                this.receptionQueue.RemoveAt(0);
+            }
             if (data == null)
                 return;
             this.ConnectionDataReceived(data);

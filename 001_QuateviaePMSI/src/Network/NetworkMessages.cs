@@ -205,6 +205,14 @@ namespace Quatevia.ePMSI.Network
         {
 
         }
+        public NetworkMessageMethodHeader(int _objectId, System.Reflection.MethodInfo _methodInfo)
+            : base("NetworkMessageMethodHeader", Messages.Network.NetworkMessageMethodHeaderDescription)
+        {
+            ObjectId = _objectId;
+            MethodName = _methodInfo.Name;
+            ReturnedType = _methodInfo.ReturnType;
+            ParametersTypes = new NetworkMessageMethodParametersTypes(Array.ConvertAll(_methodInfo.GetParameters(), p => p.ParameterType));
+        }
         public int ObjectId
         {
             get { return (int)FieldByName("ObjectId").Value; }
@@ -239,6 +247,13 @@ namespace Quatevia.ePMSI.Network
             : base(info, context)
         {
         }
+        public NetworkMessageMethodParametersTypes(Type[] _types)
+            : base("NetworkMessageMethodParametersTypes", Messages.Network.NetworkMessageMethodParamsDescDescription)
+        {
+            ParametersCount = _types == null ? 0 : _types.Length;
+            for (int i = 0; i < ParametersCount; i++)
+                Fields.Add(new NetworkMessageField("Parameter" + i.ToString(), _types[i]));
+        }
         public Type ParameterType(int _index)
         {
             return (Type)FieldByName("Parameter" + _index.ToString()).Value;
@@ -262,6 +277,12 @@ namespace Quatevia.ePMSI.Network
             : base(info, context)
         {
 
+        }
+        public NetworkMessageObjectInstanciation(string _typeName, Type[] _argsTypes)
+            : base("NetworkMessageObjectInstanciation", Messages.Network.NetworkMessageObjectInstanciationDescription)
+        {
+            TypeName = _typeName;
+            ConstructorParametersTypes = new NetworkMessageMethodParametersTypes(_argsTypes);
         }
         public string TypeName
         {
@@ -304,6 +325,11 @@ namespace Quatevia.ePMSI.Network
             : base(info, context)
         {
 
+        }
+        public NetworkMessageDialogBegin(int _dialogType)
+            : base("NetworkMessageDialogBegin", Messages.Network.NetworkMessageDialogBeginDescription)
+        {
+            DialogType = _dialogType;
         }
         public int DialogType
         {

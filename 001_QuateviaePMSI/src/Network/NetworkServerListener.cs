@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 
-using Quatevia.ePMSI.Framework.Logging;
 
 namespace Quatevia.ePMSI.Network
 {

@@ -1,0 +1,139 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using Quatevia.ePMSI;
+using Quatevia.ePMSI.Network;
+using Xunit;
+
+namespace Quatevia.Tests
+{
+    public class NetworkTests
+    {
+        internal static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        static NetworkServerDispatcher StartServer(bool allowAll, NetworkEventLog log, out int port)
+        {
+            port = FreePort();
+            NetworkServerDispatcher server = new NetworkServerDispatcher();
+            server.Listener.EventLog = log;
+            server.AllowAllClients = allowAll;
+            if (!allowAll)
+                server.AddAllowedClient("10.1.2.3");
+            server.InstanciableType.Add(typeof(BasketTransmitter));
+            server.Listen("127.0.0.1", port);
+            return server;
+        }
+
+        static void WaitFor(Func<bool> condition)
+        {
+            DateTime start = DateTime.Now;
+            while (!condition() && DateTime.Now.Subtract(start).TotalSeconds < 10)
+                System.Threading.Thread.Sleep(10);
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ClientCreatesBasketTransmitterOnServerAndCallsIt(bool encrypt)
+        {
+            NetworkEventLog log = new NetworkEventLog(System.IO.Path.Combine(TestFolder.Create(), "server.log"));
+            int port;
+            NetworkServerDispatcher server = StartServer(true, log, out port);
+            NetworkClientDispatcher client = new NetworkClientDispatcher();
+            try
+            {
+                client.Listen();
+                int id = client.Connect("127.0.0.1", port);
+                if (encrypt)
+                {
+                    client.Listener.ConnectionById(id).EncryptTransmission = true;
+                    Assert.True(client.Listener.ConnectionById(id).EncryptTransmission);
+                }
+                BasketTransmitterProxy proxy = new BasketTransmitterProxy(client, id);
+                for (int i = 0; i < 20; i++)
+                {
+                    Assert.Equal("Hello World", proxy.HelloWorld("bonjour " + i));
+                    proxy.Add("annee", i.ToString());
+                }
+                proxy.Clear();
+                proxy.Add("annee", "2020");
+                proxy.Add("periode", "12");
+                object remote = Assert.Single(server.InstanciatedObjects).InstanciatedObject;
+                ArrayList values = (ArrayList)typeof(BasketTransmitter).GetField("_Values", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(remote);
+                Assert.Equal(2, values.Count);
+                Assert.Contains(log.Events, e => e.EventType == NetworkEventType.ConnectionOpened && e.EventAddress.StartsWith("127.0.0.1"));
+                Assert.Contains(log.Events, e => e.EventType == NetworkEventType.ObjectInstanciated);
+
+                client.Close();
+                WaitFor(() => server.InstanciatedObjects.Count == 0);
+                Assert.Empty(server.InstanciatedObjects);
+                Assert.Contains(log.Events, e => e.EventType == NetworkEventType.ObjectReleased);
+            }
+            finally
+            {
+                client.Close();
+                server.Close();
+            }
+            Assert.Equal(NetworkListenerState.Closed, server.State);
+        }
+
+        [Fact]
+        public void ServerRefusesClientNotInAllowedList()
+        {
+            NetworkEventLog log = new NetworkEventLog(System.IO.Path.Combine(TestFolder.Create(), "server.log"));
+            int port;
+            NetworkServerDispatcher server = StartServer(false, log, out port);
+            NetworkClientDispatcher client = new NetworkClientDispatcher();
+            try
+            {
+                client.Listen();
+                Assert.ThrowsAny<NetworkException>(() => client.Connect("127.0.0.1", port));
+                WaitFor(() => log.Events.Any(e => e.EventType == NetworkEventType.ConnectionRejected));
+                Assert.Contains(log.Events, e => e.EventType == NetworkEventType.ConnectionRejected);
+                Assert.DoesNotContain(log.Events, e => e.EventType == NetworkEventType.ConnectionOpened);
+            }
+            finally
+            {
+                client.Close();
+                server.Close();
+            }
+        }
+
+        [Fact]
+        public void ExceptionThrownOnServerComesBackToClient()
+        {
+            string defaultUrl = BasketTransmitter.DefaultUrl;
+            BasketTransmitter.DefaultUrl = "http://127.0.0.1:" + FreePort() + "/";
+            int port;
+            NetworkServerDispatcher server = StartServer(true, null, out port);
+            NetworkClientDispatcher client = new NetworkClientDispatcher();
+            try
+            {
+                client.Listen();
+                BasketTransmitterProxy proxy = new BasketTransmitterProxy(client, client.Connect("127.0.0.1", port));
+                for (int i = 0; i < 3; i++)
+                {
+                    NetworkException ex = Assert.Throws<NetworkException>(() => proxy.TestURL());
+                    Assert.StartsWith("Erreur lors de l'essai de l'url", ex.Message);
+                }
+                Assert.Equal("Hello World", proxy.HelloWorld("encore"));
+            }
+            finally
+            {
+                BasketTransmitter.DefaultUrl = defaultUrl;
+                client.Close();
+                server.Close();
+            }
+        }
+    }
+}
