@@ -433,6 +433,6 @@ namespace Quatevia.ePMSI
 		private string fileName = string.Empty;
 		private string epmsiURL = string.Empty;
 		private bool runAsTrayIcon;
-		private Rijndael rijndael = new Rijndael(Constants.Cryptography.PasswordCryptographyKey);
+		private Rijndael rijndael = new Rijndael(System.Text.Encoding.Unicode.GetBytes(Constants.Cryptography.PasswordCryptographyKey));
 	}
 }

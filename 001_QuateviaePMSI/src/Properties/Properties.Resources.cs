@@ -64,5 +64,14 @@ namespace Quatevia.ePMSI.Properties {
                 return ((System.Drawing.Icon)(obj));
             }
         }
+
+        /// <summary>
+        ///   Recherche une chaîne localisée semblable à L'adresse IP saisie n'est pas valide.
+        /// </summary>
+        internal static string ERROR_IP_ADDRESS {
+            get {
+                return ResourceManager.GetString("ERROR_IP_ADDRESS", resourceCulture);
+            }
+        }
     }
 }

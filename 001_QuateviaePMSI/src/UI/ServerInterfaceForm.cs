@@ -125,7 +125,7 @@ namespace Quatevia.ePMSI.UI
 				// later, in StartListening.
 				CreateLog(strTime);
 				if (Directory.Exists(m_LogDirectoryPath))
-					foreach (string fileName in Directory.GetFiles(m_LogDirectoryPath, @"eventlog_????_??_??_??_??_??.ace"))
+					foreach (string fileName in Directory.GetFiles(m_LogDirectoryPath, @"EventLog__????_??_??_??_??_??.ace"))
 					{
 						FileInfo fi = new FileInfo(fileName);
 						// Log files last written more than 7 days ago are deleted; a file that

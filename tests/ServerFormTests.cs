@@ -1,0 +1,71 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Quatevia.ePMSI.Network;
+using Quatevia.ePMSI.UI;
+using Xunit;
+
+namespace Quatevia.Tests
+{
+    public class ServerFormTests
+    {
+        static T Field<T>(object form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        [Fact]
+        public void ServerWindowListensLogsClientsAndStops()
+        {
+            using (ServerInterfaceForm form = new ServerInterfaceForm())
+            {
+                int port = NetworkTests.FreePort();
+                ComboBox addresses = Field<ComboBox>(form, "cbbIpAddress");
+                Assert.Contains("127.0.0.1", addresses.Items.Cast<object>().Select(o => o.ToString()));
+                addresses.SelectedItem = "127.0.0.1";
+                Field<RadioButton>(form, "optAllowAll").Checked = true;
+                Field<TextBox>(form, "txtPortNumber").Text = port.ToString();
+
+                form.StartListening();
+                try
+                {
+                    Assert.True(form.Listening);
+                    Assert.EndsWith("écoute 127.0.0.1:" + port, form.Text);
+                    NetworkClientDispatcher client = new NetworkClientDispatcher();
+                    client.Listen();
+                    client.Connect("127.0.0.1", port);
+                    client.Close();
+                    NetworkEventLog log = Field<NetworkEventLog>(form, "m_EventLog");
+                    DateTime start = DateTime.Now;
+                    while (!log.Events.Any(e => e.EventType == NetworkEventType.ConnectionClosed) && DateTime.Now.Subtract(start).TotalSeconds < 10)
+                        System.Threading.Thread.Sleep(10);
+                    Assert.Contains(log.Events, e => e.EventType == NetworkEventType.ConnectionOpened && e.EventAddress.StartsWith("127.0.0.1"));
+                    Assert.Contains(log.Events, e => e.EventType == NetworkEventType.ConnectionClosed);
+                }
+                finally
+                {
+                    form.StopListening();
+                }
+                Assert.False(form.Listening);
+                Assert.EndsWith("à l'arrêt", form.Text);
+            }
+        }
+
+        [Fact]
+        public void StartingWithABadPortPointsAtThePortBox()
+        {
+            using (ServerInterfaceForm form = new ServerInterfaceForm())
+            {
+                TextBox portBox = Field<TextBox>(form, "txtPortNumber");
+                foreach (string port in new[] { "", "0", "65536" })
+                {
+                    portBox.Text = port;
+                    InputControlException ex = Assert.Throws<InputControlException>(() => form.StartListening());
+                    Assert.Same(portBox, ex.InputControl);
+                    Assert.False(form.Listening);
+                }
+            }
+        }
+    }
+}
