@@ -135,5 +135,49 @@ namespace Quatevia.Tests
                 server.Close();
             }
         }
+    
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void RelayedTransmitterSendsDataAndFileToEpmsi(bool encrypt)
+        {
+            string file = System.IO.Path.Combine(TestFolder.Create(), "donnees.txt");
+            System.IO.File.WriteAllText(file, new string('x', 200000) + "contenu à transmettre");
+            int port;
+            using (EpmsiStandIn epmsi = new EpmsiStandIn())
+            {
+                NetworkServerDispatcher server = StartServer(true, null, out port);
+                NetworkClientDispatcher client = new NetworkClientDispatcher();
+                string defaultUrl = BasketTransmitter.DefaultUrl;
+                BasketTransmitter.DefaultUrl = epmsi.Url;
+                try
+                {
+                    client.Listen();
+                    int id = client.Connect("127.0.0.1", port);
+                    client.Listener.ConnectionById(id).EncryptTransmission = encrypt;
+                    BasketTransmitterProxy proxy = new BasketTransmitterProxy(client, id);
+                    proxy.TestURL();
+                    proxy.Add("user", "utilisateur");
+                    proxy.Add("password", "secret");
+                    proxy.Add("fichier", new System.IO.FileInfo(file));
+                    string reply = proxy.TransmitData(false);
+                    Assert.StartsWith("OK", reply);
+                    Assert.Contains("donnees.txt (" + new System.IO.FileInfo(file).Length + " octets", reply);
+                    // The relay names the received copy after a hidden separator, so only its end is known.
+                    string stored = Assert.Single(System.IO.Directory.GetFiles(System.IO.Path.Combine(epmsi.Store, "svc_utilisateur"), "*donnees.txt"));
+                    Assert.Equal(System.IO.File.ReadAllBytes(file), System.IO.File.ReadAllBytes(stored));
+
+                    proxy.Clear();
+                    proxy.Add("user", "utilisateur");
+                    Assert.StartsWith("ERREUR champ manquant : password", proxy.TransmitData(true));
+                }
+                finally
+                {
+                    BasketTransmitter.DefaultUrl = defaultUrl;
+                    client.Close();
+                    server.Close();
+                }
+            }
+        }
     }
 }

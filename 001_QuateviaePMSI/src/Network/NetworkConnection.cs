@@ -18,6 +18,8 @@ namespace Quatevia.ePMSI.Network
         private string remoteIPAdress;
         private byte[] receptionBuffer;
         private byte[] cryptBuffer;
+        private byte[] pendingCipher = new byte[0];
+        private byte[] pendingData = new byte[0];
         protected List<ISerializable> unsendedQueue;
         protected List<ISerializable> sendedQueue;
         protected NetworkConnectionState state;
@@ -203,20 +205,37 @@ namespace Quatevia.ePMSI.Network
                         }
                         else
                         {
+                            // A read may end inside an encrypted block: that block waits for the next read.
+                            byte[] cipher = NetworkConnection.Join(this.pendingCipher, this.ReceptionBuffer, length);
+                            int whole = cipher.Length - cipher.Length % this.transmissionRsa.EncryptedBlockSize;
+                            this.pendingCipher = Library.GetByteArrayRange(cipher, whole, cipher.Length - whole);
                             buffer = this.cryptBuffer;
-                            length = this.transmissionRsa.Decrypt(this.ReceptionBuffer, 0, length, this.cryptBuffer);
+                            length = this.transmissionRsa.Decrypt(cipher, 0, whole, this.cryptBuffer);
                         }
+                        // A message may span several reads, and several messages may come in one read.
+                        buffer = NetworkConnection.Join(this.pendingData, buffer, length);
+                        length = buffer.Length;
                         MemoryStream memoryStream = new MemoryStream(buffer, 0, length, false);
                         BinaryFormatter binaryFormatter = new BinaryFormatter();
+                        long messageStart = 0;
                         try
                         {
-                            do received.Add(binaryFormatter.Deserialize((Stream)memoryStream)); // several messages may come in one read
-                            while (memoryStream.Position < length);
+                            while (memoryStream.Position < length)
+                            {
+                                messageStart = memoryStream.Position;
+                                received.Add(binaryFormatter.Deserialize((Stream)memoryStream));
+                            }
+                            this.pendingData = new byte[0];
                         }
                         catch (Exception ex)
                         {
+                            if (memoryStream.Position == length)
+                                this.pendingData = Library.GetByteArrayRange(buffer, (int)messageStart, length - (int)messageStart);
+                            else
+                            {
                             this.Send(new NetworkMessageValue((object)new NetworkException(length.ToString() + cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(10872) + string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(10904), (object)ex.Message), ex)));
                             return;
+                            }
                         }
                         memoryStream.Close();
                     }
@@ -294,6 +313,13 @@ namespace Quatevia.ePMSI.Network
                     }
                 }
             }
+        }
+        private static byte[] Join(byte[] _head, byte[] _tail, int _tailLength)
+        {
+            byte[] joined = new byte[_head.Length + _tailLength];
+            Library.CopyByteArray(_head, 0, joined, 0, _head.Length);
+            Library.CopyByteArray(_tail, 0, joined, _head.Length, _tailLength);
+            return joined;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void AssigneReceivedData(object _data)

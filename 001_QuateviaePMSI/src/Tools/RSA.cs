@@ -36,6 +36,12 @@ namespace Quatevia.ePMSI.Tools
 			this.BlockSize = this.KeySizeInBytes - 11;
 		}
 
+		/// <summary>Size of one encrypted block: an encrypted stream is a whole number of them.</summary>
+		public int EncryptedBlockSize
+		{
+			get { return this.KeySizeInBytes; }
+		}
+
 		public string PublicKey
 		{
 			get { return this.rsa.ToXmlString(true); }
