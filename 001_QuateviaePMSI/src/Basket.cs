@@ -134,7 +134,7 @@ namespace Quatevia.ePMSI {
     /// </summary>
     public void Disconnect() {
       if (this.dispatcher != null) {
-        if (this.dispatcher.State != CommunicationObjectState.Closed)
+        if (this.dispatcher.State != NetworkListenerState.Closed)
           this.dispatcher.Close();
         this.dispatcher = null;
       }
