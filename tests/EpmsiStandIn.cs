@@ -15,7 +15,7 @@ namespace Quatevia.Tests
 
         public EpmsiStandIn()
         {
-            string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "stubs", "epmsi", "epmsi_standin.py");
+            string script = Path.Combine(Path.GetDirectoryName(typeof(EpmsiStandIn).Assembly.Location), "..", "..", "..", "..", "stubs", "epmsi", "epmsi_standin.py");
             process = Process.Start(new ProcessStartInfo("python3", "\"" + script + "\" " + Port + " \"" + Store + "\"") { UseShellExecute = false });
             DateTime start = DateTime.Now;
             while (DateTime.Now.Subtract(start).TotalSeconds < 10)

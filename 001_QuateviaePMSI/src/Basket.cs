@@ -241,6 +241,10 @@ namespace Quatevia.ePMSI {
       dt.Columns.Add("Periode", typeof(String));
       dt.Columns.Add("Chemin", typeof(String));
       dt.Columns.Add("Commentaire", typeof(String));
+      dt.Columns.Add("TYPE", typeof(String));
+      dt.Columns.Add("SIZE", typeof(long));
+      dt.Columns.Add("DATE", typeof(DateTime));
+      dt.Columns.Add("ID", typeof(String));
       result.Tables.Add(dt);
       foreach (BasketFileDesc basketFileDesc in filesDesc) {
         DataRow dr = dt.NewRow();
@@ -251,6 +255,10 @@ namespace Quatevia.ePMSI {
         dr["Etat"] = basketFileDesc.Statut;
         dr["Periode"] = basketFileDesc.PeriodeAffichage;
         dr["Commentaire"] = basketFileDesc.Commentaire;
+        dr["TYPE"] = basketFileDesc.TypeArchive;
+        dr["SIZE"] = new FileInfo(basketFileDesc.FilePath).Length;
+        dr["DATE"] = new FileInfo(basketFileDesc.FilePath).LastWriteTime;
+        dr["ID"] = basketFileDesc.ID;
         dt.Rows.Add(dr);
       }
       return result;

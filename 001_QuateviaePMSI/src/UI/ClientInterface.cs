@@ -510,7 +510,7 @@ namespace Quatevia.ePMSI.UI
         if (_dataGridViewBasket.Columns.Count == 0)
         {
           DataGridViewTextBoxColumn dataGridViewColumnNameBasket = new DataGridViewTextBoxColumn();
-          dataGridViewColumnNameBasket.DataPropertyName = "NAME";
+          dataGridViewColumnNameBasket.DataPropertyName = "Fichier";
           dataGridViewColumnNameBasket.HeaderText = "NAME";
           dataGridViewColumnNameBasket.ReadOnly = true;
           dataGridViewColumnNameBasket.Width = 150;

@@ -39,8 +39,9 @@ namespace Quatevia.ePMSI.UI
         private void DoResize()
         {
             // Invoke makes the column resize run on the UI thread; it needs a created handle, so
-            // this must not run before the form is loaded.
-            this.Invoke(new SimpleMethodDelegate(DoResizeColumn));
+            // a resize raised by the layout before the form is loaded waits for the Load call.
+            if (this.IsHandleCreated)
+                this.Invoke(new SimpleMethodDelegate(DoResizeColumn));
         }
 
         /// <summary>
