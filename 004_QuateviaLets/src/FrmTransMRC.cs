@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using System.Xml.XPath;
 using Quatevia.Lets.TransMRC.Metier;
 using Quatevia.Pmsi.Commun.Ini;
-using Quatevia.Pmsi.Commun.Log;
 using Microsoft.Win32;
 using Utilite;
 using Quatevia.ePMSI;
@@ -118,7 +117,7 @@ namespace Quatevia.Lets
                     // Any stored value other than the DGF name, including an unknown one, selects
                     // the OQN button. When the key is empty, the designer default (DGF checked)
                     // stays in place.
-                    if (Moteur.StatutEtablissement == Moteur.enumStatut.DGF.ToString()) { rdbdgf.Checked = true; } else { rdboqn.Checked = true; }
+                    if (Moteur.StatutEtablissement == Moteur.enumStatut.dgf.ToString()) { rdbdgf.Checked = true; } else { rdboqn.Checked = true; }
                 }
             }
             catch (Exception ex)
@@ -304,7 +303,7 @@ namespace Quatevia.Lets
             Cursor = Cursors.WaitCursor;
             //Ecriture dans le fichier Ini
             iniUI.Ecrit("Param", "Finess", tbNoFINESSTransmission.Text);
-            if (rdbdgf.Checked) { iniUI.Ecrit("Param", "Statut", Moteur.enumStatut.DGF.ToString()); } else { iniUI.Ecrit("Param", "Statut", Moteur.enumStatut.OQN.ToString()); }
+            if (rdbdgf.Checked) { iniUI.Ecrit("Param", "Statut", Moteur.enumStatut.dgf.ToString()); } else { iniUI.Ecrit("Param", "Statut", Moteur.enumStatut.oqn.ToString()); }
             // Read back from the ini file so the engine status matches exactly what was written.
             Moteur.StatutEtablissement = iniUI.Lit("Param", "Statut");
 

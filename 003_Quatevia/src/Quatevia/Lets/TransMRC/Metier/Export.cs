@@ -3,7 +3,6 @@ using System.Text;
 using System.Configuration;
 using System.IO;
 using System.Windows.Forms;
-using Quatevia.Pmsi.Commun.Sautil;
 using Quatevia.ePMSI;
 using Quatevia.Outils.Crypto;
 

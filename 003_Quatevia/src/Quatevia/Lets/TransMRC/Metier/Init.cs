@@ -1,5 +1,4 @@
 using Quatevia.Pmsi.Commun.Ini;
-using Quatevia.Pmsi.Commun.Sautil;
 using System;
 using System.IO;
 using System.Text;

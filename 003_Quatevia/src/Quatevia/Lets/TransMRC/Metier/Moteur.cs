@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Quatevia.Pmsi.Commun.Sautil;
 using Quatevia.Pmsi.Commun.Ini;
 using System;
 using System.Windows.Forms;
@@ -11,7 +10,8 @@ namespace Quatevia.Lets.TransMRC.Metier
     public class Moteur
     {
         /// <summary>
-        /// Built when the class is first used, from the FichierIniTransMRC value at that moment.
+        /// Built when the class is first used, before Init sets FichierIniTransMRC: VerifSaisie
+        /// opens it again on the path Init set.
         /// </summary>
         static IniFile iniUI = new IniFile(FichierIniTransMRC);
 
@@ -130,6 +130,7 @@ namespace Quatevia.Lets.TransMRC.Metier
         public static bool VerifSaisie()
         {
             string titre = "TransMRC - Vérification de la saisie";
+            iniUI = new IniFile(FichierIniTransMRC);
 
             Finess = iniUI.Lit(Cst.Param.Section.Param, Cst.Param.Element.Finess);
             FichierMRCEntree = iniUI.Lit(Cst.Param.Section.Param, Cst.Param.Element.FichierMRCEntree);
