@@ -79,7 +79,7 @@ namespace Quatevia.ePMSI.Connect_ePASS
 
 		public Connect_ePassSrv(string archiveType, List<Identification_ePass> listIdent, Env_ePMSI env, string nomPlateforme = "", string nomDomainePlage = "")
 		{
-			FHa2RXeygoxKj6vEgQ.KoHZCYnfJR4RHC9wl8.rh4KuQszINHeq();
+			RuntimeSupport.RuntimeStub.Initialize();
 			typeArchive = "";
 			this.nomPlateforme = "";
 			nomDomaine = "";

@@ -73,5 +73,50 @@ namespace Quatevia.ePMSI.Properties {
                 return ResourceManager.GetString("ERROR_IP_ADDRESS", resourceCulture);
             }
         }
+
+        /// <summary>
+        ///   Recherche une chaîne localisée semblable à Le dossier de sauvegarde n'est pas renseigné.
+        /// </summary>
+        internal static string ERROR_NO_SAVE_FOLDER {
+            get {
+                return ResourceManager.GetString("ERROR_NO_SAVE_FOLDER", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Recherche une chaîne localisée semblable à Le dossier de sauvegarde {0} n'existe pas.
+        /// </summary>
+        internal static string MSG_DOSSIER_INEXISTANT {
+            get {
+                return ResourceManager.GetString("MSG_DOSSIER_INEXISTANT", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Recherche une chaîne localisée semblable à Aucune archive transmise ne correspond à {0}.
+        /// </summary>
+        internal static string MSG_ARCHIVE_TRANSMISE_NON_TROUVE {
+            get {
+                return ResourceManager.GetString("MSG_ARCHIVE_TRANSMISE_NON_TROUVE", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Recherche une chaîne localisée semblable à Le dossier {0} ne contient aucune archive de sauvegarde.
+        /// </summary>
+        internal static string MSG_DOSSIER_VIDE {
+            get {
+                return ResourceManager.GetString("MSG_DOSSIER_VIDE", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Recherche une chaîne localisée semblable à Aucune archive de sauvegarde ne correspond à la signature recherchée.
+        /// </summary>
+        internal static string MSG_ARCHIVE_NON_TROUVE {
+            get {
+                return ResourceManager.GetString("MSG_ARCHIVE_NON_TROUVE", resourceCulture);
+            }
+        }
     }
 }

@@ -202,6 +202,7 @@ namespace Quatevia.ePMSI.ePmsiInfo
 
             foreach (string nomArchive in listeArchives)
             {
+                if (nomArchive.EndsWith(".rss.zip")) continue; // a companion, unpacked with its archive
                 // Emptied for every archive so files from one archive never mix into the next
                 // signature check. It also stops the extractions from failing on existing names.
                 EmptyUnzipDirectory();
@@ -325,7 +326,7 @@ namespace Quatevia.ePMSI.ePmsiInfo
                     {
                         if (!first)
                         {
-                            sListeFiltree += Environment.NewLine;
+                            sListeFiltree += ";";
                         }
 
                         sListeFiltree += ienum.Current.ToString();
