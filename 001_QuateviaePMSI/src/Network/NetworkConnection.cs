@@ -300,6 +300,10 @@ namespace Quatevia.ePMSI.Network
                 }
                 }
             }
+            catch (NetworkException) when (!this.Connected)
+            {
+                // The connection closed while this read was handled: there is no one left to answer.
+            }
             finally
             {
                 if (this.Connected)
