@@ -12,11 +12,6 @@ namespace Quatevia.Tests
 {
     public class ClientTests
     {
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         [Fact]
         public void BasketWindowAddsListsRemovesExportsAndClears()
         {
@@ -27,8 +22,8 @@ namespace Quatevia.Tests
             {
                 form.Show();
                 Application.DoEvents();
-                ClientInterface client = Field<ClientInterface>(form, "m_ClientInterface");
-                DataGridView grid = Field<DataGridView>(client, "_dataGridViewBasket");
+                ClientInterface client = Private.Field<ClientInterface>(form, "m_ClientInterface");
+                DataGridView grid = Private.Field<DataGridView>(client, "_dataGridViewBasket");
 
                 client.AddToBasket(first);
                 client.AddToBasket(second);
@@ -84,7 +79,7 @@ namespace Quatevia.Tests
                     foreach (ClientProgressionForm progression in Application.OpenForms.OfType<ClientProgressionForm>().ToArray())
                         if (progression.Terminated)
                         {
-                            ListView messages = Field<ListView>(progression, "m_ListMessages");
+                            ListView messages = Private.Field<ListView>(progression, "m_ListMessages");
                             shown = string.Join("\n", messages.Items.Cast<ListViewItem>().Select(i => i.Text));
                             progression.Close();
                         }

@@ -10,22 +10,17 @@ namespace Quatevia.Tests
 {
     public class ServerFormTests
     {
-        static T Field<T>(object form, string name)
-        {
-            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
-
         [Fact]
         public void ServerWindowListensLogsClientsAndStops()
         {
             using (ServerInterfaceForm form = new ServerInterfaceForm())
             {
                 int port = NetworkTests.FreePort();
-                ComboBox addresses = Field<ComboBox>(form, "cbbIpAddress");
+                ComboBox addresses = Private.Field<ComboBox>(form, "cbbIpAddress");
                 Assert.Contains("127.0.0.1", addresses.Items.Cast<object>().Select(o => o.ToString()));
                 addresses.SelectedItem = "127.0.0.1";
-                Field<RadioButton>(form, "optAllowAll").Checked = true;
-                Field<TextBox>(form, "txtPortNumber").Text = port.ToString();
+                Private.Field<RadioButton>(form, "optAllowAll").Checked = true;
+                Private.Field<TextBox>(form, "txtPortNumber").Text = port.ToString();
 
                 form.StartListening();
                 try
@@ -36,7 +31,7 @@ namespace Quatevia.Tests
                     client.Listen();
                     client.Connect("127.0.0.1", port);
                     client.Close();
-                    NetworkEventLog log = Field<NetworkEventLog>(form, "m_EventLog");
+                    NetworkEventLog log = Private.Field<NetworkEventLog>(form, "m_EventLog");
                     DateTime start = DateTime.Now;
                     while (!log.Events.Any(e => e.EventType == NetworkEventType.ConnectionClosed) && DateTime.Now.Subtract(start).TotalSeconds < 10)
                         System.Threading.Thread.Sleep(10);
@@ -57,7 +52,7 @@ namespace Quatevia.Tests
         {
             using (ServerInterfaceForm form = new ServerInterfaceForm())
             {
-                TextBox portBox = Field<TextBox>(form, "txtPortNumber");
+                TextBox portBox = Private.Field<TextBox>(form, "txtPortNumber");
                 foreach (string port in new[] { "", "0", "65536" })
                 {
                     portBox.Text = port;

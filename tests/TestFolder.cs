@@ -15,4 +15,13 @@ namespace Quatevia.Tests
             return dir;
         }
     }
+
+    /// <summary>Reads a private field of a window, as the window itself uses it.</summary>
+    static class Private
+    {
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
+        }
+    }
 }

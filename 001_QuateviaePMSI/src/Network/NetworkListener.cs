@@ -106,7 +106,6 @@ namespace Quatevia.ePMSI.Network
             DateTime start = DateTime.Now;
             while (state != NetworkListenerState.Listening && listeningThread.IsAlive && DateTime.Now.Subtract(start).TotalSeconds < Constants.ListeningTimeOut)
                 DoEvents();
-            listeningThread.Join(state == NetworkListenerState.Listening ? 0 : Constants.ConnectionTimeOut * 1000);
             if (crashException != null)
                 throw crashException;
         }
