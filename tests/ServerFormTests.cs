@@ -62,5 +62,22 @@ namespace Quatevia.Tests
                 }
             }
         }
+
+        [Fact]
+        public void OpeningTheWindowDeletesLogsOlderThanAWeek()
+        {
+            string logs = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Quatevia.ePMSI.Serveur", "Log");
+            System.IO.Directory.CreateDirectory(logs);
+            string old = System.IO.Path.Combine(logs, "EventLog__2020_01_02_03_04_05.ace");
+            string recent = System.IO.Path.Combine(logs, "EventLog__2020_01_09_03_04_05.ace");
+            System.IO.File.WriteAllText(old, "");
+            System.IO.File.WriteAllText(recent, "");
+            System.IO.File.SetLastWriteTime(old, DateTime.Now.AddDays(-8));
+            using (new ServerInterfaceForm())
+            {
+                Assert.False(System.IO.File.Exists(old));
+                Assert.True(System.IO.File.Exists(recent));
+            }
+        }
     }
 }
