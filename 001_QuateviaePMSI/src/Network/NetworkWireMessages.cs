@@ -227,20 +227,8 @@ namespace Quatevia.ePMSI.Network
             Fields.Add(new NetworkMessageField("PropertyType", null));
         }
         public NetworkMessagePropertyHeader(SerializationInfo info, StreamingContext context) : base(info, context) { }
-        public int ObjectId
-        {
-            get { return (int)FieldByName("ObjectId").Value; }
-            set { FieldByName("ObjectId").Value = value; }
-        }
-        public string PropertyName
-        {
-            get { return (string)FieldByName("PropertyName").Value; }
-            set { FieldByName("PropertyName").Value = value; }
-        }
-        public Type PropertyType
-        {
-            get { return (Type)FieldByName("PropertyType").Value; }
-            set { FieldByName("PropertyType").Value = value; }
-        }
+        public int ObjectId { get { return (int)FieldByName("ObjectId").Value; } }
+        public string PropertyName { get { return (string)FieldByName("PropertyName").Value; } }
+        public Type PropertyType { get { return (Type)FieldByName("PropertyType").Value; } }
     }
 }
