@@ -48,6 +48,38 @@ namespace Quatevia.ePMSI.Network
             this.Reply(result);
         }
 
+        protected List<NetworkMessageValue> parameters = new List<NetworkMessageValue>();
+        private int parametersCount = -1;
+
+        /// <summary>
+        /// A call: its header first (acceptHeader answers a refusal itself and gives -1, else the
+        /// number of parameters), then each parameter, each but the last acknowledged; the work runs
+        /// once all are in and its result is the reply.
+        /// </summary>
+        protected void ReceiveCall(NetworkMessage _message, Func<NetworkMessage, int> _acceptHeader, Func<object> _work)
+        {
+            if (this.parametersCount < 0)
+            {
+                this.parametersCount = _acceptHeader(_message);
+                if (this.parametersCount < 0)
+                    return;
+                this.Reply(true);
+            }
+            else if (_message is NetworkMessageValue)
+            {
+                this.parameters.Add((NetworkMessageValue)_message);
+                if (this.parameters.Count < this.parametersCount)
+                    this.Reply(true);
+            }
+            else
+            {
+                this.BadMessage(_message, typeof(NetworkMessageValue));
+                return;
+            }
+            if (this.parameters.Count == this.parametersCount)
+                this.ReplyResult(_work);
+        }
+
         protected void BadMessage(NetworkMessage _message, Type _expected)
         {
             this.Abort(new DispatcherException(string.Format(Messages.Dispatcher.DispatcherBadMessageType, this.Name, _expected.Name, _message.GetType().Name)), true);
@@ -58,7 +90,6 @@ namespace Quatevia.ePMSI.Network
     public class NetworkServerMethodCallDialog : NetworkServerDialog
     {
         private NetworkMessageMethodHeader header;
-        private List<NetworkMessageValue> parameters = new List<NetworkMessageValue>();
 
         public NetworkServerMethodCallDialog(NetworkServerDispatcher _dispatcher, int _connexionId)
             : base(_dispatcher, _connexionId)
@@ -68,30 +99,17 @@ namespace Quatevia.ePMSI.Network
 
         public override void Receive(NetworkMessage _message)
         {
-            if (this.header == null)
+            this.ReceiveCall(_message, message =>
             {
-                this.header = _message as NetworkMessageMethodHeader;
+                this.header = message as NetworkMessageMethodHeader;
                 if (this.header == null)
-                    this.BadMessage(_message, typeof(NetworkMessageMethodHeader));
+                    this.BadMessage(message, typeof(NetworkMessageMethodHeader));
                 else if (this.ServerDispatcher.FindMethod(this.ConnectionId, this.header) == null)
                     this.Reply(false);
                 else
-                {
-                    this.Reply(true);
-                    if (this.header.ParametersTypes.ParametersCount == 0)
-                        this.ReplyResult(() => this.ServerDispatcher.CallMethod(this.ConnectionId, this.header, this.parameters));
-                }
-            }
-            else if (!(_message is NetworkMessageValue))
-                this.BadMessage(_message, typeof(NetworkMessageValue));
-            else
-            {
-                this.parameters.Add((NetworkMessageValue)_message);
-                if (this.parameters.Count < this.header.ParametersTypes.ParametersCount)
-                    this.Reply(true);
-                else
-                    this.ReplyResult(() => this.ServerDispatcher.CallMethod(this.ConnectionId, this.header, this.parameters));
-            }
+                    return this.header.ParametersTypes.ParametersCount;
+                return -1;
+            }, () => this.ServerDispatcher.CallMethod(this.ConnectionId, this.header, this.parameters));
         }
     }
 
@@ -99,7 +117,6 @@ namespace Quatevia.ePMSI.Network
     public class NetworkServerObjectInstanciationDialog : NetworkServerDialog
     {
         private NetworkMessageObjectInstanciation instanciation;
-        private List<object> arguments = new List<object>();
 
         public NetworkServerObjectInstanciationDialog(NetworkServerDispatcher _dispatcher, int _connexionId)
             : base(_dispatcher, _connexionId)
@@ -109,30 +126,17 @@ namespace Quatevia.ePMSI.Network
 
         public override void Receive(NetworkMessage _message)
         {
-            if (this.instanciation == null)
+            this.ReceiveCall(_message, message =>
             {
-                this.instanciation = _message as NetworkMessageObjectInstanciation;
+                this.instanciation = message as NetworkMessageObjectInstanciation;
                 if (this.instanciation == null)
-                    this.BadMessage(_message, typeof(NetworkMessageObjectInstanciation));
+                    this.BadMessage(message, typeof(NetworkMessageObjectInstanciation));
                 else if (this.ServerDispatcher.FindConstructor(this.instanciation) == null)
                     this.Reply(false);
                 else
-                {
-                    this.Reply(true);
-                    if (this.instanciation.ConstructorParametersTypes.ParametersCount == 0)
-                        this.ReplyResult(() => this.ServerDispatcher.InstanciateObject(this.ConnectionId, this.instanciation, this.arguments.ToArray()));
-                }
-            }
-            else if (!(_message is NetworkMessageValue))
-                this.BadMessage(_message, typeof(NetworkMessageValue));
-            else
-            {
-                this.arguments.Add(((NetworkMessageValue)_message).Value);
-                if (this.arguments.Count < this.instanciation.ConstructorParametersTypes.ParametersCount)
-                    this.Reply(true);
-                else
-                    this.ReplyResult(() => this.ServerDispatcher.InstanciateObject(this.ConnectionId, this.instanciation, this.arguments.ToArray()));
-            }
+                    return this.instanciation.ConstructorParametersTypes.ParametersCount;
+                return -1;
+            }, () => this.ServerDispatcher.InstanciateObject(this.ConnectionId, this.instanciation, this.parameters.ConvertAll(p => p.Value).ToArray()));
         }
     }
 
