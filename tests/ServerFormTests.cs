@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Quatevia.ePMSI;
 using Quatevia.ePMSI.Network;
 using Quatevia.ePMSI.UI;
 using Xunit;
@@ -61,6 +62,25 @@ namespace Quatevia.Tests
                     Assert.False(form.Listening);
                 }
             }
+        }
+
+        [Fact]
+        public void SavedSettingsComeBackAtTheNextLoad()
+        {
+            string file = System.IO.Path.Combine(TestFolder.Create(), "Server.xml");
+            EPOPServerConfiguration saved = new EPOPServerConfiguration(file)
+            {
+                RunAtStart = false, UsedIPAddress = "127.0.0.1", UsedPort = 4455, UseProxy = true, ProxyHost = "proxy.local", ProxyPort = 8080,
+                UseProxyAutentification = true, ProxyUser = "utilisateur", ProxyPassword = "mot de passe é", AllowAllClients = false, EpmsiURL = "http://127.0.0.1:8080/"
+            };
+            saved.AllowedClients.AddRange(new[] { "10.0.0.1", "10.0.0.2" });
+            saved.SaveToFile();
+
+            EPOPServerConfiguration loaded = new EPOPServerConfiguration(file);
+            loaded.LoadFromFile();
+            Assert.Equal(new object[] { false, "127.0.0.1", 4455, true, "proxy.local", 8080, true, "utilisateur", "mot de passe é", false, "http://127.0.0.1:8080/" },
+                new object[] { loaded.RunAtStart, loaded.UsedIPAddress, loaded.UsedPort, loaded.UseProxy, loaded.ProxyHost, loaded.ProxyPort, loaded.UseProxyAutentification, loaded.ProxyUser, loaded.ProxyPassword, loaded.AllowAllClients, loaded.EpmsiURL });
+            Assert.Equal(new[] { "10.0.0.1", "10.0.0.2" }, loaded.AllowedClients);
         }
 
         [Fact]

@@ -61,10 +61,7 @@ namespace Quatevia.ePMSI.Tools
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public string Decrypt(string data)
 		{
-			string[] array = data.Split(new char[]
-			{
-				'\\'
-			});
+			string[] array = data.Split(new string[] { StringPool.GetString(984) }, StringSplitOptions.None);
 			if (array.Length != 0)
 			{
 				byte[] array2 = new byte[array.Length];
