@@ -60,6 +60,11 @@ namespace Quatevia.Tests
             Archive archive = new Archive { DossierSauvegarde = backups, RepertoireTmp = Path.Combine(folder, "tmp") };
             Assert.EndsWith("123456789.2020.12.b", archive.SearchBackUpFile("123456789", "2020", "12", signature));
             Assert.EndsWith("123456789.2020.12.b", archive.ControlBackUpFile("123456789.2020.12", signature));
+            // Extra files join the signature; with no temp folder they meet the archive's in the fallback one.
+            File.WriteAllText(Path.Combine(own, "supplement.txt"), "en plus");
+            string withExtra = ControlIntegrite.CalculVersion(new[] { "rsa.txt", "rss.txt", "supplement.txt" }.Select(n => Path.Combine(own, n)).ToArray());
+            Archive noTemp = new Archive { DossierSauvegarde = backups, FichiersSupplementCalcSignature = new[] { new FileInfo(Path.Combine(own, "supplement.txt")) } };
+            Assert.EndsWith("123456789.2020.12.b", noTemp.SearchBackUpFile("123456789", "2020", "12", withExtra));
 
             Assert.Equal(EPmsiInfoException.CodErreur.ARCHIVE_NON_TROUVE, Assert.Throws<EPmsiInfoException>(() => archive.SearchBackUpFile("123456789", "2020", "12", "AUTRE")).Code);
             Assert.Equal(EPmsiInfoException.CodErreur.DOSSIER_VIDE, Assert.Throws<EPmsiInfoException>(() => archive.SearchBackUpFile("987654321", "2020", "12", signature)).Code);

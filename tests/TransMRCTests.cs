@@ -87,6 +87,9 @@ namespace Quatevia.Tests
             Assert.Equal(2, backups.Length);
             Assert.Matches(@"^123456789\.2020\.998\.\d{14}\.transMRC\.in\.zip$", backups[0]);
             Assert.Equal(backups[0].Replace(".in.zip", ".out.zip"), backups[1]);
+            using (var outBackup = System.IO.Compression.ZipFile.OpenRead(Path.Combine(Work + "sauvegarde", backups[1])))
+            using (var exported = new StreamReader(outBackup.GetEntry("123456789.2020.998.n99041.txt").Open(), Encoding.Default))
+                Assert.Equal(string.Join(Environment.NewLine, export), exported.ReadToEnd().TrimEnd());
 
             Assert.Equal(Work + "exporter" + Path.DirectorySeparatorChar + "123456789.2020.998.datexp_mrc_ver", Moteur.fichierExport.Replace('\\', Path.DirectorySeparatorChar));
             Basket basket = new Basket();

@@ -175,7 +175,7 @@ namespace Quatevia.ePMSI.UI
         _openFileDialog.CheckFileExists = true;
         _openFileDialog.DefaultExt = "ZIP";
         _openFileDialog.CheckPathExists = true;
-        _openFileDialog.Filter = "Fichiers Zip sécurisés ePMSI (*.ZIP)|*.ZIP";
+        _openFileDialog.Filter = "Fichiers Zip sécurisés ePMSI (*.ZIP)|*.ZIP;*.zip";
         _openFileDialog.Multiselect = false;
         _openFileDialog.Title = "Sélectionnez un fichier à envoyer";
 

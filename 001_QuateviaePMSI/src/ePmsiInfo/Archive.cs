@@ -172,7 +172,7 @@ namespace Quatevia.ePMSI.ePmsiInfo
             // archives.
             if (string.IsNullOrEmpty(dossierTemp) || dossierTemp.Trim() == dossierSauvegarde.Trim())
             {
-                dossierTemp = DossierSauvegarde + "\\Temp_EPMSI";
+                RepertoireTmp = DossierSauvegarde + "Temp_EPMSI";
             }
 
             if (!Directory.Exists(dossierTemp))

@@ -112,7 +112,7 @@ namespace Quatevia.Lets.TransMRC.Metier
 
                 //Copie des fichiers vers les répertoires de travail
                 File.Copy(Moteur.FichierMRCEntree, nomFichierMRCEntree);
-                File.Copy(Moteur.FichierMRCEntree, nomFichierMRCSortie);
+                File.Copy(Moteur.FichierMRCSortie, nomFichierMRCSortie);
                 // Moteur.ficLogMRC must be set before the call, or the copy fails.
                 File.Copy(Moteur.ficLogMRC, nomFichierLog);
 
