@@ -9,6 +9,7 @@ namespace Quatevia.ePMSI.Client
         [STAThread]
         static void Main()
         {
+            Application.EnableVisualStyles();
             Application.Run(new ClientInterfaceForm());
         }
     }

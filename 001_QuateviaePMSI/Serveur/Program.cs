@@ -9,6 +9,7 @@ namespace Quatevia.ePMSI.Serveur
         [STAThread]
         static void Main()
         {
+            Application.EnableVisualStyles();
             Application.Run(new ServerInterfaceForm());
         }
     }

@@ -9,7 +9,14 @@ namespace Quatevia.Lets
         [STAThread]
         static void Main()
         {
+            Application.EnableVisualStyles();
             Init.InitialiserRepTravailSvg();
+            // What .NET Framework does with an error left unhandled in a window's handler; Mono would quit.
+            Application.ThreadException += (sender, e) =>
+            {
+                if (new ThreadExceptionDialog(e.Exception).ShowDialog() == DialogResult.Abort)
+                    Application.Exit();
+            };
             Application.Run(new FrmTransMRC());
         }
     }
