@@ -21,6 +21,13 @@ namespace Quatevia.Tests
             return port;
         }
 
+        /// <summary>A copy of the log's events, taken under the lock the listener's threads write them with.</summary>
+        internal static NetworkEvent[] EventsOf(NetworkEventLog log)
+        {
+            lock (log.Events)
+                return log.Events.ToArray();
+        }
+
         static NetworkServerDispatcher StartServer(bool allowAll, NetworkEventLog log, out int port)
         {
             port = FreePort();
@@ -71,13 +78,13 @@ namespace Quatevia.Tests
                 object remote = Assert.Single(server.InstanciatedObjects).InstanciatedObject;
                 ArrayList values = (ArrayList)typeof(BasketTransmitter).GetField("_Values", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(remote);
                 Assert.Equal(2, values.Count);
-                Assert.Contains(log.Events, e => e.EventType == NetworkEventType.ConnectionOpened && e.EventAddress.StartsWith("127.0.0.1"));
-                Assert.Contains(log.Events, e => e.EventType == NetworkEventType.ObjectInstanciated);
+                Assert.Contains(EventsOf(log), e => e.EventType == NetworkEventType.ConnectionOpened && e.EventAddress.StartsWith("127.0.0.1"));
+                Assert.Contains(EventsOf(log), e => e.EventType == NetworkEventType.ObjectInstanciated);
 
                 client.Close();
                 WaitFor(() => server.InstanciatedObjects.Count == 0);
                 Assert.Empty(server.InstanciatedObjects);
-                Assert.Contains(log.Events, e => e.EventType == NetworkEventType.ObjectReleased);
+                Assert.Contains(EventsOf(log), e => e.EventType == NetworkEventType.ObjectReleased);
             }
             finally
             {
@@ -98,9 +105,9 @@ namespace Quatevia.Tests
             {
                 client.Listen();
                 Assert.ThrowsAny<NetworkException>(() => client.Connect("127.0.0.1", port));
-                WaitFor(() => log.Events.Any(e => e.EventType == NetworkEventType.ConnectionRejected));
-                Assert.Contains(log.Events, e => e.EventType == NetworkEventType.ConnectionRejected);
-                Assert.DoesNotContain(log.Events, e => e.EventType == NetworkEventType.ConnectionOpened);
+                WaitFor(() => EventsOf(log).Any(e => e.EventType == NetworkEventType.ConnectionRejected));
+                Assert.Contains(EventsOf(log), e => e.EventType == NetworkEventType.ConnectionRejected);
+                Assert.DoesNotContain(EventsOf(log), e => e.EventType == NetworkEventType.ConnectionOpened);
             }
             finally
             {

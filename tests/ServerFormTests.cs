@@ -34,10 +34,10 @@ namespace Quatevia.Tests
                     client.Close();
                     NetworkEventLog log = Private.Field<NetworkEventLog>(form, "m_EventLog");
                     DateTime start = DateTime.Now;
-                    while (!log.Events.Any(e => e.EventType == NetworkEventType.ConnectionClosed) && DateTime.Now.Subtract(start).TotalSeconds < 10)
+                    while (!NetworkTests.EventsOf(log).Any(e => e.EventType == NetworkEventType.ConnectionClosed) && DateTime.Now.Subtract(start).TotalSeconds < 10)
                         System.Threading.Thread.Sleep(10);
-                    Assert.Contains(log.Events, e => e.EventType == NetworkEventType.ConnectionOpened && e.EventAddress.StartsWith("127.0.0.1"));
-                    Assert.Contains(log.Events, e => e.EventType == NetworkEventType.ConnectionClosed);
+                    Assert.Contains(NetworkTests.EventsOf(log), e => e.EventType == NetworkEventType.ConnectionOpened && e.EventAddress.StartsWith("127.0.0.1"));
+                    Assert.Contains(NetworkTests.EventsOf(log), e => e.EventType == NetworkEventType.ConnectionClosed);
                 }
                 finally
                 {
