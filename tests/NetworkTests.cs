@@ -117,6 +117,43 @@ namespace Quatevia.Tests
         }
 
         [Fact]
+        public void ServerHandlerRefusalStopsTheCreation()
+        {
+            int port;
+            NetworkServerDispatcher server = StartServer(true, null, out port);
+            server.ObjectInstanciated += (s, e) => e.Allow = false;
+            NetworkClientDispatcher client = new NetworkClientDispatcher();
+            try
+            {
+                client.Listen();
+                int id = client.Connect("127.0.0.1", port);
+                Assert.Throws<DispatcherException>(() => new BasketTransmitterProxy(client, id));
+                Assert.Empty(server.InstanciatedObjects);
+            }
+            finally
+            {
+                client.Close();
+                server.Close();
+            }
+        }
+
+        public class Echo
+        {
+            public string Describe(object value) { return "reçu " + value; }
+        }
+
+        interface IEcho { string Describe(string value); }
+
+        [Fact]
+        public void MethodTakingABaseTypeIsCalledWithADerivedArgument()
+        {
+            NetworkServerDispatcher server = new NetworkServerDispatcher();
+            server.InstanciatedObjects.Add(new NetworkServerInstanciatedObject(0, 1, new Echo()));
+            NetworkMessageMethodHeader header = new NetworkMessageMethodHeader(1, typeof(IEcho).GetMethod("Describe"));
+            Assert.Equal("reçu texte", server.CallMethod(0, header, new System.Collections.Generic.List<NetworkMessageValue> { new NetworkMessageValue("texte") }));
+        }
+
+        [Fact]
         public void ExceptionThrownOnServerComesBackToClient()
         {
             string defaultUrl = BasketTransmitter.DefaultUrl;
@@ -177,6 +214,12 @@ namespace Quatevia.Tests
                     proxy.Clear();
                     proxy.Add("user", "utilisateur");
                     Assert.StartsWith("ERREUR champ manquant : password", proxy.TransmitData(true));
+
+                    // An empty file has no data part: the relay answers an error instead of falling over.
+                    string empty = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(file), "vide.txt");
+                    System.IO.File.WriteAllText(empty, "");
+                    Assert.ThrowsAny<NetworkException>(() => proxy.Add("fichier", new System.IO.FileInfo(empty)));
+                    Assert.Equal("Hello World", proxy.HelloWorld("encore"));
                 }
                 finally
                 {

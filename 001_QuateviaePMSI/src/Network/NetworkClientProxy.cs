@@ -136,9 +136,9 @@ namespace Quatevia.ePMSI.Network
 				}
 				else
 				{
-					// Local lookup is by name only, so overloaded methods make GetMethod throw an
-					// ambiguity exception.
-					methodInfo = this.localObject.GetType().GetMethod(method.Name);
+					// Local lookup is by name and parameter types, so an overload is found as the
+					// proxy method declares it.
+					methodInfo = this.localObject.GetType().GetMethod(method.Name, Array.ConvertAll(method.GetParameters(), p => p.ParameterType));
 					if (methodInfo == null)
 						throw new DispatcherException(String.Format("Méthode {0} ({1}) introuvable sur l'objet local.", method.Name, method.MemberType));
 					try

@@ -18,6 +18,7 @@ namespace Quatevia.ePMSI.Network
         private string remoteIPAdress;
         private byte[] receptionBuffer;
         private byte[] cryptBuffer;
+        private readonly object socketLock = new object();
         private byte[] pendingCipher = new byte[0];
         private byte[] pendingData = new byte[0];
         protected List<ISerializable> unsendedQueue;
@@ -128,6 +129,8 @@ namespace Quatevia.ePMSI.Network
                                 memoryStream.Close();
                                 byte[] sendBuffer;
                                 int size;
+                                lock (this.socketLock) // during a file the receive callback's acknowledgments are written beside it
+                                {
                                 if (this.transmissionRsa == null)
                                 {
                                     sendBuffer = serialized;
@@ -139,6 +142,7 @@ namespace Quatevia.ePMSI.Network
                                     size = this.transmissionRsa.Encrypt(serialized, 0, serialized.Length, this.cryptBuffer);
                                 }
                                 this.socket.Send(sendBuffer, size, SocketFlags.None);
+                                }
                                 if (packetId > 0)
                                 {
                                     while (this.Connected && this.lastAcknowledgedId < packetId)
@@ -209,14 +213,15 @@ namespace Quatevia.ePMSI.Network
                             byte[] cipher = NetworkConnection.Join(this.pendingCipher, this.ReceptionBuffer, length);
                             int whole = cipher.Length - cipher.Length % this.transmissionRsa.EncryptedBlockSize;
                             this.pendingCipher = Library.GetByteArrayRange(cipher, whole, cipher.Length - whole);
-                            buffer = this.cryptBuffer;
-                            length = this.transmissionRsa.Decrypt(cipher, 0, whole, this.cryptBuffer);
+                            // Its own buffer: cryptBuffer belongs to the sending thread.
+                            buffer = new byte[whole];
+                            length = this.transmissionRsa.Decrypt(cipher, 0, whole, buffer);
                         }
                         // A message may span several reads, and several messages may come in one read.
                         buffer = NetworkConnection.Join(this.pendingData, buffer, length);
                         length = buffer.Length;
                         MemoryStream memoryStream = new MemoryStream(buffer, 0, length, false);
-                        BinaryFormatter binaryFormatter = new BinaryFormatter();
+                        BinaryFormatter binaryFormatter = new BinaryFormatter { Binder = new NetworkSerializationBinder() };
                         long messageStart = 0;
                         try
                         {
@@ -289,6 +294,12 @@ namespace Quatevia.ePMSI.Network
                           this.ReceiveFile((_data as NetworkMessageFileSend).Buffer, (_data as NetworkMessageFileSend).BufferLength);
                         else
                           this.AssigneReceivedData(_data);
+                    }
+                    catch (NetworkException ex) when (this.Connected)
+                    {
+                        // A file message that cannot be handled (a file end with no data, a write that fails)
+                        // goes back to the peer as the deserialization error does, not out of this callback.
+                        this.Send(new NetworkMessageValue((object)ex));
                     }
                     finally
                     {
@@ -531,6 +542,8 @@ namespace Quatevia.ePMSI.Network
             this.receptionBuffer = (byte[])null;
             this.cryptBuffer = (byte[])null;
           }
+          else if (this.socket != null)
+            this.socket.Close(); // already disconnected by the peer: the handle is still released
           this.socket = (Socket)null;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -542,6 +555,11 @@ namespace Quatevia.ePMSI.Network
             if (this.closed != null)
                 this.closed((object)this, new NetworkConnectionEventArgs(this));
             this.SocketShutDown();
+            if (this.receivingFileStream != null) // a file cut off by the close
+            {
+                this.receivingFileStream.Close();
+                this.receivingFileStream = (FileStream)null;
+            }
             this.ConnectionStateChange(NetworkConnectionState.Closed);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -133,8 +133,7 @@ namespace Quatevia.ePMSI.Network
                 foreach (ParameterInfo lParameterInfo in lParametersInfo)
                 {
                   // The match uses IsAssignableFrom, so a method taking a base type or interface
-                  // is accepted for a derived argument type. CallMethod later demands exact
-                  // equality, so such a match is found here and then rejected there.
+                  // is accepted for a derived argument type; CallMethod checks it the same way.
                   if (!(lParameterInfo.ParameterType.IsAssignableFrom(_methodHeader.ParametersTypes.ParameterType(i))))
                   {
                     lFound = false;
@@ -321,7 +320,7 @@ namespace Quatevia.ePMSI.Network
       for (int i = 0; i < _methodHeader.ParametersTypes.ParametersCount; i++)
       {
         // Vérification de correspondance entre paramètres et entête
-        if (!(_methodHeader.ParametersTypes.ParameterType(i).Equals(lParametersInfo[i].ParameterType)))
+        if (!(lParametersInfo[i].ParameterType.IsAssignableFrom(_methodHeader.ParametersTypes.ParameterType(i))))
         {
           throw new DispatcherException(String.Format("Paramètre {0} ({1}) de la méthode {2} de l\'objet {3} ne correspond pas à celui du message", i, lParametersInfo[i].Name, _methodHeader.MethodName, _methodHeader.ObjectId));
         }
@@ -381,7 +380,7 @@ namespace Quatevia.ePMSI.Network
       }
 
       // Si le type de la valeur correspond dont on peut caster la valeur dans le même type que la propriété
-      if (lPropertyInfo.PropertyType.IsAssignableFrom(_propertyValue.Value.GetType()))
+      if ((_propertyValue.Value == null) || lPropertyInfo.PropertyType.IsAssignableFrom(_propertyValue.Value.GetType()))
       {
         // Si la propriété peut être écrite
         if (lPropertyInfo.CanWrite)
@@ -414,8 +413,8 @@ namespace Quatevia.ePMSI.Network
       {
         // Déclenche l'événement 
         NetworkObjectInstantiationEventArgs lEvent = new NetworkObjectInstantiationEventArgs(listener.ConnectionById(_connectionId), _objectInstanciation.TypeName, lInstanciableType);
-        // When Allow is false the type found above is kept, so a refusal only skips the handler's
-        // overrides and does not block creation of a listed type.
+        // When Allow is false the type is dropped, so the creation is refused below even for a
+        // listed type.
         moObjectInstanciated(this, lEvent);
 
         // Si acceptation de l'événement
@@ -432,6 +431,8 @@ namespace Quatevia.ePMSI.Network
             lInstanciableType = lEvent.ObjectType;
           }
         }
+        else
+          lInstanciableType = null;
       }
 
       // Si le type n'est pas trouvé et l'objet n'a pas été construit

@@ -76,8 +76,8 @@ namespace Quatevia.ePMSI.Tools
 			if (src.Length == 0 || srcLength == 0 || this.rsa == null)
 				return 0;
 
-			int BlocksCount = (src.Length / this.BlockSize);
-			if (src.Length % this.BlockSize > 0)
+			int BlocksCount = (srcLength / this.BlockSize);
+			if (srcLength % this.BlockSize > 0)
 				BlocksCount++;
 
 			int dstLength = BlocksCount * this.KeySizeInBytes;
@@ -89,7 +89,7 @@ namespace Quatevia.ePMSI.Tools
 			int outPos = 0;
 			while (count < BlocksCount)
 			{
-				Library.CopyByteArray(this.rsa.Encrypt(Library.GetByteArrayRange(src, pos, this.BlockSize), false), 0, dst, outPos, this.KeySizeInBytes);
+				Library.CopyByteArray(this.rsa.Encrypt(Library.GetByteArrayRange(src, pos, Math.Min(this.BlockSize, srcOffset + srcLength - pos)), false), 0, dst, outPos, this.KeySizeInBytes);
 				count++;
 				pos += this.BlockSize;
 				outPos += this.KeySizeInBytes;
