@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
 using System.Xml.Linq;
 using Quatevia.ePMSI;
 using Quatevia.ePMSI.Network;
@@ -165,12 +169,85 @@ namespace Quatevia.Tests
                 if (parts > 1)
                     Assert.Equal(new[] { "TransMRC 1.0.2020.998-partie.0.epop.zip", "TransMRC 1.0.2020.998-partie.1.epop.zip" }, stored);
 
+                // Connected to the relay server, the basket sends to the platform's default address.
+                string defaultUrl = BasketTransmitter.DefaultUrl;
+                BasketTransmitter.DefaultUrl = epmsi.Url;
+                int port;
+                NetworkServerDispatcher relay = NetworkTests.StartServer(true, null, out port);
+                try
+                {
+                    events.Clear();
+                    basket.Connect("127.0.0.1", port, "utilisateur", "secret", false);
+                    Assert.True(basket.TransmitPanier());
+                    Assert.Equal(BasketProgressionType.Done, events.Last().MessageType);
+                }
+                finally
+                {
+                    basket.Disconnect();
+                    relay.Close();
+                    BasketTransmitter.DefaultUrl = defaultUrl;
+                }
+
                 // Refused by the platform: no user.
                 events.Clear();
                 basket.Connect(epmsi.Url, "", "secret", false, "", 0, false, "", "");
                 Assert.False(basket.TransmitPanier());
                 Assert.Equal(BasketProgressionType.Error, events.Last().MessageType);
                 Assert.Contains("Champ manquant ou vide : user", events.Last().Description);
+            }
+        }
+
+        [Fact]
+        public void BasketSendsTheRestOfAFileAgainAfterAPartMeetsANetworkError()
+        {
+            byte[] data = new byte[10300000];
+            new Random(2).NextBytes(data);
+            string path = BuildArchive(TestFolder.Create(), "123456789", data);
+            string url = "http://127.0.0.1:" + NetworkTests.FreePort() + "/";
+            HttpListener platform = new HttpListener();
+            platform.Prefixes.Add(url);
+            platform.Start();
+            List<string> received = new List<string>();
+            int partCalls = 0;
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerContext call = platform.GetContext();
+                        string body = new StreamReader(call.Request.InputStream, Encoding.GetEncoding("ISO-8859-1")).ReadToEnd();
+                        if (call.Request.Url.AbsolutePath.EndsWith("transmitFilesPmsi"))
+                        {
+                            if (++partCalls == 2)
+                            {
+                                call.Response.ContentLength64 = 100; // the second part's first try meets a cut connection
+                                call.Response.OutputStream.Write(new byte[10], 0, 10);
+                                call.Response.Abort();
+                                continue;
+                            }
+                            received.Add(Regex.Match(body, "filename=\"?([^\"\r\n;]+)").Groups[1].Value);
+                        }
+                        byte[] reply = Encoding.UTF8.GetBytes("{\"success\":true,\"messages\":[\"ok\"]}");
+                        call.Response.ContentType = "application/json";
+                        call.Response.OutputStream.Write(reply, 0, reply.Length);
+                        call.Response.Close();
+                    }
+                }
+                catch (HttpListenerException) { }
+                catch (ObjectDisposedException) { }
+            }) { IsBackground = true }.Start();
+            try
+            {
+                Basket basket = new Basket();
+                basket.AddFile(path);
+                basket.Connect(url, "utilisateur", "secret", false, "", 0, false, "", "");
+                Assert.True(basket.TransmitPanier());
+                Assert.Equal(new[] { "-partie.0.", "-partie.1.", "-partie.2." }, received.Select(n => Regex.Match(n, "-partie\\.\\d\\.").Value).ToArray());
+            }
+            finally
+            {
+                platform.Stop();
             }
         }
     }

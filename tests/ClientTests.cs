@@ -37,8 +37,9 @@ namespace Quatevia.Tests
                 Assert.Equal("MRC", rows[1].Cells[1].Value);
                 Assert.Equal(new FileInfo(second).Length, Convert.ToInt64(rows[1].Cells[2].Value));
 
-                // "Supprimer" removes the selected row's file.
-                grid.CurrentCell = rows[0].Cells[0];
+                // "Supprimer" removes the selected row's file, also once the grid is sorted.
+                grid.Sort(grid.Columns[0], System.ComponentModel.ListSortDirection.Descending);
+                grid.CurrentCell = grid.Rows[1].Cells[0];
                 int id = (int)typeof(ClientInterface).GetMethod("RemoveFillId", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(client, null);
                 client.RemoveFromBasket(id);
                 Assert.Equal("987654321.zip", grid.Rows[0].Cells[0].Value);
@@ -95,6 +96,35 @@ namespace Quatevia.Tests
                 }
                 Assert.Contains("Fin de la transmission du panier !", shown);
                 Assert.Single(Directory.GetFiles(Path.Combine(epmsi.Store, "123456789.MRC.2020.998"), "*.epop.zip"));
+            }
+        }
+
+        [Fact]
+        public void ProxySettingsGiveTheProxyToUse()
+        {
+            // A proxy host given with its scheme, on port 80 too.
+            Assert.Equal(new Uri("http://proxy.local/"), Quatevia.ePMSI.Tools.Library.CreateProxy(true, "http://proxy.local", 80, false, "", "").Address);
+
+            // Taken from the system: none when the destination is reached directly, else its host and port apart.
+            string[] names = { "http_proxy", "HTTP_PROXY" };
+            string[] saved = names.Select(Environment.GetEnvironmentVariable).ToArray();
+            try
+            {
+                foreach (string name in names)
+                    Environment.SetEnvironmentVariable(name, null);
+                EPOPClientConfiguration configuration = new EPOPClientConfiguration(Path.Combine(TestFolder.Create(), "epopclient.conf"));
+                configuration.ChargerAvecProxySystem();
+                Assert.False(configuration.UseProxy);
+                Environment.SetEnvironmentVariable("http_proxy", "http://proxy.local:3128");
+                configuration.ChargerAvecProxySystem();
+                Assert.True(configuration.UseProxy);
+                Assert.Equal("proxy.local", configuration.ProxyHost);
+                Assert.Equal(3128, configuration.ProxyPort);
+            }
+            finally
+            {
+                for (int i = 0; i < names.Length; i++)
+                    Environment.SetEnvironmentVariable(names[i], saved[i]);
             }
         }
     }

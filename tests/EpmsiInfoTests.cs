@@ -65,6 +65,14 @@ namespace Quatevia.Tests
             string withExtra = ControlIntegrite.CalculVersion(new[] { "rsa.txt", "rss.txt", "supplement.txt" }.Select(n => Path.Combine(own, n)).ToArray());
             Archive noTemp = new Archive { DossierSauvegarde = backups, FichiersSupplementCalcSignature = new[] { new FileInfo(Path.Combine(own, "supplement.txt")) } };
             Assert.EndsWith("123456789.2020.12.b", noTemp.SearchBackUpFile("123456789", "2020", "12", withExtra));
+            // With an empty filter list every unpacked file is signed, the .pdf too.
+            string unfiltered = Path.Combine(folder, "tous");
+            Directory.CreateDirectory(unfiltered);
+            foreach (string[] file in new[] { new[] { "notes.pdf", "ignoré" }, new[] { "rsa.txt", "premier" }, new[] { "rss.txt", "rss premier" } })
+                File.WriteAllText(Path.Combine(unfiltered, file[0]), file[1]);
+            string withPdf = ControlIntegrite.CalculVersion(new[] { "notes.pdf", "rsa.txt", "rss.txt" }.Select(n => Path.Combine(unfiltered, n)).ToArray());
+            Archive noFilter = new Archive { DossierSauvegarde = backups, RepertoireTmp = Path.Combine(folder, "tmp"), ExtensionsFiltrees = new string[0] };
+            Assert.EndsWith("123456789.2020.12.a", noFilter.SearchBackUpFile("123456789", "2020", "12", withPdf));
 
             Assert.Equal(EPmsiInfoException.CodErreur.ARCHIVE_NON_TROUVE, Assert.Throws<EPmsiInfoException>(() => archive.SearchBackUpFile("123456789", "2020", "12", "AUTRE")).Code);
             Assert.Equal(EPmsiInfoException.CodErreur.DOSSIER_VIDE, Assert.Throws<EPmsiInfoException>(() => archive.SearchBackUpFile("987654321", "2020", "12", signature)).Code);

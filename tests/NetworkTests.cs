@@ -28,7 +28,7 @@ namespace Quatevia.Tests
                 return log.Events.ToArray();
         }
 
-        static NetworkServerDispatcher StartServer(bool allowAll, NetworkEventLog log, out int port)
+        internal static NetworkServerDispatcher StartServer(bool allowAll, NetworkEventLog log, out int port)
         {
             port = FreePort();
             NetworkServerDispatcher server = new NetworkServerDispatcher();

@@ -56,12 +56,12 @@ namespace Quatevia.ePMSI {
 
     /// <summary>
     /// Each basket gets its own working folder under the application data folder, named after a
-    /// fresh temporary file name, so two baskets never share working files.
+    /// fresh random file name, so two baskets never share working files.
     /// </summary>
     public Basket() {
       this.temporaryPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
       if (!this.temporaryPath.EndsWith(@"\")) this.temporaryPath = this.temporaryPath + @"\";
-      this.temporaryPath = this.temporaryPath + @"QUATEVIA\" + Path.GetFileName(Path.GetTempFileName());
+      this.temporaryPath = this.temporaryPath + @"QUATEVIA\" + Path.GetRandomFileName();
       this.temporaryFolderPath = this.temporaryPath + @"\Temporaire";
       this.temporaryActiviteFolderPath = this.temporaryPath + @"\TemporaireActivite";
     }
@@ -75,7 +75,7 @@ namespace Quatevia.ePMSI {
       else
         this.temporaryPath = temporaryPath;
       if (!this.temporaryPath.EndsWith(@"\")) this.temporaryPath = this.temporaryPath + @"\";
-      this.temporaryPath = this.temporaryPath + @"QUATEVIA\" + Path.GetFileName(Path.GetTempFileName());
+      this.temporaryPath = this.temporaryPath + @"QUATEVIA\" + Path.GetRandomFileName();
       this.temporaryFolderPath = this.temporaryPath + @"\Temporaire";
       this.temporaryActiviteFolderPath = this.temporaryPath + @"\TemporaireActivite";
     }
@@ -299,8 +299,8 @@ namespace Quatevia.ePMSI {
         if (basketFileDesc.SignatureFichier != ControlIntegrite.CalculHashFile(basketFileDesc.FilePath))
           throw new BasketException("'" + basketFileDesc.FilePath + "' has been modified !");
       }
-      // Refuses a target path that starts with the assembly file path.
-      if (basketPath.StartsWith(Assembly.GetAssembly(typeof(Basket)).Location.TrimEnd('\\')))
+      // Refuses a target path inside the assembly's folder.
+      if (basketPath.StartsWith(Path.GetDirectoryName(Assembly.GetAssembly(typeof(Basket)).Location)))
         throw new BasketException("Vous ne pouvez pas exporter l'utilitaire l'intérieur de son répertoire");
 
       try {
@@ -338,7 +338,7 @@ namespace Quatevia.ePMSI {
 
     // méthode asynchrone d'envoi de requete et de recup des données
     private async Task<ResultReponseJson> TransmitFileAsync(BasketFileDesc fileDesc) {
-      string url = this.transmitter.Url + (this.transmitter.Url.EndsWith("/") ? "" : "/") + "transmitPmsi";
+      string url = this.Url + (this.Url.EndsWith("/") ? "" : "/") + "transmitPmsi";
       // Forces TLS 1.2 for every connection made through ServicePointManager in the process, not
       // only this request.
       ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
@@ -470,18 +470,19 @@ namespace Quatevia.ePMSI {
             Stopwatch watcher = null;
 
             // Risque d'erreur selon le débit ou la charge du serveur : 3 essais, puis on demande s'il faut retenter.
-            string url0 = this.transmitter.Url;
-            string url = url0 + (this.transmitter.Url.EndsWith("/") ? "" : "/") + "transmitFilesPmsi";
+            string url0 = this.Url;
+            string url = url0 + (this.Url.EndsWith("/") ? "" : "/") + "transmitFilesPmsi";
             ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
             int nbRessais = 3;
             bool refairTransfert = false;
             int compteurTransmission = 0;
             int compteurJourRecommence = 0;
             ResultReponseJson status = reponseInitialeServeur;
-            // The loop exits when refairTransfert becomes true: either a pass over all parts
-            // succeeded, or compteurTransmission has gone past nbRessais. With nbRessais = 3,
-            // passes 1 to 3 leave it false and a fourth pass sets it true before trying, so that
-            // pass is the last unless the user asks for another round.
+            // The loop exits when refairTransfert becomes true: either a pass over the parts not
+            // yet accepted succeeded, or compteurTransmission has gone past nbRessais. With
+            // nbRessais = 3, passes 1 to 3 leave it false and a fourth pass sets it true before
+            // trying, so that pass is the last unless the user asks for another round. A pass
+            // starts again at the first part the server has not accepted.
             while (refairTransfert == false) {
               compteurTransmission++;
               refairTransfert = (compteurTransmission > nbRessais);
@@ -496,7 +497,7 @@ namespace Quatevia.ePMSI {
                   httpClient.Timeout = new TimeSpan(0, 3, 0);
 
                   // les parametres sont transmis via la variable MultipartFormDataContent
-                  foreach (FileInfo extractedFile in extractedFiles) {
+                  foreach (FileInfo extractedFile in extractedFiles.GetRange(fileNumber - 1, count - fileNumber + 1)) {
                     watcher = Stopwatch.StartNew();
 
                     MultipartFormDataContent requestContent = new MultipartFormDataContent();
@@ -523,6 +524,7 @@ namespace Quatevia.ePMSI {
                     requestContent.Add(stepPmsi);
 
                     if (TestCancelNeeded()) {
+                      requestContent.Dispose(); // closes the part file
                       return false;
                     }
 
@@ -543,7 +545,8 @@ namespace Quatevia.ePMSI {
                         if (status.Success) {
                           OnProgression(BasketProgressionType.Information, "    ..fichier n°" + fileNumber + " sur " + extractedFiles.Count + " transmis :  validé en " + (int)watcher.Elapsed.TotalSeconds + " seconde(s)", "");
                           // Setting this on success ends the while loop after the foreach, so a
-                          // pass where every part is accepted is never repeated.
+                          // pass where every part is accepted is never repeated; a part that fails
+                          // later in the pass sets it back.
                           refairTransfert = true;
                           // Only the server text for the last part is kept; it becomes the message
                           // of the Done event when the whole basket has been sent.
@@ -568,6 +571,7 @@ namespace Quatevia.ePMSI {
                   // The shown attempt number adds the earlier rounds the user restarted, for
                   // example the second try of the second round shows 2 + 1 * 3 = 5.
                   OnProgression(BasketProgressionType.Information, "    ..fichier n°" + fileNumber + " sur " + extractedFiles.Count + " refusé ! Essai n°" + (compteurTransmission + compteurJourRecommence * nbRessais) + " " + Ex.Message, "");
+                  refairTransfert = (compteurTransmission > nbRessais);
                 }
                 if (TestCancelNeeded()) {
                   return false; // pour pouvoir annuler la resoumission si problème
@@ -726,6 +730,14 @@ namespace Quatevia.ePMSI {
     /// Prefers the direct transmitter, then the proxy set by the socket Connect. With neither, a
     /// default transmitter is created and kept for later calls.
     /// </summary>
+    /// <summary>
+    /// The platform's address: the direct transmitter's, else (connected to the relay server) the
+    /// default one.
+    /// </summary>
+    private string Url {
+      get { return (this.transmitter != null) ? this.transmitter.Url : BasketTransmitter.DefaultUrl; }
+    }
+
     public IBasketTransmitterInterface Transmitter {
       get {
         if (this.transmitter == null) {

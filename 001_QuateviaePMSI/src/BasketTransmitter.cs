@@ -196,7 +196,7 @@ namespace Quatevia.ePMSI
             }
             else
             {
-                Request.ContentType = "application/json";
+                Request.ContentType = "application/x-www-form-urlencoded";
             }
 
             // The buffer and the first-parameter flag are reset so that calling TransmitData again
@@ -221,22 +221,28 @@ namespace Quatevia.ePMSI
             Request.ContentLength = _SendBytes.Length;
             //Writing The Form Data To The Request
 
-            Request.GetRequestStream().Write(_SendBytes, 0, _SendBytes.Length);
+            using (Stream requestStream = Request.GetRequestStream())
+                requestStream.Write(_SendBytes, 0, _SendBytes.Length);
             HttpWebResponse httpWebResponse = (HttpWebResponse)this.Request.GetResponse();
             Stream stream = httpWebResponse.GetResponseStream();
             // The response is read in 512-byte chunks until Read returns 0, which marks the end of
             // the stream.
             byte[] binBuffer = new byte[512]; // on lit le flux par paquet de 512 octests
-            int numberredOfByteRead = stream.Read(binBuffer, 0, 512); // On lit le premier paquet de 512 octets
             string stringRecept = string.Empty;
+            try
+            {
+            int numberredOfByteRead = stream.Read(binBuffer, 0, 512); // On lit le premier paquet de 512 octets
             while (numberredOfByteRead > 0) // Tant qu'il y a encore des octets dans le flux 
             {
                 stringRecept += Encoding.Default.GetString(binBuffer, 0, numberredOfByteRead);
                 numberredOfByteRead = stream.Read(binBuffer, 0, 512);
             }
-
+            }
+            finally // a read that fails still releases the connection
+            {
             stream.Close();
             httpWebResponse.Close();
+            }
 
             //Release the HttpWebRequest
             Request.Abort();
@@ -390,7 +396,8 @@ namespace Quatevia.ePMSI
                 // The whole file is copied into the in-memory body before sending, so memory use
                 // grows with the file size.
                 byte[] _SendBuffer = new byte[4096];
-                FileStream fs = fileInfo.OpenRead();
+                using (FileStream fs = fileInfo.OpenRead())
+                {
                 int bytesRead = fs.Read(_SendBuffer, 0, 4096);
                 while (bytesRead > 0)
                 {
@@ -401,7 +408,7 @@ namespace Quatevia.ePMSI
                     AppendBytes(ref _SendBytes, chunk);
                     bytesRead = fs.Read(_SendBuffer, 0, 4096);
                 }
-                fs.Close();
+                }
                 AppendBytes(ref _SendBytes, _ASCIIencodage.GetBytes("\r\n"));
                 return;
             }

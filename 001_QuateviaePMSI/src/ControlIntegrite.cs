@@ -51,7 +51,7 @@ namespace Quatevia.ePMSI
                     fsFileCible = null;
                     try
                     {
-                        fsFileCible = new FileStream(sFilesPath[i], FileMode.Open);
+                        fsFileCible = new FileStream(sFilesPath[i], FileMode.Open, FileAccess.Read);
                         // Each file is read in one Read call into a buffer sized to its full
                         // length, so the whole file is held in memory at once.
                         byte[] aTable = new byte[fsFileCible.Length];
@@ -81,10 +81,6 @@ namespace Quatevia.ePMSI
             }
             finally
             {
-                if (tfcCollecteTemporaire != null)
-                {
-                    tfcCollecteTemporaire.Delete();
-                }
                 if (fsTmp != null)
                 {
                     fsTmp.Close();
@@ -92,6 +88,11 @@ namespace Quatevia.ePMSI
                 if (fsFileCible != null)
                 {
                     fsFileCible.Close();
+                }
+                // Deleted once closed, or the file stays behind.
+                if (tfcCollecteTemporaire != null)
+                {
+                    tfcCollecteTemporaire.Delete();
                 }
             }
         }
@@ -280,13 +281,14 @@ namespace Quatevia.ePMSI
             }
             finally
             {
-                if (tfcCollecteTemporaire != null)
-                {
-                    tfcCollecteTemporaire.Delete();
-                }
                 if (swFichierSortie != null)
                 {
                     swFichierSortie.Close();
+                }
+                // Deleted once closed, or the file stays behind.
+                if (tfcCollecteTemporaire != null)
+                {
+                    tfcCollecteTemporaire.Delete();
                 }
             }
         }

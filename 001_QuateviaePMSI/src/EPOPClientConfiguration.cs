@@ -135,6 +135,7 @@ namespace Quatevia.ePMSI
             // en cas de non existence du fichier on charge par défaut
             if (File.Exists(_mFileName))
             {
+                XmlTextReader txtReader = null;
                 try
                 {
                     // si Directory n'existe pas on le crée
@@ -144,7 +145,7 @@ namespace Quatevia.ePMSI
                     }
 
                     // on fait la lecture du fichier
-                    XmlTextReader txtReader = new XmlTextReader(_mFileName);
+                    txtReader = new XmlTextReader(_mFileName);
                     // With no resolver, DTDs and external entities named in the file are not
                     // fetched while it is read.
                     txtReader.XmlResolver = null;
@@ -219,8 +220,10 @@ namespace Quatevia.ePMSI
                 }
                 catch (Exception e)
                 {
-                    // Any read or decrypt failure resets every setting to its default before
-                    // rethrowing, so the caller never sees a half-loaded configuration.
+                    // Any read or decrypt failure closes the file and resets every setting to its
+                    // default before rethrowing, so the caller never sees a half-loaded configuration.
+                    if (txtReader != null)
+                        txtReader.Close();
                     this.LoadDefault();
                     throw e;
                 }
@@ -424,13 +427,13 @@ namespace Quatevia.ePMSI
             System.Net.WebRequest.DefaultWebProxy.Credentials = System.Net.CredentialCache.DefaultCredentials;
             var proxy = System.Net.WebRequest.GetSystemWebProxy();
 
-            if (proxy == null) return;
-            // When the destination bypasses the proxy, GetProxy returns the destination URI
-            // itself, and its host and port are still stored as the proxy below.
+            // No proxy is stored when the destination bypasses it (GetProxy would give the
+            // destination itself).
+            if (proxy == null || proxy.IsBypassed(new Uri("https://server.example:8236"))) return;
             var proxyURI = proxy.GetProxy(new Uri("https://server.example:8236"));
 
             UseProxy = true;
-            ProxyHost = proxyURI.AbsoluteUri.TrimEnd('/').TrimEnd('\\').Replace("http://" + proxyURI.Port.ToString(), "");
+            ProxyHost = proxyURI.AbsoluteUri.TrimEnd('/').TrimEnd('\\').Replace("http://", "").Replace(":" + proxyURI.Port.ToString(), "");
             ProxyPort = proxyURI.Port;
             if (System.Net.WebRequest.DefaultWebProxy.Credentials == null) return;
             var creds = System.Net.WebRequest.DefaultWebProxy.Credentials.GetCredential(new Uri("https://server.example:8236"), "Basic"); 

@@ -38,13 +38,15 @@ namespace Quatevia.ePMSI
 		{
 			if (File.Exists(this.fileName))
 			{
+				XmlTextReader xmlTextReader = null;
 				try
 				{
+					this.allowedClients.Clear(); // a reload reads the list again
 					if (!Directory.Exists(Path.GetDirectoryName(this.fileName)))
 					{
 						Directory.CreateDirectory(Path.GetDirectoryName(this.fileName));
 					}
-					XmlTextReader xmlTextReader = new XmlTextReader(this.fileName);
+					xmlTextReader = new XmlTextReader(this.fileName);
 					xmlTextReader.DtdProcessing = DtdProcessing.Prohibit;
 					if (xmlTextReader.Read())
 					{
@@ -134,6 +136,8 @@ namespace Quatevia.ePMSI
 				}
 				catch (Exception ex)
 				{
+					if (xmlTextReader != null)
+						xmlTextReader.Close();
 					this.LoadDefault();
 					throw ex;
 				}

@@ -58,7 +58,7 @@ namespace Quatevia.ePMSI
             if (val.Trim().ToUpper().StartsWith("OK"))
             {
                 retour.Success = true;
-                val = val.Substring(2).TrimStart(new char[] { '\r', '\n' });
+                val = val.TrimStart().Substring(2).TrimStart(new char[] { '\r', '\n' });
                 retour.Messages = new string[] { val };
             }
             else

@@ -656,6 +656,7 @@ namespace Quatevia.ePMSI
                 // basket must be extracted again on the next line. These two calls cannot swap
                 // places.
                 recupereInfosArchive(sFileArchivePanier); // récupère les infos du panier
+                SignaturePOP = sSignaturePOP; // the descriptions written below carry the given signature
 
                 ZipFile.ExtractToDirectory(sFileArchivePanier, m_RepertoireTemporaire);
 

@@ -213,6 +213,7 @@ namespace Quatevia.ePMSI.Connect_ePASS
 				string text = UrlServiceControlePlage();
 				ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 				EPOPClientConfiguration ePOPClientConfiguration = new EPOPClientConfiguration();
+				ePOPClientConfiguration.LoadFromFile();
 				HttpClientHandler httpClientHandler = new HttpClientHandler
 				{
 					Proxy = Quatevia.ePMSI.Tools.Library.CreateProxy(ePOPClientConfiguration.UseProxy, ePOPClientConfiguration.ProxyHost, ePOPClientConfiguration.ProxyPort, ePOPClientConfiguration.UseProxyAutentification, ePOPClientConfiguration.ProxyUser, ePOPClientConfiguration.ProxyPassword),
@@ -503,6 +504,10 @@ namespace Quatevia.ePMSI.Connect_ePASS
 			catch (PingException)
 			{
 				return false;
+			}
+			finally
+			{
+				ping.Dispose();
 			}
 		}
 

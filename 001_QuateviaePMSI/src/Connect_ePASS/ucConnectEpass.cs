@@ -68,7 +68,7 @@ namespace Quatevia.ePMSI.Connect_ePASS
             // The platform name is appended to the current label text. Each extra call to Init
             // appends it again.
             label_Plate_Forme.Text = label_Plate_Forme.Text + " " + nomPlateforme;
-            intituleOffLine = intituleOffLine.Replace("accès au serveur mandataire", "accès Hors-Ligne à "+ nomPlateforme);
+            intituleOffLine = intituleOnLine.Replace("accès au serveur mandataire", "accès Hors-Ligne à "+ nomPlateforme);
 
 
             labEnvironnement.Visible = false;
@@ -189,6 +189,7 @@ namespace Quatevia.ePMSI.Connect_ePASS
             {
                CheckForUpdatesProxyAuthenticationForm frm = new CheckForUpdatesProxyAuthenticationForm();
                frm.ShowDialog();
+               frm.Dispose();
             }
             // The proxy settings may have changed, so connectivity is checked again and the fields
             // are re-enabled to match.
@@ -249,6 +250,7 @@ namespace Quatevia.ePMSI.Connect_ePASS
          {
             txtCheminDomaine.Text = OpenFileDialog1.FileName;
          }
+         OpenFileDialog1.Dispose();
       }
       
       private void textBox_KeyUp(object sender, KeyEventArgs e)

@@ -94,6 +94,7 @@ namespace Quatevia.ePMSI.Network
                     {
                         // La connexion a echouée
                         Connections.Remove(_conn);
+                        serverSocket.Close();
                         if (_conn.AbortException != null)
                             _conn = AddFailedConnection(_ipAddress, _conn.AbortException);
                         else
@@ -111,6 +112,8 @@ namespace Quatevia.ePMSI.Network
             }
             catch (Exception e)
             {
+                if (serverSocket != null)
+                    serverSocket.Close();
                 _conn = AddFailedConnection(_ipAddress, new NetworkException(string.Format("Liaison impossible avec le serveur {0} : {1}", _ipAddress, e.Message), e));
             }
             return _conn;

@@ -26,8 +26,17 @@ namespace Quatevia.ePMSI.Network
 		public UserException(SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{
-      // Localisation par défaut de l'exception
-      meLocation = UserExceptionLocation.Unknown;
+      // Localisation de l'exception, telle qu'elle a été envoyée
+      meLocation = (UserExceptionLocation)info.GetValue("Location", typeof(UserExceptionLocation));
+    }
+
+    /// <summary>
+    /// Sérialisation : la localisation accompagne l'exception
+    /// </summary>
+    public override void GetObjectData(SerializationInfo info, StreamingContext context)
+    {
+      base.GetObjectData(info, context);
+      info.AddValue("Location", meLocation);
     }
 
     /// <summary>
@@ -90,7 +99,7 @@ namespace Quatevia.ePMSI.Network
         if (lMethod.DeclaringType.Name.ToLower().StartsWith("client"))
         {
           // Frames with no declaring type, such as dynamic methods, would throw here. When no
-          // frame matches, the location stays Unknown, as it also does after deserialization.
+          // frame matches, the location stays Unknown; deserialization keeps the one sent.
           meLocation = UserExceptionLocation.Client;
           break;
         }

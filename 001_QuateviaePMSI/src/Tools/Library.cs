@@ -27,7 +27,7 @@ namespace Quatevia.ePMSI.Tools
 						switch (os.Version.Minor)
 						{
 							case 0: s_systemVersion = WindowsVersion.Windows95; break;
-							case 10: if (os.Version.Revision.ToString() == "2222A") s_systemVersion = WindowsVersion.Windows98SecondEdition; else s_systemVersion = WindowsVersion.Windows98; break;
+							case 10: if (os.Version.Build == 2222) s_systemVersion = WindowsVersion.Windows98SecondEdition; else s_systemVersion = WindowsVersion.Windows98; break;
 							case 90: s_systemVersion = WindowsVersion.WindowsMe; break;
 						}
 						break;
@@ -134,7 +134,7 @@ namespace Quatevia.ePMSI.Tools
 					catch { }
 
 					if ((_proxyPort != 0) && !hasPort)
-						proxy = new WebProxy(absoluteUrl, _proxyPort);
+						proxy = new WebProxy(new UriBuilder(absoluteUrl) { Port = _proxyPort }.Uri);
 					else
 						proxy = new WebProxy(absoluteUrl);
 				}

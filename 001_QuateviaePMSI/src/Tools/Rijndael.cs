@@ -50,12 +50,14 @@ namespace Quatevia.ePMSI.Tools
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public byte[] Decrypt(byte[] data)
 		{
-			ICryptoTransform transform = this.keys.RijndaelProvider.CreateDecryptor(this.keys.RijndaelProvider.Key, this.keys.RijndaelProvider.IV);
-			CryptoStream cryptoStream = new CryptoStream(new MemoryStream(data), transform, CryptoStreamMode.Read);
-			byte[] array = new byte[data.Length];
-			int read = cryptoStream.Read(array, 0, array.Length);
-			Array.Resize(ref array, read);
-			return array;
+			using (ICryptoTransform transform = this.keys.RijndaelProvider.CreateDecryptor(this.keys.RijndaelProvider.Key, this.keys.RijndaelProvider.IV))
+			using (CryptoStream cryptoStream = new CryptoStream(new MemoryStream(data), transform, CryptoStreamMode.Read))
+			{
+				byte[] array = new byte[data.Length];
+				int read = cryptoStream.Read(array, 0, array.Length);
+				Array.Resize(ref array, read);
+				return array;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

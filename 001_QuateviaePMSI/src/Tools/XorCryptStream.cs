@@ -69,6 +69,13 @@ namespace Quatevia.ePMSI.Tools
 			this.stream.Flush();
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				this.stream.Dispose(); // the wrapped stream is closed with the wrapper
+			base.Dispose(disposing);
+		}
+
 		public override long Length
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]

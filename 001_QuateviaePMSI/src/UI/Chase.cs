@@ -184,15 +184,17 @@ namespace Quatevia.ePMSI.UI
             // The body is inset by 2 pixels on each side from the x0..x1 and y0..y2 box.
             Rectangle body = new Rectangle(x0 + 2, y0 + 2, x1 - x0 + 1 - 5, y2 - y0 + 1 - 5);
 
+            using (SolidBrush brush = new SolidBrush(colorA))
+            using (Pen pen = new Pen(colorB))
             if (drawSquares)
             {
-                g.FillRectangle(new SolidBrush(colorA), body);
-                g.DrawRectangle(new Pen(colorB), body);
+                g.FillRectangle(brush, body);
+                g.DrawRectangle(pen, body);
             }
             else
             {
-                g.FillEllipse(new SolidBrush(colorA), body);
-                g.DrawEllipse(new Pen(colorB), body);
+                g.FillEllipse(brush, body);
+                g.DrawEllipse(pen, body);
             }
         }
         #endregion

@@ -371,6 +371,7 @@ namespace Quatevia.ePMSI.UI
           MessageError(ex);
         }
       }
+      folderBrowserDialog.Dispose();
     }
 
     /// <summary>
@@ -395,9 +396,9 @@ namespace Quatevia.ePMSI.UI
 
           _configurationInterface.Configuration.EpmsiURL = "";
           if (_radioButtonADFS.Checked == true)
-            _configurationInterface.Configuration.EpmsiURL = "https://demo.portal.example/ePMSI/Formulaire.aspx";
-          else if (_radioButtonCP.Checked == true)
             _configurationInterface.Configuration.EpmsiURL = "https://demo2.portal.example/ePMSI/Formulaire_ADFS.aspx";
+          else if (_radioButtonCP.Checked == true)
+            _configurationInterface.Configuration.EpmsiURL = "https://demo.portal.example/ePMSI/Formulaire.aspx";
 
           ClientTransmitter.TransmitBasket(_basket, _configurationInterface.Configuration);
         }
@@ -570,13 +571,13 @@ namespace Quatevia.ePMSI.UI
       if (_dataGridViewBasket.CurrentRow == null)
         return -1;
 
-      // The current grid row index is used directly as an index into the table. Any row outside
-      // the table's range counts as no selection.
+      // Any row outside the table's range counts as no selection.
       if ((_dataGridViewBasket.CurrentRow.Index < 0) || (_dataGridViewBasket.CurrentRow.Index >= dataTable.Rows.Count))
         return -1;
 
-      // The ID column is read as text and parsed to an integer.
-      return int.Parse(dataTable.Rows[_dataGridViewBasket.CurrentRow.Index]["ID"].ToString());
+      // The ID column is read, as text parsed to an integer, from the table row the grid row shows,
+      // which is not the one at the same index once the grid is sorted.
+      return int.Parse(((DataRowView)_dataGridViewBasket.CurrentRow.DataBoundItem)["ID"].ToString());
     }
 
     /// <summary>
@@ -658,7 +659,7 @@ namespace Quatevia.ePMSI.UI
             {
               try
               {
-                _basket.TransmitPanier();
+                transmit = _basket.TransmitPanier();
               }
               catch (Exception ex)
               {

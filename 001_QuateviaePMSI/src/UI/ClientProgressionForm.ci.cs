@@ -289,9 +289,9 @@ namespace Quatevia.ePMSI.UI
         /// <param name="e"></param>
         private void M_Form_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Work in progress not terminated?
+            // Work in progress not terminated? "No" keeps the window open.
             if (!_Terminated)
-                MessageAffiche.MessageAsk(this.Text, "Le travail en cours n'est pas terminé, les données enregistrées sont vraisemblablement incomplètes. Êtes-vous certain de vouloir fermer ?");
+                e.Cancel = !MessageAffiche.MessageAsk(this.Text, "Le travail en cours n'est pas terminé, les données enregistrées sont vraisemblablement incomplètes. Êtes-vous certain de vouloir fermer ?");
         }
 
         /// <summary>

@@ -31,7 +31,7 @@ namespace Quatevia.ePMSI.UI
         {
             var form = new ServerIPInputForm();
             var res = form.ShowDialog() == DialogResult.OK ? form.IpAddress : string.Empty;
-            form.Close();
+            form.Dispose();
 
             return res;
         }
@@ -79,11 +79,11 @@ namespace Quatevia.ePMSI.UI
 
         private void btnValidate_Click(object sender, EventArgs e)
         {
-            // All four boxes must parse, so an empty box shows the error and keeps the dialog
-            // open.
-            if(int.TryParse(txtIPbox1.Text, out int ip1) && int.TryParse(txtIPbox2.Text, out int ip2) && int.TryParse(txtIPbox3.Text, out int ip3) && int.TryParse(txtIPbox4.Text, out int ip4))
+            // All four boxes must parse as a byte (0 to 255), so an empty box or a larger value
+            // shows the error and keeps the dialog open.
+            if(byte.TryParse(txtIPbox1.Text, out byte ip1) && byte.TryParse(txtIPbox2.Text, out byte ip2) && byte.TryParse(txtIPbox3.Text, out byte ip3) && byte.TryParse(txtIPbox4.Text, out byte ip4))
             {
-                // Going through int drops leading zeros, so "010" becomes "10".
+                // Going through byte drops leading zeros, so "010" becomes "10".
                 ipAddress = ip1.ToString() + "." + ip2.ToString() + "." + ip3.ToString() + "." + ip4.ToString();
                 // btnValidate has DialogResult None in the designer, so the dialog closes only
                 // here, after the address has parsed.

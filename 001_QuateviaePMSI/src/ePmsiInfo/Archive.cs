@@ -252,7 +252,7 @@ namespace Quatevia.ePMSI.ePmsiInfo
                 #endregion
 
                 listeFichier = Directory.GetFiles(dossierTemp);
-                if (_extensionsFiltrees != null && _extensionsFiltrees != new string[] { })
+                if (_extensionsFiltrees != null && _extensionsFiltrees.Length > 0)
                 {
                     listeFichierFiltre = ListeFiltree(listeFichier, _extensionsFiltrees);
                 }

@@ -233,9 +233,9 @@ namespace Quatevia.ePMSI.ePmsiInfo
                                     // For example, with "10.4.2_ver5" the separator is '_'. The
                                     // batch is "5", taken from the text after the separator, and
                                     // VersionCalc is 10.4.2, taken from the text before it.
-                                    char split = versionLogiciel.VersionApplication.Substring(versionLogiciel.VersionApplication.ToLower().IndexOf("ver") - 1, 1).ToCharArray()[0];
-                                    // The regex keeps only digits, '&', ',' and '.'.
-                                    strId_Lot = (Regex.Replace(versionLogiciel.VersionApplication.Split(split)[1], @"[^0-9&,&.]", string.Empty));
+                                    // The text is cut at that separator, which may also occur
+                                    // earlier (a dot). The regex keeps only digits, '&', ',' and '.'.
+                                    strId_Lot = (Regex.Replace(versionLogiciel.VersionApplication.Substring(x), @"[^0-9&,&.]", string.Empty));
                                     versionLogiciel.ID_Lot = strId_Lot;
 
                                     Version x1;
@@ -243,7 +243,7 @@ namespace Quatevia.ePMSI.ePmsiInfo
                                     // as a Version, for example when it has a single number with
                                     // no dot.
                                     if (Version.TryParse(
-                                            (Regex.Replace(versionLogiciel.VersionApplication.Split(split)[0], @"[^0-9&,&.]", string.Empty)),
+                                            (Regex.Replace(versionLogiciel.VersionApplication.Substring(0, x - 1), @"[^0-9&,&.]", string.Empty)),
                                             out x1))
                                     {
                                         versionLogiciel.VersionCalc = x1;
