@@ -20,6 +20,7 @@ namespace Quatevia.Tests
             File.WriteAllLines(Path.Combine(data, "b.txt"), new[] { "ENTETE_AUTRE", "1" });
             File.WriteAllLines(Path.Combine(data, "c.txt"), new[] { "ENTETE_AUTRE", "2" });
             File.WriteAllLines(Path.Combine(data, "d.txt"), new[] { "inconnu", "3" });
+            File.WriteAllLines(Path.Combine(data, "e.DAT"), new[] { "inconnu", "4" }); // an upper-case extension is analysed too
 
             PrecontrolDatExp.FichiersExperimentaux(data, refFile);
 
@@ -30,6 +31,7 @@ namespace Quatevia.Tests
             Assert.Equal("doublons", rejets["b.txt"]);
             Assert.Equal("doublons", rejets["c.txt"]);
             Assert.Equal("entete", rejets["d.txt"]);
+            Assert.Equal("entete", rejets["e.DAT"]);
 
             ControlDatExp.FicRef = refFile;
             ControlDatExp.Traitement();

@@ -61,6 +61,7 @@ namespace Quatevia.Tests
                 Line("ipp=IPP005", "finess_geo=999999990", "stade_mrc_s1=3"), // 6: exported with DATEXP005 and DATEXP009
                 Line("ipp="),                                        // 7: DATEXP004
                 Line("ipp=IPP007", "IDENQUETE=N9903"),               // 8: DATEXP001
+                "",                                                  // 9: ignored, empty
             }, Encoding.Default);
             Moteur.Finess = "123456789";
             Moteur.FichierMRCEntree = input;
@@ -80,6 +81,8 @@ namespace Quatevia.Tests
 
             string report = File.ReadAllText(Work + "log/MRC.log.txt", Encoding.Default);
             Assert.Contains("Nb de lignes exportées : 3", report);
+            Assert.Contains("Nb de lignes ignorées car vides : 1", report);
+            Assert.DoesNotContain("9 ; DATEXP002", report);
             foreach (string expected in new[] { "4 ; DATEXP002", "5 ; DATEXP007", "6 ; DATEXP005", "6 ; DATEXP009", "7 ; DATEXP004", "8 ; DATEXP001" })
                 Assert.Contains(expected, report);
 
@@ -98,6 +101,11 @@ namespace Quatevia.Tests
             Assert.Equal("mrc", basket[0].TypeArchive);
             Assert.Equal("dgf", basket[0].Statut);
             Assert.Equal(Moteur.SignatureSvg, basket[0].ArchiveID);
+
+            // A file with no line to export: nothing is saved or exported from it.
+            File.WriteAllLines(input, new[] { Cst.entete, Line("ipp="), "" }, Encoding.Default);
+            Assert.False(TraitementMRC.TraiterFicsDatexp());
+            Assert.Equal(2, Directory.GetFiles(Work + "sauvegarde").Length);
         }
 
         [Fact]

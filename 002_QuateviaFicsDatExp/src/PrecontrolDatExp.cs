@@ -46,9 +46,9 @@ namespace Quatevia.FicsDatExp
                 {
                     if (Directory.Exists(repFics))
                     {
-                        // Path.GetExtension keeps the dot and case, so ".DAT" or ".Txt" files are
-                        // not collected.
-                        foreach (String fic in (from o in Directory.EnumerateFiles(repFics, "*.*") where new[] { ".dat", ".txt" }.Any(c => c == Path.GetExtension(o)) select o))
+                        // Path.GetExtension keeps the case, so it is compared ignoring case: ".DAT" or
+                        // ".Txt" files are collected too.
+                        foreach (String fic in (from o in Directory.EnumerateFiles(repFics, "*.*") where new[] { ".dat", ".txt" }.Any(c => c.Equals(Path.GetExtension(o), StringComparison.OrdinalIgnoreCase)) select o))
                         {
                              fichiersIn.Add(fic);
                         }

@@ -238,21 +238,22 @@ namespace Quatevia.Lets
             string msgError = "TransMRC - Envoi e-PMSI";
             try
             {
-                // The client configuration is loaded from file on the first send only and reused
-                // for later sends from this form.
+                // The client configuration is loaded from file on the first send that loads it and
+                // reused for later sends from this form.
                 if (this.ePOPClientConfig == null)
                 {
-                    this.ePOPClientConfig = new EPOPClientConfiguration();
-                    this.ePOPClientConfig.LoadFromFile();
+                    EPOPClientConfiguration configuration = new EPOPClientConfiguration();
+                    configuration.LoadFromFile();
+                    this.ePOPClientConfig = configuration;
                 }
 
                 Basket basket = new Basket(string.Empty);
                 basket.AddFile(Moteur.fichierExport);
                 ClientTransmitter.TransmitBasket(basket, this.ePOPClientConfig);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                MessageBox.Show("La transmission du fichier ne peut pas être effectuée. Veuillez effectuer le traitement en cliquant sur [Générer]", msgError, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show("La transmission du fichier ne peut pas être effectuée. Veuillez effectuer le traitement en cliquant sur [Générer]" + Environment.NewLine + Environment.NewLine + ex.Message, msgError, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             finally
             {

@@ -69,7 +69,8 @@ namespace Utilite
 		{
 			DirectoryInfo dir = new DirectoryInfo(rep);
 			// Read outside the try, so a missing folder throws to the caller. Subfolders are left
-			// untouched, and deletion stops at the first failure.
+			// untouched, and deletion stops at the first failure, which is shown, then thrown to the
+			// caller so it does not go on with the old files.
 			FileInfo[] ls = dir.GetFiles();
 			try
 			{
@@ -81,6 +82,7 @@ namespace Utilite
 			catch (Exception)
 			{
 				MessageBox.Show("Erreur dans la suppression des fichiers du dossier " + dir.Name);
+				throw;
 			}
 		}
 
@@ -290,7 +292,8 @@ namespace Utilite
 				else
 					Directory.CreateDirectory(rep);
 
-				Util.DezipperDossier(Rep.RepSauvegarde + Moteur.nomSauvIn, rep);
+				if (!Util.DezipperDossier(Rep.RepSauvegarde + Moteur.nomSauvIn, rep))
+					throw new Exception("Décompression impossible : " + Rep.RepSauvegarde + Moteur.nomSauvIn);
 				Util.DezipperDossier(Rep.RepSauvegarde + Moteur.nomSauvIn, rep);
 						
 				fichs.AddRange(Directory.GetFiles(rep));

@@ -190,9 +190,9 @@ namespace Quatevia.Lets.TransMRC.Metier
                 }
 
                 RepertoireTemporaire = repTempZip; // On donne le répertoire temporaire de fonctionnement dans le moteur
-                // The result is not checked here: on failure PrepareExport shows its own message
-                // and the archive is still built.
-                PrepareExport();
+                // On failure PrepareExport shows its own message, and no archive is built.
+                if (!PrepareExport())
+                    return false;
 
                 construitArchive();
 

@@ -66,9 +66,12 @@ namespace Quatevia.Lets.TransMRC.Metier
                     string nouveauRepTra;
 
                     nouveauRepTra = GestionIni.Appli.Lit(Fic.allUsers, Cst.Param.Section.Param, Cst.Param.Element.RepTravail);
-                    // The value is used as read, so it needs a trailing backslash, since every
-                    // sub-folder name is appended directly to it.
-                    Rep.RecalculeRepertoire(nouveauRepTra);
+                    // Every sub-folder name is appended directly to it, so it gets its trailing
+                    // backslash; an empty value keeps the AppData folder.
+                    if (string.IsNullOrEmpty(nouveauRepTra))
+                        Rep.RecalculeRepertoire();
+                    else
+                        Rep.RecalculeRepertoire(nouveauRepTra.TrimEnd('\\') + "\\");
                 }
                 else
                 {

@@ -28,8 +28,9 @@ namespace Quatevia.Lets.TransMRC.Metier
         }
 
         /// <summary>
-        /// Returns false only when the input file is missing or its header is wrong. Errors raised
-        /// later are shown in a message box and still lead to a true result.
+        /// Returns false when the input file is missing or its header is wrong, when the processing
+        /// fails or leaves no line to export, or when the export cannot be built; errors are shown in
+        /// a message box where they happen.
         /// </summary>
         public static bool TraiterFicsDatexp()
         {
@@ -56,10 +57,13 @@ namespace Quatevia.Lets.TransMRC.Metier
                 // reopens it in append mode to add the per-file report.
                 InitLogFicsDatexp();
                 TraiterMRC();
+                if (!Moteur.trtMRC)
+                    return false;
                 Sauvegarde s = new Sauvegarde();
                 s.CreerSauvegarde();
                 Export e = new Export();
-                e.Creer();
+                if (!e.Creer())
+                    return false;
             }
             return true;
         }
@@ -136,8 +140,8 @@ namespace Quatevia.Lets.TransMRC.Metier
         /// </summary>
         public static void TraiterMRC()
         {
-            // Set before processing. TraiterN99041 may reset it to false when no usable line was
-            // found.
+            // Set before processing. TraiterN99041 resets it to false when no usable line was
+            // found or the processing failed.
             Moteur.trtMRC = true;
             TraiterN99041(Moteur.FichierMRCEntree, "N99041");
         }
@@ -225,10 +229,9 @@ namespace Quatevia.Lets.TransMRC.Metier
                     noLig++;
                     colFields = lig.Split(';');
                     nbCol = colFields.Length;
-                    // Split always returns at least one element, even for an empty line, so the
-                    // else branch never runs. An empty line fails the DATEXP002 count check and is
-                    // counted as a blocking error.
-                    if (nbCol > 0)
+                    // Split always returns at least one element, even for an empty line, so a blank
+                    // line is told by its text: it is counted as ignored, not as a blocking error.
+                    if (nbCol > 0 && lig.Trim() != string.Empty)
                     {
                         // Order matters. The column count is checked first so that the fixed
                         // indexes below cannot fall outside the array. The && short-circuit
@@ -368,10 +371,9 @@ namespace Quatevia.Lets.TransMRC.Metier
                 }
                 strmLog.WriteLine();
 
-                // noLig includes the header, while nbLgnErr and noLigVide do not. This test
-                // therefore only matches in unusual cases and may not detect a file where every
-                // line failed.
-                if (noLig == nbLgnErr || noLig == noLigVide)
+                // noLig includes the header, while nbLgnErr and noLigVide do not: no line is
+                // exported when every line read after the header is in error or empty.
+                if (noLig - 1 == nbLgnErr + noLigVide)
                 {
                     Moteur.trtMRC = false;
                 }
@@ -379,6 +381,7 @@ namespace Quatevia.Lets.TransMRC.Metier
             }
             catch (Exception ex)
             {
+                Moteur.trtMRC = false; // the work file is partial or stale: nothing is exported from it
                 string titre = "TransMRC - Fonction TraiterN99041";
                 System.Windows.Forms.MessageBox.Show("Une erreur s'est produite. L'erreur est la suivante : " + ex.Message, titre, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
             }
