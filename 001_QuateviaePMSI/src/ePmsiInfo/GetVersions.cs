@@ -278,6 +278,7 @@ namespace Quatevia.ePMSI.ePmsiInfo
                     {
                         if (we.Response is HttpWebResponse response)
                         {
+                            response.Close(); // the status stays readable; the connection is released
                             // A 407 response opens the sign-in dialog. On OK the loop retries with
                             // a new request; on Cancel it stops and returns the versions collected
                             // so far.
