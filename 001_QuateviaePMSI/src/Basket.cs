@@ -727,10 +727,6 @@ namespace Quatevia.ePMSI {
     }
 
     /// <summary>
-    /// Prefers the direct transmitter, then the proxy set by the socket Connect. With neither, a
-    /// default transmitter is created and kept for later calls.
-    /// </summary>
-    /// <summary>
     /// The platform's address: the direct transmitter's, else (connected to the relay server) the
     /// default one.
     /// </summary>
@@ -738,6 +734,10 @@ namespace Quatevia.ePMSI {
       get { return (this.transmitter != null) ? this.transmitter.Url : BasketTransmitter.DefaultUrl; }
     }
 
+    /// <summary>
+    /// Prefers the direct transmitter, then the proxy set by the socket Connect. With neither, a
+    /// default transmitter is created and kept for later calls.
+    /// </summary>
     public IBasketTransmitterInterface Transmitter {
       get {
         if (this.transmitter == null) {

@@ -231,17 +231,17 @@ namespace Quatevia.ePMSI
             string stringRecept = string.Empty;
             try
             {
-            int numberredOfByteRead = stream.Read(binBuffer, 0, 512); // On lit le premier paquet de 512 octets
-            while (numberredOfByteRead > 0) // Tant qu'il y a encore des octets dans le flux 
-            {
-                stringRecept += Encoding.Default.GetString(binBuffer, 0, numberredOfByteRead);
-                numberredOfByteRead = stream.Read(binBuffer, 0, 512);
-            }
+                int numberredOfByteRead = stream.Read(binBuffer, 0, 512); // On lit le premier paquet de 512 octets
+                while (numberredOfByteRead > 0) // Tant qu'il y a encore des octets dans le flux 
+                {
+                    stringRecept += Encoding.Default.GetString(binBuffer, 0, numberredOfByteRead);
+                    numberredOfByteRead = stream.Read(binBuffer, 0, 512);
+                }
             }
             finally // a read that fails still releases the connection
             {
-            stream.Close();
-            httpWebResponse.Close();
+                stream.Close();
+                httpWebResponse.Close();
             }
 
             //Release the HttpWebRequest
@@ -398,16 +398,16 @@ namespace Quatevia.ePMSI
                 byte[] _SendBuffer = new byte[4096];
                 using (FileStream fs = fileInfo.OpenRead())
                 {
-                int bytesRead = fs.Read(_SendBuffer, 0, 4096);
-                while (bytesRead > 0)
-                {
-                    // Only the bytes actually read are copied, so a final partial block adds no
-                    // trailing zeros.
-                    byte[] chunk = new byte[bytesRead];
-                    Array.Copy(_SendBuffer, chunk, bytesRead);
-                    AppendBytes(ref _SendBytes, chunk);
-                    bytesRead = fs.Read(_SendBuffer, 0, 4096);
-                }
+                    int bytesRead = fs.Read(_SendBuffer, 0, 4096);
+                    while (bytesRead > 0)
+                    {
+                        // Only the bytes actually read are copied, so a final partial block adds no
+                        // trailing zeros.
+                        byte[] chunk = new byte[bytesRead];
+                        Array.Copy(_SendBuffer, chunk, bytesRead);
+                        AppendBytes(ref _SendBytes, chunk);
+                        bytesRead = fs.Read(_SendBuffer, 0, 4096);
+                    }
                 }
                 AppendBytes(ref _SendBytes, _ASCIIencodage.GetBytes("\r\n"));
                 return;
