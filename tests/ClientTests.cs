@@ -100,6 +100,39 @@ namespace Quatevia.Tests
         }
 
         [Fact]
+        public void ProgressionWindowStaysOpenWhenClosingIsNotConfirmed()
+        {
+            using (ClientProgressionForm progression = new ClientProgressionForm())
+            {
+                progression.Show();
+                // The work is not over: closing asks first, and the user answers "No".
+                bool asked = false;
+                Timer user = new Timer { Interval = 200 };
+                user.Tick += (s, e) =>
+                {
+                    Form question = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                    if (question != null)
+                    {
+                        asked = true;
+                        question.DialogResult = DialogResult.No;
+                    }
+                };
+                user.Start();
+                try
+                {
+                    progression.Close();
+                }
+                finally
+                {
+                    user.Stop();
+                }
+                Assert.True(asked);
+                Assert.True(progression.Visible);
+                progression.Terminated = true;
+            }
+        }
+
+        [Fact]
         public void ProxySettingsGiveTheProxyToUse()
         {
             // A proxy host given with its scheme, on port 80 too.

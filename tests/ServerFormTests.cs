@@ -65,6 +65,48 @@ namespace Quatevia.Tests
         }
 
         [Fact]
+        public void AllowedClientAddressPartsStayWithinAByte()
+        {
+            // "Ajouter" asks for an address: 300.1.1.1 is refused with a message, then the user cancels.
+            int step = 0;
+            Timer user = new Timer { Interval = 200 };
+            user.Tick += (s, e) =>
+            {
+                Form refusal = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                ServerIPInputForm input = Application.OpenForms.OfType<ServerIPInputForm>().FirstOrDefault();
+                if (refusal != null)
+                {
+                    step = 2;
+                    refusal.Close();
+                }
+                else if (input != null && step == 0)
+                {
+                    step = 1;
+                    string[] parts = { "300", "1", "1", "1" };
+                    for (int i = 0; i < parts.Length; i++)
+                        Private.Field<TextBox>(input, "txtIPbox" + (i + 1)).Text = parts[i];
+                    // Clicked after this tick, so the timer goes on while the refusal is shown.
+                    input.BeginInvoke((Action)Private.Field<Button>(input, "btnValidate").PerformClick);
+                }
+                else if (input != null && step == 2)
+                {
+                    step = 3;
+                    input.DialogResult = DialogResult.Cancel;
+                }
+            };
+            user.Start();
+            try
+            {
+                Assert.Equal(string.Empty, ServerIPInputForm.InputIpAddress());
+                Assert.Equal(3, step);
+            }
+            finally
+            {
+                user.Stop();
+            }
+        }
+
+        [Fact]
         public void SavedSettingsComeBackAtTheNextLoad()
         {
             string file = System.IO.Path.Combine(TestFolder.Create(), "Server.xml");
