@@ -371,9 +371,8 @@ namespace Quatevia.Lets.TransMRC.Metier
                 }
                 strmLog.WriteLine();
 
-                // noLig includes the header, while nbLgnErr and noLigVide do not: no line is
-                // exported when every line read after the header is in error or empty.
-                if (noLig - 1 == nbLgnErr + noLigVide)
+                // No line is exported when every line read after the header is in error or empty.
+                if (nbLgnExp == 0)
                 {
                     Moteur.trtMRC = false;
                 }
