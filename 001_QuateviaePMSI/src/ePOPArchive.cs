@@ -63,7 +63,7 @@ namespace Quatevia.ePMSI
             m_sNbPartiesArchive = Constantes.NumeroArchive;
             m_sNumeroArchive = Constantes.IndexArchive;
             m_sDatafileName = Constantes.DataFileName;
-            m_sePassCertifFileName = pGk12rYYCmvMovJJ8y.DLi5Bb1rGX4uDnYdMH.secure_epass;
+            m_sePassCertifFileName = Properties.Certificates.secure_epass;
             m_OnlyHvi = 1;
 
             m_CollectionZip = new ArrayList();
@@ -811,7 +811,7 @@ namespace Quatevia.ePMSI
             m_OnlyHvi = 1;
             m_Secretkey = "";
             m_Secretkeysalt= "";
-            m_sePassCertifFileName = pGk12rYYCmvMovJJ8y.DLi5Bb1rGX4uDnYdMH.secure_epass;
+            m_sePassCertifFileName = Properties.Certificates.secure_epass;
 
         }
 

@@ -1,4 +1,4 @@
-namespace pGk12rYYCmvMovJJ8y {
+namespace Quatevia.ePMSI.Properties {
     using System;
     
     
@@ -12,14 +12,14 @@ namespace pGk12rYYCmvMovJJ8y {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class DLi5Bb1rGX4uDnYdMH {
+    internal class Certificates {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
         private static global::System.Globalization.CultureInfo resourceCulture;
         
         [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
-        internal DLi5Bb1rGX4uDnYdMH() {
+        internal Certificates() {
         }
         
         /// <summary>
@@ -29,7 +29,7 @@ namespace pGk12rYYCmvMovJJ8y {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("pGk12rYYCmvMovJJ8y.DLi5Bb1rGX4uDnYdMH", typeof(DLi5Bb1rGX4uDnYdMH).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Quatevia.ePMSI.Properties.Certificates", typeof(Certificates).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
