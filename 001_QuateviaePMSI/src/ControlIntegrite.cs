@@ -100,7 +100,6 @@ namespace Quatevia.ePMSI
         /// <summary>
         /// Calcul du Hash d'un fichier
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string CalculHashFile(string sFilePath)
         {
             FileStream fsFileCible = null;
@@ -140,7 +139,6 @@ namespace Quatevia.ePMSI
         /// <summary>
         /// Calcul du Hash du buffer d'octets
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string CalculHashBuf(byte[] aTable)
         {
             try
@@ -169,7 +167,6 @@ namespace Quatevia.ePMSI
         /// en binaire en base 32, avec
         /// utilisation des 32 caractères de l'alphabet dont les chiffres
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string BinToBase32(string sValue)
         {
             try
@@ -203,7 +200,6 @@ namespace Quatevia.ePMSI
         /// convertit la chaine de caractère contenant le chiffre 
         /// binaire en un entier
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static int BinToInt(string sValue)
         {
             int iRetour = 0;
@@ -227,7 +223,6 @@ namespace Quatevia.ePMSI
         /// convertit un entier en Binaire puis le retourne
         /// sous forme de string
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string IntToBin(int iValue, Int32 iNbDigit)
         {
             try
@@ -253,7 +248,6 @@ namespace Quatevia.ePMSI
         /// <summary>
         /// Calcul le Hash d'un ensemble de fichier
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string CalculVersion(string[] saLstFic)
         {
             StreamWriter swFichierSortie = null;
@@ -301,7 +295,6 @@ namespace Quatevia.ePMSI
         /// <returns>
         /// true  : le fichier d'intégrité est créé avec succès
         /// </returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool GenereManifeste(string sFilePath, string sFileManifestePath)
         {
             StreamWriter sw = null;
@@ -336,7 +329,6 @@ namespace Quatevia.ePMSI
         /// <returns>
         /// true  : le fichier d'intégrité est créé avec succès
         /// </returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool GenereManifesteMulti(string[] sFilePath, string sFileManifestePath)
         {
             StreamWriter sw = null;
@@ -372,7 +364,6 @@ namespace Quatevia.ePMSI
         /// true  : le fichier d'intégrité est intègre
         /// false : le fichier d'intégrité n'est pas intègre
         /// </returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool VerifieIntegrite(string sFilePath, string sFileManifestePath)
         {
             StreamReader sr = null;
@@ -401,7 +392,6 @@ namespace Quatevia.ePMSI
         /// <summary>
         /// Supprime le répertoire
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool DeleteFolder(string sFolderPath)
         {
             try
@@ -423,7 +413,6 @@ namespace Quatevia.ePMSI
         /// <summary>
         /// Crée le répertoire
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool CreateFolder(string sFolderPath)
         {
             try

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Xml;
 using Quatevia.ePMSI.Tools;
 
@@ -9,13 +8,11 @@ namespace Quatevia.ePMSI
 {
 	public class EPOPServerConfiguration
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public EPOPServerConfiguration(string _fileName)
 		{
 			this.fileName = _fileName;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void LoadDefault()
 		{
 			this.runAtStart = true;
@@ -33,7 +30,6 @@ namespace Quatevia.ePMSI
 			this.runAsTrayIcon = false;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void LoadFromFile()
 		{
 			if (File.Exists(this.fileName))
@@ -148,7 +144,6 @@ namespace Quatevia.ePMSI
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SaveToFile()
 		{
 			if (!Directory.Exists(Path.GetDirectoryName(this.fileName)))
@@ -219,12 +214,10 @@ namespace Quatevia.ePMSI
 
 		public bool RunAtStart
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.runAtStart;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.runAtStart = value;
@@ -233,12 +226,10 @@ namespace Quatevia.ePMSI
 
 		public bool SilentTray
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.silentTray;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.silentTray = value;
@@ -247,12 +238,10 @@ namespace Quatevia.ePMSI
 
 		public int UsedPort
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.serverPort;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.serverPort = value;
@@ -261,12 +250,10 @@ namespace Quatevia.ePMSI
 
 		public string UsedIPAddress
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.serverAddress;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.serverAddress = value;
@@ -275,12 +262,10 @@ namespace Quatevia.ePMSI
 
 		public bool UseProxy
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.useProxy;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.useProxy = value;
@@ -289,12 +274,10 @@ namespace Quatevia.ePMSI
 
 		public bool RunAsTrayIcon
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.runAsTrayIcon;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.runAsTrayIcon = value;
@@ -303,12 +286,10 @@ namespace Quatevia.ePMSI
 
 		public string ProxyHost
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.proxyHost;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.proxyHost = value;
@@ -317,12 +298,10 @@ namespace Quatevia.ePMSI
 
 		public int ProxyPort
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.proxyPort;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.proxyPort = value;
@@ -331,12 +310,10 @@ namespace Quatevia.ePMSI
 
 		public bool UseProxyAutentification
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.proxyAutentification;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.proxyAutentification = value;
@@ -345,12 +322,10 @@ namespace Quatevia.ePMSI
 
 		public string ProxyUser
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.proxyUser;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.proxyUser = value;
@@ -359,12 +334,10 @@ namespace Quatevia.ePMSI
 
 		public string ProxyPassword
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.proxyPassword;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.proxyPassword = value;
@@ -373,12 +346,10 @@ namespace Quatevia.ePMSI
 
 		public string EpmsiURL
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.epmsiURL;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.epmsiURL = value;
@@ -387,12 +358,10 @@ namespace Quatevia.ePMSI
 
 		public bool AllowAllClients
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.allowAllClients;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.allowAllClients = value;
@@ -401,7 +370,6 @@ namespace Quatevia.ePMSI
 
 		public List<string> AllowedClients
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.allowedClients;
@@ -410,12 +378,10 @@ namespace Quatevia.ePMSI
 
 		public string FileName
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.fileName;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.fileName = value;

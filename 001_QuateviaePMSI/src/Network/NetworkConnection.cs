@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
@@ -48,12 +47,10 @@ namespace Quatevia.ePMSI.Network
         private NetworkConnectionClosedEventHandler closed;
         private NetworkConnectionStateChangedEventHandler stateChanged;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static NetworkConnection()
         {
             masterRsa = new RSA(Constants.Cryptography.PublicCryptographyKey);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected ISerializable GetDataToSend(ISerializable _dataToSend)
         {
           ISerializable serializable = (ISerializable)null;
@@ -66,7 +63,6 @@ namespace Quatevia.ePMSI.Network
             serializable = _dataToSend;
           return serializable;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void InternalSend(ISerializable _dataToSend)
         {
             while (!this.sendingFile && this.sending && this.Connected)
@@ -173,7 +169,6 @@ namespace Quatevia.ePMSI.Network
                     this.sending = false;
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected void ReadCallback(IAsyncResult ar)
         {
             if (!this.Connected)
@@ -336,13 +331,11 @@ namespace Quatevia.ePMSI.Network
             Library.CopyByteArray(_tail, 0, joined, _head.Length, _tailLength);
             return joined;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected void AssigneReceivedData(object _data)
         {
             lock (this.receptionQueue) // filled by the socket callbacks, emptied by the listening thread
                 this.receptionQueue.Add(_data);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void InternalReceive()
         {
             object data;
@@ -358,7 +351,6 @@ namespace Quatevia.ePMSI.Network
             this.ConnectionDataReceived(data);
             this.receivedQueue.Add(data);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void InternalListen()
         {
             if (this.closing || !this.Connected)
@@ -366,7 +358,6 @@ namespace Quatevia.ePMSI.Network
             this.ConnectionStateChange(NetworkConnectionState.Listening);
             this.InternalReceive();
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected string BeginReceiveFile(string _sourceFilePath, bool _isMessage)
         {
             this.receivingFile = true;
@@ -378,7 +369,6 @@ namespace Quatevia.ePMSI.Network
             this.receivingFilePath = tempPath + cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(984) + Path.GetFileName(_sourceFilePath);
             return this.receivingFilePath;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected void ReceiveFile(byte[] _buffer, int _length)
         {
             if (!this.receivingFile)
@@ -398,7 +388,6 @@ namespace Quatevia.ePMSI.Network
               throw new NetworkException(string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11074), (object)Path.GetFileName(this.receivingSourceFilePath), (object)ex.Message), ex);
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected string EndReceiveFile()
         {
             if (!this.receivingFile)
@@ -426,12 +415,10 @@ namespace Quatevia.ePMSI.Network
                 this.receivingFile = false;
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void ConnectionStateChange(NetworkConnectionState _state)
         {
             this.DoConnectionStateChange(_state);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void DoConnectionStateChange(NetworkConnectionState _state)
         {
             if (_state == this.state)
@@ -441,7 +428,6 @@ namespace Quatevia.ePMSI.Network
                 return;
             this.stateChanged((object)this, new NetworkConnectionEventArgs(this));
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual bool ConnectionDataReceived(object receivedData)
         {
             bool handled = this.DoDataReceived(receivedData);
@@ -458,7 +444,6 @@ namespace Quatevia.ePMSI.Network
             }
             return handled;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual bool DoDataReceived(object receivedData)
         {
           if (this.dataReceived != null)
@@ -469,12 +454,10 @@ namespace Quatevia.ePMSI.Network
           }
           return false;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual bool ConnectionDataSended(object sendedData)
         {
             return this.DoDataSended(sendedData);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual bool DoDataSended(object sendedData)
         {
           if (this.dataSended != null)
@@ -485,7 +468,6 @@ namespace Quatevia.ePMSI.Network
           }
           return true;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public NetworkConnection(int _id, Socket _socket)
         {
             this.remoteIPAdress = string.Empty;
@@ -506,7 +488,6 @@ namespace Quatevia.ePMSI.Network
             this.remoteIPAdress = remoteEndPoint.Address.ToString() + cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(5996) + remoteEndPoint.Port.ToString();
             this.Socket.BeginReceive(this.ReceptionBuffer, 0, 262144, SocketFlags.None, new AsyncCallback(this.ReadCallback), (object)this);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public NetworkConnection(int _id, string _address, Exception _exception)
         {
             this.remoteIPAdress = string.Empty;
@@ -525,12 +506,10 @@ namespace Quatevia.ePMSI.Network
             this.abortException = _exception;
             this.remoteIPAdress = _address;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void Listen()
         {
             this.InternalListen();
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SocketShutDown()
         {
           if (this.socket != null && this.socket.Connected)
@@ -546,7 +525,6 @@ namespace Quatevia.ePMSI.Network
             this.socket.Close(); // already disconnected by the peer: the handle is still released
           this.socket = (Socket)null;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void Close()
         {
             if (this.State == NetworkConnectionState.Closed || this.closing)
@@ -562,13 +540,11 @@ namespace Quatevia.ePMSI.Network
             }
             this.ConnectionStateChange(NetworkConnectionState.Closed);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void Abort(Exception ex)
         {
             this.abortException = ex;
             this.Close();
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void Send(ISerializable _dataToSend)
         {
             if (_dataToSend == null)
@@ -577,20 +553,17 @@ namespace Quatevia.ePMSI.Network
                 throw new NetworkException(string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11638), (object)this.id));
             this.InternalSend(_dataToSend);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void Flush()
         {
             while (this.Connected && this.receptionQueue.Count > 0)
                 this.InternalReceive();
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoEvents()
         {
             Thread.Sleep(1);
         }
         public Socket Socket
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.socket;
@@ -598,7 +571,6 @@ namespace Quatevia.ePMSI.Network
         }
         public int Id
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.id;
@@ -606,7 +578,6 @@ namespace Quatevia.ePMSI.Network
         }
         public byte[] ReceptionBuffer
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.receptionBuffer;
@@ -614,7 +585,6 @@ namespace Quatevia.ePMSI.Network
         }
         public string RemoteIPAdress
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.remoteIPAdress;
@@ -622,7 +592,6 @@ namespace Quatevia.ePMSI.Network
         }
         public NetworkConnectionState State
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.state;
@@ -630,7 +599,6 @@ namespace Quatevia.ePMSI.Network
         }
         public bool Autorized
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.autorized;
@@ -638,7 +606,6 @@ namespace Quatevia.ePMSI.Network
         }
         public bool Connected
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 if (this.State != NetworkConnectionState.Closed && this.socket != null)
@@ -648,7 +615,6 @@ namespace Quatevia.ePMSI.Network
         }
         public Exception AbortException
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.abortException;
@@ -656,7 +622,6 @@ namespace Quatevia.ePMSI.Network
         }
         public List<string> UploadedFiles
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.uploadedFiles;
@@ -664,12 +629,10 @@ namespace Quatevia.ePMSI.Network
         }
         public bool EncryptTransmission
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.transmissionRsa != null;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
               if (value)
@@ -690,7 +653,6 @@ namespace Quatevia.ePMSI.Network
         }
         public event NetworkReceptionEventHandler DataReceived
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
                 NetworkReceptionEventHandler receptionEventHandler1 = this.dataReceived;
@@ -703,7 +665,6 @@ namespace Quatevia.ePMSI.Network
                 }
                 while (receptionEventHandler1 != receptionEventHandler2);
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
                 NetworkReceptionEventHandler receptionEventHandler1 = this.dataReceived;
@@ -719,7 +680,6 @@ namespace Quatevia.ePMSI.Network
         }
         public event NetworkEmissionEventHandler DataSended
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
                 NetworkEmissionEventHandler emissionEventHandler1 = this.dataSended;
@@ -732,7 +692,6 @@ namespace Quatevia.ePMSI.Network
                 }
                 while (emissionEventHandler1 != emissionEventHandler2);
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
                 NetworkEmissionEventHandler emissionEventHandler1 = this.dataSended;
@@ -748,7 +707,6 @@ namespace Quatevia.ePMSI.Network
         }
         public event NetworkConnectionClosedEventHandler Closed
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
                 NetworkConnectionClosedEventHandler connectionClosedEventHandler1 = this.closed;
@@ -761,7 +719,6 @@ namespace Quatevia.ePMSI.Network
                 }
                 while (connectionClosedEventHandler1 != connectionClosedEventHandler2);
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
                 NetworkConnectionClosedEventHandler connectionClosedEventHandler1 = this.closed;
@@ -777,7 +734,6 @@ namespace Quatevia.ePMSI.Network
         }
         public event NetworkConnectionStateChangedEventHandler StateChanged
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
                 NetworkConnectionStateChangedEventHandler connectionStateChangedEventHandler1 = this.stateChanged;
@@ -790,7 +746,6 @@ namespace Quatevia.ePMSI.Network
                 }
                 while (connectionStateChangedEventHandler1 != connectionStateChangedEventHandler2);
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
                 NetworkConnectionStateChangedEventHandler connectionStateChangedEventHandler1 = this.stateChanged;
@@ -804,7 +759,6 @@ namespace Quatevia.ePMSI.Network
                 while (connectionStateChangedEventHandler1 != connectionStateChangedEventHandler2);
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
             this.Close();

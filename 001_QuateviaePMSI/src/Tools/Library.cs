@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using System.Runtime.CompilerServices;
 using System.Net;
 using System.Windows.Forms;
 using System.Security.Cryptography.X509Certificates;
@@ -78,7 +77,6 @@ namespace Quatevia.ePMSI.Tools
 
 		#region Copy
 
-		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public static void CopyByteArray(byte[] source, int sourceOffset, byte[] destination, int destinationOffset, int length)
 		{
 			if (sourceOffset + length > source.Length) length = source.Length - sourceOffset;
@@ -93,7 +91,6 @@ namespace Quatevia.ePMSI.Tools
 
 		}
 
-		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public static byte[] GetByteArrayRange(byte[] array, int offset, int length)
 		{
 			if (offset > array.Length)
@@ -111,7 +108,6 @@ namespace Quatevia.ePMSI.Tools
 
 		#region Network Connection
 
-		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public static System.Net.WebProxy CreateProxy(bool _useProxy, string _proxyHost, int _proxyPort, bool _useAuthentification, string _proxyUser, string _proxyPassword)
 		{
 			WebProxy proxy = null;

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -8,14 +7,12 @@ namespace Quatevia.ePMSI.Tools
 {
 	public sealed class Rijndael
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Rijndael()
 		{
 			this.unicode = new UnicodeEncoding();
 			this.keys = new Keys();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Rijndael(Keys keys)
 		{
 			this.unicode = new UnicodeEncoding();
@@ -24,19 +21,16 @@ namespace Quatevia.ePMSI.Tools
 
 		public Keys UsedKeys
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.keys;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.keys = value;
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public byte[] Encrypt(byte[] data)
 		{
 			ICryptoTransform transform = this.keys.RijndaelProvider.CreateEncryptor(this.keys.RijndaelProvider.Key, this.keys.RijndaelProvider.IV);
@@ -47,7 +41,6 @@ namespace Quatevia.ePMSI.Tools
 			return memoryStream.ToArray();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public byte[] Decrypt(byte[] data)
 		{
 			using (ICryptoTransform transform = this.keys.RijndaelProvider.CreateDecryptor(this.keys.RijndaelProvider.Key, this.keys.RijndaelProvider.IV))
@@ -60,7 +53,6 @@ namespace Quatevia.ePMSI.Tools
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public string Decrypt(string data)
 		{
 			string[] array = data.Split(new string[] { StringPool.GetString(984) }, StringSplitOptions.None);
@@ -79,7 +71,6 @@ namespace Quatevia.ePMSI.Tools
 			return string.Empty;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public string Encrypt(string data)
 		{
 			byte[] array = this.Encrypt(this.unicode.GetBytes(data));
@@ -103,14 +94,12 @@ namespace Quatevia.ePMSI.Tools
 		{
 			internal RijndaelManaged RijndaelProvider
 			{
-				[MethodImpl(MethodImplOptions.NoInlining)]
 				get
 				{
 					return this.rijndaelProvider;
 				}
 			}
 
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			public Keys()
 			{
 				this.rijndaelProvider = new RijndaelManaged();
@@ -118,7 +107,6 @@ namespace Quatevia.ePMSI.Tools
 				this.rijndaelProvider.GenerateIV();
 			}
 
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			public Keys(byte[] key)
 			{
 				this.rijndaelProvider = new RijndaelManaged();
@@ -138,20 +126,17 @@ namespace Quatevia.ePMSI.Tools
 
 			public int Size
 			{
-				[MethodImpl(MethodImplOptions.NoInlining)]
 				get
 				{
 					return this.rijndaelProvider.Key.Length + this.rijndaelProvider.IV.Length;
 				}
 			}
 
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			public static implicit operator Keys(byte[] key)
 			{
 				return new Keys(key);
 			}
 
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			public static implicit operator byte[](Keys key)
 			{
 				byte[] array = new byte[key.Size];

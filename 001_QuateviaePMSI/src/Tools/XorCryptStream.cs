@@ -1,12 +1,10 @@
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 
 namespace Quatevia.ePMSI.Tools
 {
 	public class XorCryptStream : Stream
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public XorCryptStream(Stream stream, byte[] key)
 		{
 			this.key = Crypt(key, XorCryptStream.CryptKey);
@@ -14,7 +12,6 @@ namespace Quatevia.ePMSI.Tools
 			this.stream = stream;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static byte[] Crypt(byte[] data, byte[] key)
 		{
 			byte[] array = new byte[data.Length];
@@ -25,7 +22,6 @@ namespace Quatevia.ePMSI.Tools
 			return array;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string Crypt(string data, string key)
 		{
 			char[] array = new char[data.Length];
@@ -38,7 +34,6 @@ namespace Quatevia.ePMSI.Tools
 
 		public override bool CanRead
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.stream.CanRead;
@@ -47,7 +42,6 @@ namespace Quatevia.ePMSI.Tools
 
 		public override bool CanSeek
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.stream.CanSeek;
@@ -56,14 +50,12 @@ namespace Quatevia.ePMSI.Tools
 
 		public override bool CanWrite
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.stream.CanWrite;
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Flush()
 		{
 			this.stream.Flush();
@@ -78,7 +70,6 @@ namespace Quatevia.ePMSI.Tools
 
 		public override long Length
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.stream.Length;
@@ -87,19 +78,16 @@ namespace Quatevia.ePMSI.Tools
 
 		public override long Position
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.stream.Position;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.stream.Position = value;
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override int Read(byte[] buffer, int offset, int count)
 		{
 			byte[] array = new byte[count];
@@ -112,7 +100,6 @@ namespace Quatevia.ePMSI.Tools
 			return result;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Write(byte[] buffer, int offset, int count)
 		{
 			byte[] array = new byte[count];
@@ -123,13 +110,11 @@ namespace Quatevia.ePMSI.Tools
 			this.stream.Write(array, 0, count);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override long Seek(long offset, SeekOrigin origin)
 		{
 			return this.stream.Seek(offset, origin);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void SetLength(long value)
 		{
 			this.stream.SetLength(value);
@@ -141,7 +126,6 @@ namespace Quatevia.ePMSI.Tools
 
 		private int keylen;
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		static XorCryptStream()
 		{
 			XorCryptStream.CryptKey = Encoding.ASCII.GetBytes(StringPool.GetString(6232));

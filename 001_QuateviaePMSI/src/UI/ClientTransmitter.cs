@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -14,7 +13,6 @@ namespace Quatevia.ePMSI.UI {
 		/// </summary>
 		/// <param name="_basket">Basket to transmit.</param>
 		/// <param name="_configuration">EPOPConfiguration to transmit.</param>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool TransmitBasket(Basket _basket, EPOPClientConfiguration _configuration) {
 			//
 			// Validations prélables.

@@ -6,7 +6,6 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using System.Runtime.CompilerServices;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
@@ -24,7 +23,6 @@ namespace Quatevia.ePMSI.ePmsiInfo
         private List<VersionLogiciel> _listeVersionsLogiciel;
         public List<VersionLogiciel> ListeVersionsLogiciel
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 // Reading this property starts the download thread on the first access only. A
@@ -53,18 +51,14 @@ namespace Quatevia.ePMSI.ePmsiInfo
         private WebProxy _proxyParam;
         public WebProxy ProxyParam
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _proxyParam; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { _proxyParam = value; }
         }
 
         private string _urlAdressEpmsi;
         public string UrlAdressEpmsi
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _urlAdressEpmsi; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { _urlAdressEpmsi = value; }
         }
 
@@ -74,7 +68,6 @@ namespace Quatevia.ePMSI.ePmsiInfo
         /// is left out when no period is given. The base address must end with '/', because nothing
         /// is inserted before "getInfo.php".
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private string GetUrlInfo()
         {
             string adress = _urlAdressEpmsi + "getInfo.php?G=" + _mesParametres.IdArchive + "&S=" + _mesParametres.Statut.ToString() + "&C=" + _mesParametres.ChampPMSI.ToString() + "&A=" + _mesParametres.Annee.ToString();
@@ -82,7 +75,6 @@ namespace Quatevia.ePMSI.ePmsiInfo
             return adress;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public GetVersions(string idArchive, Quatevia.ePMSI.Tools.EnumParamEpmsi.StatutEtab statut, Quatevia.ePMSI.Tools.EnumParamEpmsi.ChampPMSI champPMSI, int annee, int? periode)
         {
             // This is the default base address. It can be replaced through UrlAdressEpmsi any time
@@ -119,7 +111,6 @@ namespace Quatevia.ePMSI.ePmsiInfo
             this._recupereVersion.Name = "RecupereVersionsLogicielFlux";
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public async Task<List<VersionLogiciel>> GetListeVersions_async()
         {
             try
@@ -165,7 +156,6 @@ namespace Quatevia.ePMSI.ePmsiInfo
         /// Thread entry point. Any exception is swallowed here, so that a failed download does not
         /// end the process through an unhandled thread exception.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected void RecupereVersionsLogicielFlux()
         {
             try
@@ -176,7 +166,6 @@ namespace Quatevia.ePMSI.ePmsiInfo
             { }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private List<VersionLogiciel> RecupereVersionsLogiciel()
         {
             WebRequest wreq = null;
@@ -330,7 +319,6 @@ namespace Quatevia.ePMSI.ePmsiInfo
             return this._listeVersionsLogiciel;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private DialogResult ProxyAuthentification()
         {
             // The form is modal. Its DialogResult decides whether the download is retried.
@@ -343,7 +331,6 @@ namespace Quatevia.ePMSI.ePmsiInfo
         /// The proxy is chosen in this order: ProxyParam if it is set, otherwise the proxy from the
         /// saved client configuration, otherwise no explicit proxy with the default credentials.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private WebRequest CreateWebRequest()
         {
             // Creates an HttpWebRequest for the specified URL.
@@ -377,7 +364,6 @@ namespace Quatevia.ePMSI.ePmsiInfo
         /// <summary>
         /// Accepts a server certificate only when there is no SSL policy error.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool AcceptAllCertifications(object sender, X509Certificate certification, X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
         {
             return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
@@ -393,45 +379,35 @@ namespace Quatevia.ePMSI.ePmsiInfo
             private string _idArchive;
             public string IdArchive
             {
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 get { return _idArchive; }
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 set { _idArchive = value; }
             }
 
             private Quatevia.ePMSI.Tools.EnumParamEpmsi.StatutEtab _statut;
             public Quatevia.ePMSI.Tools.EnumParamEpmsi.StatutEtab Statut
             {
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 get { return _statut; }
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 set { _statut = value; }
             }
 
             private Quatevia.ePMSI.Tools.EnumParamEpmsi.ChampPMSI _champPMSI;
             public Quatevia.ePMSI.Tools.EnumParamEpmsi.ChampPMSI ChampPMSI
             {
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 get { return _champPMSI; }
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 set { _champPMSI = value; }
             }
 
             private int _annee;
             public int Annee
             {
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 get { return _annee; }
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 set { _annee = value; }
             }
 
             private int? _periode;
             public int? Periode
             {
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 get { return _periode; }
-                [MethodImpl(MethodImplOptions.NoInlining)]
                 set { _periode = value; }
             }
         }

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using Quatevia.ePMSI.Tools;
 
 namespace Quatevia.ePMSI.ePmsiInfo
@@ -9,7 +8,6 @@ namespace Quatevia.ePMSI.ePmsiInfo
     /// </summary>
     public class ParamInfoPMSI
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ParamInfoPMSI()
         {
             _urlAdressEpmsi = ePMsi.urlAdressEpmsiWeb.TrimEnd('/') + "/epmsiinfo/";
@@ -20,25 +18,19 @@ namespace Quatevia.ePMSI.ePmsiInfo
         string _urlAdressEpmsi;
         public string UrlAdressEpmsi
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _urlAdressEpmsi; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { _urlAdressEpmsi = value; }
         }
         string _finess;
         public string Finess
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _finess; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { _finess = value; }
         }
         int _annee;
         public int Annee
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _annee; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { _annee = value; }
         }
         /// <summary>
@@ -48,25 +40,19 @@ namespace Quatevia.ePMSI.ePmsiInfo
         int _periode;
         public int Periode
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _periode; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { _periode = value; }
         }
         EnumParamEpmsi.ChampPMSI _champDuPMSI;
         public EnumParamEpmsi.ChampPMSI ChampDuPMSI
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _champDuPMSI; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { _champDuPMSI = value; }
         }
         EnumParamEpmsi.StatutEtab _statutEtablissement;
         public EnumParamEpmsi.StatutEtab StatutEtablissement
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _statutEtablissement; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { _statutEtablissement = value; }
         }
         /// <summary>
@@ -75,9 +61,7 @@ namespace Quatevia.ePMSI.ePmsiInfo
         EnumParamEpmsi.TypeFichier _typeFichier;
         public EnumParamEpmsi.TypeFichier TypeFichier
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _typeFichier; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { _typeFichier = value; }
         }
     }

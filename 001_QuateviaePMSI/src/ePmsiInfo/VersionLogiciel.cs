@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 
 namespace Quatevia.ePMSI.ePmsiInfo
 {
@@ -16,9 +15,7 @@ namespace Quatevia.ePMSI.ePmsiInfo
         private string _id;
         public string Id
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _id; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { _id = value; }
         }
 
@@ -29,9 +26,7 @@ namespace Quatevia.ePMSI.ePmsiInfo
         private string _id_lot;
         public string ID_Lot
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _id_lot; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { _id_lot = value; }
         }
         /// <summary>
@@ -41,36 +36,28 @@ namespace Quatevia.ePMSI.ePmsiInfo
         private Version _versionCalc;
         public Version VersionCalc
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _versionCalc; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { _versionCalc = value; }
         }
 
         private string _versionApplication;
         public string VersionApplication
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _versionApplication; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { _versionApplication = value; }
         }
 
         private string _signatureApplication;
         public string SignatureApplication
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _signatureApplication; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { _signatureApplication = value; }
         }
 
         private string _urlInfo;
         public string UrlInfo
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _urlInfo; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { _urlInfo = value; }
         }
     }

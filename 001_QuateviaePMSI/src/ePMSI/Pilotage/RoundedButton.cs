@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace ePMSI.Pilotage
@@ -20,7 +19,6 @@ namespace ePMSI.Pilotage
 		private bool isHovered = false;
 		private int innerShrink = 6;
 		private int borderWidth = 3;
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public RoundedButton()
 		{
 			outerColor = Color.Silver;
@@ -35,7 +33,6 @@ namespace ePMSI.Pilotage
 			MouseEnter += OnMouseEnterButton;
 			MouseLeave += OnMouseLeaveButton;
 		}
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			// The base paint runs first, so everything below is drawn over the standard button
@@ -69,12 +66,10 @@ namespace ePMSI.Pilotage
 		}
 		public Color OuterColor
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return outerColor;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				outerColor = value;
@@ -83,12 +78,10 @@ namespace ePMSI.Pilotage
 		}
 		public Color OuterHoverColor
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return outerHoverColor;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				outerHoverColor = value;
@@ -97,12 +90,10 @@ namespace ePMSI.Pilotage
 		}
 		public Color InnerColor
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return innerColor;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				innerColor = value;
@@ -111,12 +102,10 @@ namespace ePMSI.Pilotage
 		}
 		public Color InnerHoverColor
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return innerHoverColor;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				innerHoverColor = value;
@@ -125,12 +114,10 @@ namespace ePMSI.Pilotage
 		}
 		public Color TextColor
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return textColor;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				textColor = value;
@@ -139,26 +126,22 @@ namespace ePMSI.Pilotage
 		}
 		public Color TextHoverColor
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return textHoverColor;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				textHoverColor = value;
 				Invalidate();
 			}
 		}
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnMouseEnterButton(object e, EventArgs o)
 		{
 			// Invalidate forces a repaint so the hover colours show at once.
 			isHovered = true;
 			Invalidate();
 		}
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnMouseLeaveButton(object e, EventArgs o)
 		{
 			isHovered = false;
