@@ -57,19 +57,19 @@ namespace Quatevia.ePMSI.Connect_ePASS
 
 		private string UrlServiceControlePlage()
 		{
-			string text = OM10487T7f9Pf4nvpg.JxnuuWO9y9(37662);
-			string @string = OM10487T7f9Pf4nvpg.JxnuuWO9y9(3638) + text;
+			string service = OM10487T7f9Pf4nvpg.JxnuuWO9y9(37662);
+			string url = OM10487T7f9Pf4nvpg.JxnuuWO9y9(3638) + service;
 			if (environnement == Env_ePMSI.DEVEL)
 			{
-				@string = OM10487T7f9Pf4nvpg.JxnuuWO9y9(21576) + text;
-				return @string;
+				url = OM10487T7f9Pf4nvpg.JxnuuWO9y9(21576) + service;
+				return url;
 			}
 			if (environnement == Env_ePMSI.VALID)
 			{
-				@string = OM10487T7f9Pf4nvpg.JxnuuWO9y9(21648) + text;
-				return @string;
+				url = OM10487T7f9Pf4nvpg.JxnuuWO9y9(21648) + service;
+				return url;
 			}
-			return @string;
+			return url;
 		}
 
 		private string CleChiffrementListe()
@@ -139,9 +139,9 @@ namespace Quatevia.ePMSI.Connect_ePASS
 					ListeIdent_ePass = listIdent;
 				}
 			}
-			catch (Exception innerException)
+			catch (Exception ex)
 			{
-				throw innerException;
+				throw ex;
 			}
 		}
 
@@ -149,46 +149,46 @@ namespace Quatevia.ePMSI.Connect_ePASS
 		{
 			try
 			{
-				Identification_ePass identification_ePass = new Identification_ePass();
-				identification_ePass.Login = login;
-				identification_ePass.PasswordSaisie = mdpSaisi;
-				identification_ePass.Salt = cleSalt;
-				identification_ePass.ArchiveType = typeArchive;
+				Identification_ePass ident = new Identification_ePass();
+				ident.Login = login;
+				ident.PasswordSaisie = mdpSaisi;
+				ident.Salt = cleSalt;
+				ident.ArchiveType = typeArchive;
 				ficEPass = fic_ePass;
 				if (IsOnline())
 				{
-					identification_ePass.Valide = AuthentificiationConnectee(ref identification_ePass);
+					ident.Valide = AuthentificiationConnectee(ref ident);
 				}
 				else
 				{
-					Identification_ePass identification_ePass2 = RechercherIdentDansListe(identification_ePass.Login, typeArchive);
-					if (identification_ePass2 == null || !string.IsNullOrEmpty(fic_ePass))
+					Identification_ePass identEnregistre = RechercherIdentDansListe(ident.Login, typeArchive);
+					if (identEnregistre == null || !string.IsNullOrEmpty(fic_ePass))
 					{
-						VerifierParametresFichier(identification_ePass);
-						identification_ePass.Valide = AuthentificationNonConnectee(ref identification_ePass, mdpSaisi, ficEPass);
-						if (listeLocale && identification_ePass.Valide)
+						VerifierParametresFichier(ident);
+						ident.Valide = AuthentificationNonConnectee(ref ident, mdpSaisi, ficEPass);
+						if (listeLocale && ident.Valide)
 						{
-							if (identification_ePass2 == null)
+							if (identEnregistre == null)
 							{
-								ListeIdent_ePass.Add(identification_ePass);
+								ListeIdent_ePass.Add(ident);
 							}
 							else
 							{
-								identification_ePass2.ArchiveType = identification_ePass.ArchiveType;
-								identification_ePass2.Salt = identification_ePass.Salt;
-								identification_ePass2.HashedPassword = identification_ePass.HashedPassword;
-								identification_ePass2.DateImport = identification_ePass.DateImport;
+								identEnregistre.ArchiveType = ident.ArchiveType;
+								identEnregistre.Salt = ident.Salt;
+								identEnregistre.HashedPassword = ident.HashedPassword;
+								identEnregistre.DateImport = ident.DateImport;
 							}
 							EnregistrerListeIdent(ListeIdent_ePass);
 						}
 					}
 					else
 					{
-						identification_ePass2.Valide = AuthentificationNonConnectee(identification_ePass2, mdpSaisi);
-						return identification_ePass2;
+						identEnregistre.Valide = AuthentificationNonConnectee(identEnregistre, mdpSaisi);
+						return identEnregistre;
 					}
 				}
-				return identification_ePass;
+				return ident;
 			}
 			catch (Exception ex)
 			{
@@ -210,13 +210,13 @@ namespace Quatevia.ePMSI.Connect_ePASS
 		{
 			try
 			{
-				string text = UrlServiceControlePlage();
+				string url = UrlServiceControlePlage();
 				ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-				EPOPClientConfiguration ePOPClientConfiguration = new EPOPClientConfiguration();
-				ePOPClientConfiguration.LoadFromFile();
+				EPOPClientConfiguration configuration = new EPOPClientConfiguration();
+				configuration.LoadFromFile();
 				HttpClientHandler httpClientHandler = new HttpClientHandler
 				{
-					Proxy = Quatevia.ePMSI.Tools.Library.CreateProxy(ePOPClientConfiguration.UseProxy, ePOPClientConfiguration.ProxyHost, ePOPClientConfiguration.ProxyPort, ePOPClientConfiguration.UseProxyAutentification, ePOPClientConfiguration.ProxyUser, ePOPClientConfiguration.ProxyPassword),
+					Proxy = Library.CreateProxy(configuration.UseProxy, configuration.ProxyHost, configuration.ProxyPort, configuration.UseProxyAutentification, configuration.ProxyUser, configuration.ProxyPassword),
 					UseProxy = true
 				};
 				using (HttpClient httpClient = new HttpClient(httpClientHandler))
@@ -242,7 +242,7 @@ namespace Quatevia.ePMSI.Connect_ePASS
 							OM10487T7f9Pf4nvpg.JxnuuWO9y9(44592)
 						}
 					};
-					using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, text)
+					using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, url)
 					{
 						Content = content
 					})
@@ -260,12 +260,12 @@ namespace Quatevia.ePMSI.Connect_ePASS
 			}
 			catch (Exception ex)
 			{
-				string text2 = ex.Message;
+				string message = ex.Message;
 				if (ex.InnerException != null)
 				{
-					text2 = ex.InnerException.Message;
+					message = ex.InnerException.Message;
 				}
-				return OM10487T7f9Pf4nvpg.JxnuuWO9y9(48640) + text2;
+				return OM10487T7f9Pf4nvpg.JxnuuWO9y9(48640) + message;
 			}
 		}
 
@@ -273,29 +273,29 @@ namespace Quatevia.ePMSI.Connect_ePASS
 		{
 			try
 			{
-				string text = (typeArchive.Contains(OM10487T7f9Pf4nvpg.JxnuuWO9y9(37960)) ? OM10487T7f9Pf4nvpg.JxnuuWO9y9(38028) : OM10487T7f9Pf4nvpg.JxnuuWO9y9(37974));
-				string text2 = AppelWS_ControlePlageAsync(ident.Login, ident.PasswordSaisie, typeArchive).Result.ToString();
-				if (text2.ToLower().Contains(OM10487T7f9Pf4nvpg.JxnuuWO9y9(38042)))
+				string libelle = (typeArchive.Contains(OM10487T7f9Pf4nvpg.JxnuuWO9y9(37960)) ? OM10487T7f9Pf4nvpg.JxnuuWO9y9(38028) : OM10487T7f9Pf4nvpg.JxnuuWO9y9(37974));
+				string reponse = AppelWS_ControlePlageAsync(ident.Login, ident.PasswordSaisie, typeArchive).Result.ToString();
+				if (reponse.ToLower().Contains(OM10487T7f9Pf4nvpg.JxnuuWO9y9(38042)))
 				{
-					throw new Exception(text2);
+					throw new Exception(reponse);
 				}
-				string[] array = text2.Split(new char[1] { '\n' });
+				string[] lignes = reponse.Split('\n');
 				ident.Valide = false;
-				if (array.Count() > 1 && array[0] == OM10487T7f9Pf4nvpg.JxnuuWO9y9(35774))
+				if (lignes.Length > 1 && lignes[0] == OM10487T7f9Pf4nvpg.JxnuuWO9y9(35774))
 				{
-					throw new Exception(array[1]);
+					throw new Exception(lignes[1]);
 				}
-				if (array.Count() > 1 && array[0] == OM10487T7f9Pf4nvpg.JxnuuWO9y9(976))
+				if (lignes.Length > 1 && lignes[0] == OM10487T7f9Pf4nvpg.JxnuuWO9y9(976))
 				{
-					if (!string.IsNullOrEmpty(array[1].Trim()) && array[1].Trim().Length >= 9)
+					if (!string.IsNullOrEmpty(lignes[1].Trim()) && lignes[1].Trim().Length >= 9)
 					{
 						ident.Valide = true;
-						ident.FinessListe = array[1].Trim();
+						ident.FinessListe = lignes[1].Trim();
 						return true;
 					}
-					throw new Exception(OM10487T7f9Pf4nvpg.JxnuuWO9y9(38058) + text + OM10487T7f9Pf4nvpg.JxnuuWO9y9(38326) + NomDomaine + OM10487T7f9Pf4nvpg.JxnuuWO9y9(38370));
+					throw new Exception(OM10487T7f9Pf4nvpg.JxnuuWO9y9(38058) + libelle + OM10487T7f9Pf4nvpg.JxnuuWO9y9(38326) + NomDomaine + OM10487T7f9Pf4nvpg.JxnuuWO9y9(38370));
 				}
-				throw new Exception(OM10487T7f9Pf4nvpg.JxnuuWO9y9(38378) + text + OM10487T7f9Pf4nvpg.JxnuuWO9y9(38326) + NomDomaine + OM10487T7f9Pf4nvpg.JxnuuWO9y9(38370));
+				throw new Exception(OM10487T7f9Pf4nvpg.JxnuuWO9y9(38378) + libelle + OM10487T7f9Pf4nvpg.JxnuuWO9y9(38326) + NomDomaine + OM10487T7f9Pf4nvpg.JxnuuWO9y9(38370));
 			}
 			catch (Exception ex)
 			{
@@ -305,16 +305,16 @@ namespace Quatevia.ePMSI.Connect_ePASS
 
 		public bool AuthentificationNonConnectee(Identification_ePass ident, string mdpSaisi)
 		{
-			Identification_ePass identification_ePass = RechercherIdentDansListe(ident.Login, typeArchive);
-			if (identification_ePass == null)
+			Identification_ePass identEnregistre = RechercherIdentDansListe(ident.Login, typeArchive);
+			if (identEnregistre == null)
 			{
 				throw new Exception(OM10487T7f9Pf4nvpg.JxnuuWO9y9(38600));
 			}
-			if (string.IsNullOrWhiteSpace(identification_ePass.Salt))
+			if (string.IsNullOrWhiteSpace(identEnregistre.Salt))
 			{
 				throw new Exception(OM10487T7f9Pf4nvpg.JxnuuWO9y9(38600));
 			}
-			if (EncodePassword(mdpSaisi, identification_ePass.Salt) != identification_ePass.HashedPassword)
+			if (EncodePassword(mdpSaisi, identEnregistre.Salt) != identEnregistre.HashedPassword)
 			{
 				throw new Exception(OM10487T7f9Pf4nvpg.JxnuuWO9y9(38908));
 			}
@@ -328,62 +328,62 @@ namespace Quatevia.ePMSI.Connect_ePASS
 				ident.Valide = false;
 				ident.ArchiveType = typeArchive;
 				droitPlage = false;
-				string[] array = LireInfoFichierSecurePass(ficSecurePASS, ident.Salt).Split(new char[1] { '\n' });
-				foreach (string text in array)
+				string[] lignes = LireInfoFichierSecurePass(ficSecurePASS, ident.Salt).Split('\n');
+				foreach (string ligne in lignes)
 				{
-					if (text.StartsWith(OM10487T7f9Pf4nvpg.JxnuuWO9y9(39136)))
+					if (ligne.StartsWith(OM10487T7f9Pf4nvpg.JxnuuWO9y9(39136)))
 					{
 						continue;
 					}
-					if (text.StartsWith(OM10487T7f9Pf4nvpg.JxnuuWO9y9(39146)))
+					if (ligne.StartsWith(OM10487T7f9Pf4nvpg.JxnuuWO9y9(39146)))
 					{
-						ident.HashedPassword = text.Substring(text.IndexOf('=') + 1, text.Length - (text.IndexOf('=') + 1)).Trim();
+						ident.HashedPassword = ligne.Substring(ligne.IndexOf('=') + 1, ligne.Length - (ligne.IndexOf('=') + 1)).Trim();
 						continue;
 					}
-					if (text.StartsWith(OM10487T7f9Pf4nvpg.JxnuuWO9y9(39180)))
+					if (ligne.StartsWith(OM10487T7f9Pf4nvpg.JxnuuWO9y9(39180)))
 					{
-						ident.Salt = text.Substring(text.IndexOf('=') + 1, text.Length - (text.IndexOf('=') + 1)).Trim();
+						ident.Salt = ligne.Substring(ligne.IndexOf('=') + 1, ligne.Length - (ligne.IndexOf('=') + 1)).Trim();
 						continue;
 					}
-					if (text.StartsWith(OM10487T7f9Pf4nvpg.JxnuuWO9y9(39194)))
+					if (ligne.StartsWith(OM10487T7f9Pf4nvpg.JxnuuWO9y9(39194)))
 					{
-						ident.FinessListe = text.Substring(text.IndexOf('=') + 1, text.Length - (text.IndexOf('=') + 1)).Trim();
+						ident.FinessListe = ligne.Substring(ligne.IndexOf('=') + 1, ligne.Length - (ligne.IndexOf('=') + 1)).Trim();
 						continue;
 					}
-					if (text.StartsWith(OM10487T7f9Pf4nvpg.JxnuuWO9y9(39208)))
+					if (ligne.StartsWith(OM10487T7f9Pf4nvpg.JxnuuWO9y9(39208)))
 					{
-						string text2 = text.Substring(text.IndexOf('=') + 1, text.Length - (text.IndexOf('=') + 1)).Trim().ToLower();
-						bool flag = false;
-						if (text2 == OM10487T7f9Pf4nvpg.JxnuuWO9y9(39230) || text2 == OM10487T7f9Pf4nvpg.JxnuuWO9y9(39254))
+						string valeur = ligne.Substring(ligne.IndexOf('=') + 1, ligne.Length - (ligne.IndexOf('=') + 1)).Trim().ToLower();
+						bool accesRefuse = false;
+						if (valeur == OM10487T7f9Pf4nvpg.JxnuuWO9y9(39230) || valeur == OM10487T7f9Pf4nvpg.JxnuuWO9y9(39254))
 						{
 							if (typeArchive != OM10487T7f9Pf4nvpg.JxnuuWO9y9(39254) && typeArchive != OM10487T7f9Pf4nvpg.JxnuuWO9y9(39278))
 							{
-								flag = true;
+								accesRefuse = true;
 							}
 						}
-						if (text2 == OM10487T7f9Pf4nvpg.JxnuuWO9y9(39298) || text2 == OM10487T7f9Pf4nvpg.JxnuuWO9y9(39328))
+						if (valeur == OM10487T7f9Pf4nvpg.JxnuuWO9y9(39298) || valeur == OM10487T7f9Pf4nvpg.JxnuuWO9y9(39328))
 						{
 							if (typeArchive != OM10487T7f9Pf4nvpg.JxnuuWO9y9(37824) && typeArchive != OM10487T7f9Pf4nvpg.JxnuuWO9y9(37798))
 							{
-								flag = true;
+								accesRefuse = true;
 							}
 						}
-						if (text2 == OM10487T7f9Pf4nvpg.JxnuuWO9y9(39358) || text2 == OM10487T7f9Pf4nvpg.JxnuuWO9y9(39388))
+						if (valeur == OM10487T7f9Pf4nvpg.JxnuuWO9y9(39358) || valeur == OM10487T7f9Pf4nvpg.JxnuuWO9y9(39388))
 						{
 							if (typeArchive != OM10487T7f9Pf4nvpg.JxnuuWO9y9(39388) && typeArchive != OM10487T7f9Pf4nvpg.JxnuuWO9y9(39418))
 							{
-								flag = true;
+								accesRefuse = true;
 							}
 						}
-						if (flag)
+						if (accesRefuse)
 						{
-							throw new Exception(OM10487T7f9Pf4nvpg.JxnuuWO9y9(39444) + text2 + OM10487T7f9Pf4nvpg.JxnuuWO9y9(39728) + nomPlateforme + OM10487T7f9Pf4nvpg.JxnuuWO9y9(39898));
+							throw new Exception(OM10487T7f9Pf4nvpg.JxnuuWO9y9(39444) + valeur + OM10487T7f9Pf4nvpg.JxnuuWO9y9(39728) + nomPlateforme + OM10487T7f9Pf4nvpg.JxnuuWO9y9(39898));
 						}
 						continue;
 					}
-					if (text.StartsWith(OM10487T7f9Pf4nvpg.JxnuuWO9y9(39904)))
+					if (ligne.StartsWith(OM10487T7f9Pf4nvpg.JxnuuWO9y9(39904)))
 					{
-						droitPlage = text.Contains(OM10487T7f9Pf4nvpg.JxnuuWO9y9(39930));
+						droitPlage = ligne.Contains(OM10487T7f9Pf4nvpg.JxnuuWO9y9(39930));
 						if (typeArchive.Contains(OM10487T7f9Pf4nvpg.JxnuuWO9y9(37960)) && !droitPlage)
 						{
 							throw new Exception(OM10487T7f9Pf4nvpg.JxnuuWO9y9(39942) + NomDomaine + OM10487T7f9Pf4nvpg.JxnuuWO9y9(40114));
@@ -431,14 +431,14 @@ namespace Quatevia.ePMSI.Connect_ePASS
 
 		public static string EncodePassword(string password, string salt)
 		{
-			using (SHA256 sHA = SHA256.Create())
+			using (SHA256 sha256 = SHA256.Create())
 			{
-				byte[] bytes = Encoding.UTF8.GetBytes(password);
-				byte[] array = Convert.FromBase64String(salt);
-				byte[] array2 = new byte[array.Length + bytes.Length];
-				Buffer.BlockCopy(array, 0, array2, 0, array.Length);
-				Buffer.BlockCopy(bytes, 0, array2, array.Length, bytes.Length);
-				return Convert.ToBase64String(sHA.ComputeHash(array2));
+				byte[] passwordBytes = Encoding.UTF8.GetBytes(password);
+				byte[] saltBytes = Convert.FromBase64String(salt);
+				byte[] saltedPassword = new byte[saltBytes.Length + passwordBytes.Length];
+				Buffer.BlockCopy(saltBytes, 0, saltedPassword, 0, saltBytes.Length);
+				Buffer.BlockCopy(passwordBytes, 0, saltedPassword, saltBytes.Length, passwordBytes.Length);
+				return Convert.ToBase64String(sha256.ComputeHash(saltedPassword));
 			}
 		}
 
@@ -465,7 +465,7 @@ namespace Quatevia.ePMSI.Connect_ePASS
 				{
 					if (configClient.UseProxy)
 					{
-						webClient.Proxy = Quatevia.ePMSI.Tools.Library.CreateProxy(configClient.UseProxy, configClient.ProxyHost, configClient.ProxyPort, configClient.UseProxyAutentification, configClient.ProxyUser, configClient.ProxyPassword);
+						webClient.Proxy = Library.CreateProxy(configClient.UseProxy, configClient.ProxyHost, configClient.ProxyPort, configClient.UseProxyAutentification, configClient.ProxyUser, configClient.ProxyPassword);
 					}
 					else
 					{
@@ -490,8 +490,8 @@ namespace Quatevia.ePMSI.Connect_ePASS
 			{
 				DontFragment = true
 			};
-			string s = OM10487T7f9Pf4nvpg.JxnuuWO9y9(41006);
-			byte[] bytes = Encoding.ASCII.GetBytes(s);
+			string donnees = OM10487T7f9Pf4nvpg.JxnuuWO9y9(41006);
+			byte[] bytes = Encoding.ASCII.GetBytes(donnees);
 			int timeout = 300;
 			try
 			{
@@ -515,41 +515,41 @@ namespace Quatevia.ePMSI.Connect_ePASS
 		{
 			try
 			{
-				string text;
-				string text2 = string.Empty;
-				int num = 0;
+				string ligne;
+				string contenuChiffre = string.Empty;
+				int noLigne = 0;
 				StreamReader streamReader = new StreamReader(path);
-				while ((text = streamReader.ReadLine()) != null)
+				while ((ligne = streamReader.ReadLine()) != null)
 				{
-					if (num >= 4 && !text.StartsWith(OM10487T7f9Pf4nvpg.JxnuuWO9y9(41074)))
+					if (noLigne >= 4 && !ligne.StartsWith(OM10487T7f9Pf4nvpg.JxnuuWO9y9(41074)))
 					{
-						text2 += text.Trim();
+						contenuChiffre += ligne.Trim();
 					}
-					num++;
+					noLigne++;
 				}
 				streamReader.Close();
-				UTF8Encoding uTF8Encoding = new UTF8Encoding(encoderShouldEmitUTF8Identifier: false);
-				string s = OM10487T7f9Pf4nvpg.JxnuuWO9y9(41084);
-				byte[] key = uTF8Encoding.GetBytes(saltIdent);
-				byte[] iV = uTF8Encoding.GetBytes(s);
-				string text3 = "";
+				UTF8Encoding utf8 = new UTF8Encoding(encoderShouldEmitUTF8Identifier: false);
+				string ivTexte = OM10487T7f9Pf4nvpg.JxnuuWO9y9(41084);
+				byte[] key = utf8.GetBytes(saltIdent);
+				byte[] iv = utf8.GetBytes(ivTexte);
+				string contenu = "";
 				try
 				{
-					text3 = DechiffrerAes(Convert.FromBase64String(text2), key, iV);
+					contenu = DechiffrerAes(Convert.FromBase64String(contenuChiffre), key, iv);
 				}
 				catch
 				{
 					throw new Exception(OM10487T7f9Pf4nvpg.JxnuuWO9y9(41120));
 				}
-				string text4 = text3.Replace(OM10487T7f9Pf4nvpg.JxnuuWO9y9(41204) + Environment.NewLine, "");
-				text4 = text4.Substring(0, text4.IndexOf(OM10487T7f9Pf4nvpg.JxnuuWO9y9(41074)));
-				string signstr = text3.Substring(text3.IndexOf(OM10487T7f9Pf4nvpg.JxnuuWO9y9(41240)) + 15);
+				string donnees = contenu.Replace(OM10487T7f9Pf4nvpg.JxnuuWO9y9(41204) + Environment.NewLine, "");
+				donnees = donnees.Substring(0, donnees.IndexOf(OM10487T7f9Pf4nvpg.JxnuuWO9y9(41074)));
+				string signstr = contenu.Substring(contenu.IndexOf(OM10487T7f9Pf4nvpg.JxnuuWO9y9(41240)) + 15);
 				X509Certificate2 cert = new X509Certificate2(new ePOPArchive().ePassCertifFileName);
-				if (!VerifSign(text4, signstr, cert))
+				if (!VerifSign(donnees, signstr, cert))
 				{
 					throw new Exception(OM10487T7f9Pf4nvpg.JxnuuWO9y9(41272));
 				}
-				byte[] bytes = Convert.FromBase64String(text4);
+				byte[] bytes = Convert.FromBase64String(donnees);
 				return Encoding.UTF8.GetString(bytes);
 			}
 			catch (Exception)
@@ -560,11 +560,11 @@ namespace Quatevia.ePMSI.Connect_ePASS
 
 		public static bool VerifSign(string data, string signstr, X509Certificate2 cert)
 		{
-			UTF8Encoding uTF8Encoding = new UTF8Encoding(encoderShouldEmitUTF8Identifier: false);
+			UTF8Encoding utf8 = new UTF8Encoding(encoderShouldEmitUTF8Identifier: false);
 			RSACryptoServiceProvider rsa = (RSACryptoServiceProvider)cert.PublicKey.Key;
-			byte[] data2 = uTF8Encoding.GetBytes(data);
+			byte[] dataBytes = utf8.GetBytes(data);
 			byte[] signature = Convert.FromBase64String(signstr);
-			return rsa.VerifyData(data2, signature, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+			return rsa.VerifyData(dataBytes, signature, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
 		}
 
 		private static string DechiffrerAes(byte[] cipherText, byte[] Key, byte[] IV)
@@ -572,16 +572,16 @@ namespace Quatevia.ePMSI.Connect_ePASS
 			string result = null;
 			try
 			{
-				using (AesCryptoServiceProvider aesCryptoServiceProvider = new AesCryptoServiceProvider())
+				using (AesCryptoServiceProvider aes = new AesCryptoServiceProvider())
 				{
-					aesCryptoServiceProvider.Key = Key;
-					aesCryptoServiceProvider.IV = IV;
-					ICryptoTransform transform = aesCryptoServiceProvider.CreateDecryptor(Key, IV);
-					using (MemoryStream stream = new MemoryStream(cipherText))
+					aes.Key = Key;
+					aes.IV = IV;
+					ICryptoTransform transform = aes.CreateDecryptor(Key, IV);
+					using (MemoryStream memoryStream = new MemoryStream(cipherText))
 					{
-						using (CryptoStream stream2 = new CryptoStream(stream, transform, CryptoStreamMode.Read))
+						using (CryptoStream cryptoStream = new CryptoStream(memoryStream, transform, CryptoStreamMode.Read))
 						{
-							using (StreamReader streamReader = new StreamReader(stream2))
+							using (StreamReader streamReader = new StreamReader(cryptoStream))
 							{
 								result = streamReader.ReadToEnd();
 							}
@@ -598,42 +598,41 @@ namespace Quatevia.ePMSI.Connect_ePASS
 
 		private List<Identification_ePass> ChargerListeIdent()
 		{
-			UTF8Encoding uTF8Encoding = new UTF8Encoding(encoderShouldEmitUTF8Identifier: false);
+			UTF8Encoding utf8 = new UTF8Encoding(encoderShouldEmitUTF8Identifier: false);
 			try
 			{
 				List<Identification_ePass> list = new List<Identification_ePass>();
 				if (ficListeIdent.Exists)
 				{
 					ChiffrementFichier(ficListeIdent.FullName, CleChiffrementListe(), encryptMode: false, ficListeIdent.FullName + OM10487T7f9Pf4nvpg.JxnuuWO9y9(41918));
-					using (StreamReader streamReader = new StreamReader(ficListeIdent.FullName + OM10487T7f9Pf4nvpg.JxnuuWO9y9(41918), uTF8Encoding))
+					using (StreamReader streamReader = new StreamReader(ficListeIdent.FullName + OM10487T7f9Pf4nvpg.JxnuuWO9y9(41918), utf8))
 					{
-						string text = "";
-						while ((text = streamReader.ReadLine()) != null)
+						string ligne = "";
+						while ((ligne = streamReader.ReadLine()) != null)
 						{
-							string[] array = text.Split(new char[1] { ';' });
-							Identification_ePass identification_ePass = new Identification_ePass();
-							identification_ePass.Login = array[0].Trim();
-							identification_ePass.HashedPassword = array[1].Trim();
-							identification_ePass.Salt = array[2].Trim();
-							identification_ePass.FinessListe = array[3].Trim();
-							identification_ePass.ArchiveType = array[4].Trim();
-							if (array.Length > 5)
+							string[] champs = ligne.Split(';');
+							Identification_ePass ident = new Identification_ePass();
+							ident.Login = champs[0].Trim();
+							ident.HashedPassword = champs[1].Trim();
+							ident.Salt = champs[2].Trim();
+							ident.FinessListe = champs[3].Trim();
+							ident.ArchiveType = champs[4].Trim();
+							if (champs.Length > 5)
 							{
-								identification_ePass.DateImport = array[5].Trim();
-								int result = 0;
-								int result2 = 0;
-								int.TryParse(identification_ePass.DateImport, out result);
-								DateTime utcNow = DateTime.UtcNow;
-								utcNow = utcNow.AddMonths(-6);
-								int.TryParse(utcNow.ToString(OM10487T7f9Pf4nvpg.JxnuuWO9y9(40658)), out result2);
-								if (result == 0 || result >= result2)
+								ident.DateImport = champs[5].Trim();
+								int dateImport = 0;
+								int dateLimite = 0;
+								int.TryParse(ident.DateImport, out dateImport);
+								DateTime sixMoisAvant = DateTime.UtcNow.AddMonths(-6);
+								int.TryParse(sixMoisAvant.ToString(OM10487T7f9Pf4nvpg.JxnuuWO9y9(40658)), out dateLimite);
+								if (dateImport == 0 || dateImport >= dateLimite)
 								{
-									list.Add(identification_ePass);
+									list.Add(ident);
 								}
 							}
 							else
 							{
-								list.Add(identification_ePass);
+								list.Add(ident);
 							}
 						}
 					}
@@ -684,33 +683,33 @@ namespace Quatevia.ePMSI.Connect_ePASS
 		{
 			using (AesManaged aesManaged = new AesManaged())
 			{
-				using (FileStream fileStream = new FileStream(inputPath, FileMode.Open))
+				using (FileStream input = new FileStream(inputPath, FileMode.Open))
 				{
-					using (FileStream fileStream2 = new FileStream(outputPath, FileMode.Create))
+					using (FileStream output = new FileStream(outputPath, FileMode.Create))
 					{
-						byte[] array = new byte[256];
-						byte[] array2 = new byte[aesManaged.BlockSize / 8];
+						byte[] salt = new byte[256];
+						byte[] iv = new byte[aesManaged.BlockSize / 8];
 						if (encryptMode)
 						{
-							using (RNGCryptoServiceProvider rNGCryptoServiceProvider = new RNGCryptoServiceProvider())
+							using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
 							{
-								rNGCryptoServiceProvider.GetBytes(array);
-								rNGCryptoServiceProvider.GetBytes(array2);
+								rng.GetBytes(salt);
+								rng.GetBytes(iv);
 							}
-							fileStream2.Write(array, 0, array.Length);
-							fileStream2.Write(array2, 0, array2.Length);
+							output.Write(salt, 0, salt.Length);
+							output.Write(iv, 0, iv.Length);
 						}
 						else
 						{
-							fileStream.Read(array, 0, 256);
-							fileStream.Read(array2, 0, array2.Length);
+							input.Read(salt, 0, 256);
+							input.Read(iv, 0, iv.Length);
 						}
-						byte[] bytes = new Rfc2898DeriveBytes(password, array).GetBytes(aesManaged.KeySize / 8);
-						using (ICryptoTransform transform = (encryptMode ? aesManaged.CreateEncryptor(bytes, array2) : aesManaged.CreateDecryptor(bytes, array2)))
+						byte[] key = new Rfc2898DeriveBytes(password, salt).GetBytes(aesManaged.KeySize / 8);
+						using (ICryptoTransform transform = (encryptMode ? aesManaged.CreateEncryptor(key, iv) : aesManaged.CreateDecryptor(key, iv)))
 						{
-							using (CryptoStream cryptoStream = new CryptoStream(fileStream2, transform, CryptoStreamMode.Write))
+							using (CryptoStream cryptoStream = new CryptoStream(output, transform, CryptoStreamMode.Write))
 							{
-								fileStream.CopyTo(cryptoStream);
+								input.CopyTo(cryptoStream);
 							}
 						}
 					}

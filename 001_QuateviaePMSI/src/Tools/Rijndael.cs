@@ -46,42 +46,42 @@ namespace Quatevia.ePMSI.Tools
 			using (ICryptoTransform transform = this.keys.RijndaelProvider.CreateDecryptor(this.keys.RijndaelProvider.Key, this.keys.RijndaelProvider.IV))
 			using (CryptoStream cryptoStream = new CryptoStream(new MemoryStream(data), transform, CryptoStreamMode.Read))
 			{
-				byte[] array = new byte[data.Length];
-				int read = cryptoStream.Read(array, 0, array.Length);
-				Array.Resize(ref array, read);
-				return array;
+				byte[] decrypted = new byte[data.Length];
+				int read = cryptoStream.Read(decrypted, 0, decrypted.Length);
+				Array.Resize(ref decrypted, read);
+				return decrypted;
 			}
 		}
 
 		public string Decrypt(string data)
 		{
-			string[] array = data.Split(new string[] { StringPool.GetString(984) }, StringSplitOptions.None);
-			if (array.Length != 0)
+			string[] values = data.Split(new string[] { StringPool.GetString(984) }, StringSplitOptions.None);
+			if (values.Length != 0)
 			{
-				byte[] array2 = new byte[array.Length];
-				for (int i = 0; i < array.Length; i++)
+				byte[] bytes = new byte[values.Length];
+				for (int i = 0; i < values.Length; i++)
 				{
-					if (!byte.TryParse(array[i], out array2[i]))
+					if (!byte.TryParse(values[i], out bytes[i]))
 					{
 						throw new Exception(base.GetType().Name + StringPool.GetString(6264));
 					}
 				}
-				return this.unicode.GetString(this.Decrypt(array2));
+				return this.unicode.GetString(this.Decrypt(bytes));
 			}
 			return string.Empty;
 		}
 
 		public string Encrypt(string data)
 		{
-			byte[] array = this.Encrypt(this.unicode.GetBytes(data));
+			byte[] encrypted = this.Encrypt(this.unicode.GetBytes(data));
 			StringBuilder stringBuilder = new StringBuilder();
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < encrypted.Length; i++)
 			{
 				if (stringBuilder.Length > 0)
 				{
 					stringBuilder.Append(StringPool.GetString(984));
 				}
-				stringBuilder.Append(array[i].ToString());
+				stringBuilder.Append(encrypted[i].ToString());
 			}
 			return stringBuilder.ToString();
 		}
@@ -110,18 +110,18 @@ namespace Quatevia.ePMSI.Tools
 			public Keys(byte[] key)
 			{
 				this.rijndaelProvider = new RijndaelManaged();
-				byte[] array = new byte[this.rijndaelProvider.Key.Length];
+				byte[] part = new byte[this.rijndaelProvider.Key.Length];
 				for (int i = 0; i < this.rijndaelProvider.Key.Length; i++)
 				{
-					array[i] = key[i];
+					part[i] = key[i];
 				}
-				this.rijndaelProvider.Key = array;
-				array = new byte[this.rijndaelProvider.IV.Length];
+				this.rijndaelProvider.Key = part;
+				part = new byte[this.rijndaelProvider.IV.Length];
 				for (int j = 0; j < this.rijndaelProvider.IV.Length; j++)
 				{
-					array[j] = key[j + this.rijndaelProvider.Key.Length];
+					part[j] = key[j + this.rijndaelProvider.Key.Length];
 				}
-				this.rijndaelProvider.IV = array;
+				this.rijndaelProvider.IV = part;
 			}
 
 			public int Size
@@ -139,10 +139,10 @@ namespace Quatevia.ePMSI.Tools
 
 			public static implicit operator byte[](Keys key)
 			{
-				byte[] array = new byte[key.Size];
-				key.rijndaelProvider.Key.CopyTo(array, 0);
-				key.rijndaelProvider.IV.CopyTo(array, key.rijndaelProvider.Key.Length);
-				return array;
+				byte[] bytes = new byte[key.Size];
+				key.rijndaelProvider.Key.CopyTo(bytes, 0);
+				key.rijndaelProvider.IV.CopyTo(bytes, key.rijndaelProvider.Key.Length);
+				return bytes;
 			}
 
 			private RijndaelManaged rijndaelProvider;

@@ -14,22 +14,22 @@ namespace Quatevia.ePMSI.Tools
 
 		public static byte[] Crypt(byte[] data, byte[] key)
 		{
-			byte[] array = new byte[data.Length];
-			for (int i = 0; i < array.Length; i++)
+			byte[] crypted = new byte[data.Length];
+			for (int i = 0; i < crypted.Length; i++)
 			{
-				array[i] = (byte)(data[i] ^ key[i % key.Length]);
+				crypted[i] = (byte)(data[i] ^ key[i % key.Length]);
 			}
-			return array;
+			return crypted;
 		}
 
 		public static string Crypt(string data, string key)
 		{
-			char[] array = new char[data.Length];
+			char[] crypted = new char[data.Length];
 			for (int i = 0; i < data.Length; i++)
 			{
-				array[i] = (char)(data[i] ^ key[i % key.Length]);
+				crypted[i] = (char)(data[i] ^ key[i % key.Length]);
 			}
-			return new string(array);
+			return new string(crypted);
 		}
 
 		public override bool CanRead
@@ -90,24 +90,24 @@ namespace Quatevia.ePMSI.Tools
 
 		public override int Read(byte[] buffer, int offset, int count)
 		{
-			byte[] array = new byte[count];
+			byte[] crypted = new byte[count];
 			long position = this.stream.Position;
-			int result = this.stream.Read(array, 0, count);
-			for (int i = 0; i < result; i++)
+			int read = this.stream.Read(crypted, 0, count);
+			for (int i = 0; i < read; i++)
 			{
-				buffer[offset + i] = (byte)(array[i] ^ this.key[(i + position) % (long)this.keylen]);
+				buffer[offset + i] = (byte)(crypted[i] ^ this.key[(i + position) % this.keylen]);
 			}
-			return result;
+			return read;
 		}
 
 		public override void Write(byte[] buffer, int offset, int count)
 		{
-			byte[] array = new byte[count];
+			byte[] crypted = new byte[count];
 			for (int i = 0; i < count; i++)
 			{
-				array[i] = (byte)(buffer[offset + i] ^ this.key[(i + this.Position) % (long)this.keylen]);
+				crypted[i] = (byte)(buffer[offset + i] ^ this.key[(i + this.Position) % this.keylen]);
 			}
-			this.stream.Write(array, 0, count);
+			this.stream.Write(crypted, 0, count);
 		}
 
 		public override long Seek(long offset, SeekOrigin origin)
