@@ -42,10 +42,6 @@ namespace Quatevia.ePMSI.Network
         internal static RSA masterRsa;
         private RSA exchangeRsa;
         private RSA transmissionRsa;
-        private NetworkReceptionEventHandler dataReceived;
-        private NetworkEmissionEventHandler dataSended;
-        private NetworkConnectionClosedEventHandler closed;
-        private NetworkConnectionStateChangedEventHandler stateChanged;
 
         static NetworkConnection()
         {
@@ -53,7 +49,7 @@ namespace Quatevia.ePMSI.Network
         }
         protected ISerializable GetDataToSend(ISerializable _dataToSend)
         {
-          ISerializable serializable = (ISerializable)null;
+          ISerializable serializable = null;
           if (_dataToSend == null)
           {
             if (this.sendQueue.Count > 0)
@@ -87,7 +83,7 @@ namespace Quatevia.ePMSI.Network
                         this.ConnectionStateChange(NetworkConnectionState.Sending);
                         if (this.ConnectionDataSended(_dataToSend))
                         {
-                            FileInfo fileInfo = (FileInfo)null;
+                            FileInfo fileInfo = null;
                             bool isMessage = false;
                             if (_dataToSend is FileInfo)
                                 fileInfo = _dataToSend as FileInfo;
@@ -103,12 +99,12 @@ namespace Quatevia.ePMSI.Network
                                     this.sendingFile = true;
                                     try
                                     {
-                                        byte[] buffer = new byte[128450];
+                                        byte[] buffer = new byte[Constants.FileTransfertBufferSize];
                                         int length = 0;
-                                        this.InternalSend((ISerializable)new NetworkPacket((ISerializable)new NetworkMessageFileSendBegin(fileInfo.FullName, isMessage)));
+                                        this.InternalSend(new NetworkPacket(new NetworkMessageFileSendBegin(fileInfo.FullName, isMessage)));
                                         while ((length = fileStream.Read(buffer, 0, buffer.Length)) > 0)
-                                            this.InternalSend((ISerializable)new NetworkPacket((ISerializable)new NetworkMessageFileSend(buffer, length)));
-                                        this.InternalSend((ISerializable)new NetworkPacket((ISerializable)new NetworkMessageFileSendEnd()));
+                                            this.InternalSend(new NetworkPacket(new NetworkMessageFileSend(buffer, length)));
+                                        this.InternalSend(new NetworkPacket(new NetworkMessageFileSendEnd()));
                                     }
                                     finally
                                     {
@@ -120,7 +116,7 @@ namespace Quatevia.ePMSI.Network
                             {
                                 int packetId = _dataToSend is NetworkPacket ? ((NetworkPacket)_dataToSend).Id : 0;
                                 MemoryStream memoryStream = new MemoryStream();
-                                new BinaryFormatter().Serialize((Stream)memoryStream, _dataToSend);
+                                new BinaryFormatter().Serialize(memoryStream, _dataToSend);
                                 byte[] serialized = memoryStream.ToArray();
                                 memoryStream.Close();
                                 byte[] sendBuffer;
@@ -175,7 +171,7 @@ namespace Quatevia.ePMSI.Network
                 return;
             try
             {
-                object _data = (object)null;
+                object _data = null;
                 List<object> received = new List<object>();
                 int length;
                 try
@@ -197,7 +193,7 @@ namespace Quatevia.ePMSI.Network
                 {
                     lock (this.ReceptionBuffer)
                     {
-                        byte[] buffer = (byte[])null;
+                        byte[] buffer = null;
                         if (this.transmissionRsa == null)
                         {
                             buffer = this.ReceptionBuffer;
@@ -223,7 +219,7 @@ namespace Quatevia.ePMSI.Network
                             while (memoryStream.Position < length)
                             {
                                 messageStart = memoryStream.Position;
-                                received.Add(binaryFormatter.Deserialize((Stream)memoryStream));
+                                received.Add(binaryFormatter.Deserialize(memoryStream));
                             }
                             this.pendingData = new byte[0];
                         }
@@ -233,7 +229,7 @@ namespace Quatevia.ePMSI.Network
                                 this.pendingData = Library.GetByteArrayRange(buffer, (int)messageStart, length - (int)messageStart);
                             else
                             {
-                            this.Send(new NetworkMessageValue((object)new NetworkException(length.ToString() + cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(10872) + string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(10904), (object)ex.Message), ex)));
+                            this.Send(new NetworkMessageValue(new NetworkException(length.ToString() + cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(10872) + string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(10904), ex.Message), ex)));
                             return;
                             }
                         }
@@ -250,7 +246,7 @@ namespace Quatevia.ePMSI.Network
                 else
                 {
                     int packetId = 0;
-                    RSA rsa = (RSA)null;
+                    RSA rsa = null;
                     if (_data is NetworkPacket)
                     {
                       NetworkPacket networkPacket = _data as NetworkPacket;
@@ -265,7 +261,7 @@ namespace Quatevia.ePMSI.Network
                         {
                             this.exchangeRsa = new RSA(NetworkConnection.masterRsa.Decrypt(((NetworkMessageCryptographyFirstKey)_data).CryptographyKey));
                             rsa = new RSA();
-                            this.InternalSend((ISerializable)new NetworkMessageCryptographySecondKey(this.exchangeRsa.Encrypt(rsa.PublicKey)));
+                            this.InternalSend(new NetworkMessageCryptographySecondKey(this.exchangeRsa.Encrypt(rsa.PublicKey)));
                         }
                         else if (_data is NetworkMessageCryptographySecondKey)
                         {
@@ -281,9 +277,9 @@ namespace Quatevia.ePMSI.Network
                         {
                           FileInfo receivedFile = new FileInfo(this.EndReceiveFile());
                           if (this.receivingFileIsMessage)
-                            this.AssigneReceivedData((object)new NetworkMessageValue((object)receivedFile));
+                            this.AssigneReceivedData(new NetworkMessageValue(receivedFile));
                           else
-                            this.AssigneReceivedData((object)receivedFile);
+                            this.AssigneReceivedData(receivedFile);
                         }
                         else if (_data is NetworkMessageFileSend)
                           this.ReceiveFile((_data as NetworkMessageFileSend).Buffer, (_data as NetworkMessageFileSend).BufferLength);
@@ -294,7 +290,7 @@ namespace Quatevia.ePMSI.Network
                     {
                         // A file message that cannot be handled (a file end with no data, a write that fails)
                         // goes back to the peer as the deserialization error does, not out of this callback.
-                        this.Send(new NetworkMessageValue((object)ex));
+                        this.Send(new NetworkMessageValue(ex));
                     }
                     finally
                     {
@@ -316,7 +312,7 @@ namespace Quatevia.ePMSI.Network
                 {
                     try
                     {
-                        this.socket.BeginReceive(this.ReceptionBuffer, 0, 262144, SocketFlags.None, new AsyncCallback(this.ReadCallback), (object)this);
+                        this.socket.BeginReceive(this.ReceptionBuffer, 0, Constants.ReceptionBufferSize, SocketFlags.None, new AsyncCallback(this.ReadCallback), this);
                     }
                     catch
                     {
@@ -385,7 +381,7 @@ namespace Quatevia.ePMSI.Network
             }
             catch (Exception ex)
             {
-              throw new NetworkException(string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11074), (object)Path.GetFileName(this.receivingSourceFilePath), (object)ex.Message), ex);
+              throw new NetworkException(string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11074), Path.GetFileName(this.receivingSourceFilePath), ex.Message), ex);
             }
         }
         protected string EndReceiveFile()
@@ -399,16 +395,16 @@ namespace Quatevia.ePMSI.Network
                 try
                 {
                   this.receivingFileStream.Close();
-                  this.receivingFileStream = (FileStream)null;
+                  this.receivingFileStream = null;
                   return this.receivingFilePath;
                 }
                 catch (Exception ex)
                 {
-                  throw new NetworkException(string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11074), (object)Path.GetFileName(this.receivingSourceFilePath), (object)ex.Message), ex);
+                  throw new NetworkException(string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11074), Path.GetFileName(this.receivingSourceFilePath), ex.Message), ex);
                 }
               }
               else
-                throw new NetworkException(string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11442), (object)Path.GetFileName(this.receivingSourceFilePath)));
+                throw new NetworkException(string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11442), Path.GetFileName(this.receivingSourceFilePath)));
             }
             finally
             {
@@ -424,9 +420,9 @@ namespace Quatevia.ePMSI.Network
             if (_state == this.state)
                 return;
             this.state = _state;
-            if (this.stateChanged == null)
+            if (this.StateChanged == null)
                 return;
-            this.stateChanged((object)this, new NetworkConnectionEventArgs(this));
+            this.StateChanged(this, new NetworkConnectionEventArgs(this));
         }
         protected virtual bool ConnectionDataReceived(object receivedData)
         {
@@ -440,16 +436,16 @@ namespace Quatevia.ePMSI.Network
                 if (receivedData is NetworkMessageValue && (receivedData as NetworkMessageValue).Value is Exception)
                     this.Abort(((NetworkMessageValue)receivedData).Value as Exception);
                 else
-                    this.Abort(new NetworkException(string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11502), (object)receivedData.GetType().Name, (object)this.Id)));
+                    this.Abort(new NetworkException(string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11502), receivedData.GetType().Name, this.Id)));
             }
             return handled;
         }
         protected virtual bool DoDataReceived(object receivedData)
         {
-          if (this.dataReceived != null)
+          if (this.DataReceived != null)
           {
             NetworkDataReceivedEventArgs e = new NetworkDataReceivedEventArgs(this, receivedData);
-            this.dataReceived((object)this, e);
+            this.DataReceived(this, e);
             return e.Handled;
           }
           return false;
@@ -460,10 +456,10 @@ namespace Quatevia.ePMSI.Network
         }
         protected virtual bool DoDataSended(object sendedData)
         {
-          if (this.dataSended != null)
+          if (this.DataSended != null)
           {
             NetworkDataSendedEventArgs e = new NetworkDataSendedEventArgs(this, sendedData);
-            this.dataSended((object)this, e);
+            this.DataSended(this, e);
             return e.Allow;
           }
           return true;
@@ -480,13 +476,13 @@ namespace Quatevia.ePMSI.Network
             this.receivingSourceFilePath = string.Empty;
             this.receivingFilePath = string.Empty;
             this.uploadedFiles = new List<string>();
-            this.receptionBuffer = new byte[262144];
-            this.cryptBuffer = new byte[262144];
+            this.receptionBuffer = new byte[Constants.ReceptionBufferSize];
+            this.cryptBuffer = new byte[Constants.ReceptionBufferSize];
             this.id = _id;
             this.socket = _socket;
             IPEndPoint remoteEndPoint = (IPEndPoint)_socket.RemoteEndPoint;
             this.remoteIPAdress = remoteEndPoint.Address.ToString() + cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(5996) + remoteEndPoint.Port.ToString();
-            this.Socket.BeginReceive(this.ReceptionBuffer, 0, 262144, SocketFlags.None, new AsyncCallback(this.ReadCallback), (object)this);
+            this.Socket.BeginReceive(this.ReceptionBuffer, 0, Constants.ReceptionBufferSize, SocketFlags.None, new AsyncCallback(this.ReadCallback), this);
         }
         public NetworkConnection(int _id, string _address, Exception _exception)
         {
@@ -501,7 +497,7 @@ namespace Quatevia.ePMSI.Network
             this.receivingFilePath = string.Empty;
             this.uploadedFiles = new List<string>();
             this.id = _id;
-            this.socket = (Socket)null;
+            this.socket = null;
             this.remoteIPAdress = string.Empty;
             this.abortException = _exception;
             this.remoteIPAdress = _address;
@@ -514,29 +510,29 @@ namespace Quatevia.ePMSI.Network
         {
           if (this.socket != null && this.socket.Connected)
           {
-            if (Quatevia.ePMSI.Tools.Library.GetSystemVersion() == WindowsVersion.WindowsXP)
+            if (Library.GetSystemVersion() == WindowsVersion.WindowsXP)
               this.socket.Disconnect(false);
             this.socket.Shutdown(SocketShutdown.Both);
             this.socket.Close();
-            this.receptionBuffer = (byte[])null;
-            this.cryptBuffer = (byte[])null;
+            this.receptionBuffer = null;
+            this.cryptBuffer = null;
           }
           else if (this.socket != null)
             this.socket.Close(); // already disconnected by the peer: the handle is still released
-          this.socket = (Socket)null;
+          this.socket = null;
         }
         public virtual void Close()
         {
             if (this.State == NetworkConnectionState.Closed || this.closing)
                 return;
             this.closing = true;
-            if (this.closed != null)
-                this.closed((object)this, new NetworkConnectionEventArgs(this));
+            if (this.Closed != null)
+                this.Closed(this, new NetworkConnectionEventArgs(this));
             this.SocketShutDown();
             if (this.receivingFileStream != null) // a file cut off by the close
             {
                 this.receivingFileStream.Close();
-                this.receivingFileStream = (FileStream)null;
+                this.receivingFileStream = null;
             }
             this.ConnectionStateChange(NetworkConnectionState.Closed);
         }
@@ -550,7 +546,7 @@ namespace Quatevia.ePMSI.Network
             if (_dataToSend == null)
                 return;
             if (!this.Connected)
-                throw new NetworkException(string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11638), (object)this.id));
+                throw new NetworkException(string.Format(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11638), this.id));
             this.InternalSend(_dataToSend);
         }
         public virtual void Flush()
@@ -639,7 +635,7 @@ namespace Quatevia.ePMSI.Network
               {
                 RSA previousRsa = this.transmissionRsa;
                 this.exchangeRsa = new RSA();
-                this.InternalSend((ISerializable)new NetworkMessageCryptographyFirstKey(NetworkConnection.masterRsa.Encrypt(this.exchangeRsa.PublicKey)));
+                this.InternalSend(new NetworkMessageCryptographyFirstKey(NetworkConnection.masterRsa.Encrypt(this.exchangeRsa.PublicKey)));
                 DateTime now = DateTime.Now;
                 while (this.transmissionRsa == previousRsa && this.Connected && DateTime.Now.Subtract(now).TotalSeconds < 5.0)
                 {
@@ -651,114 +647,10 @@ namespace Quatevia.ePMSI.Network
                 throw new NetworkException(cjhpbQFy2hwk8rt40L.OM10487T7f9Pf4nvpg.JxnuuWO9y9(11792));
             }
         }
-        public event NetworkReceptionEventHandler DataReceived
-        {
-            add
-            {
-                NetworkReceptionEventHandler receptionEventHandler1 = this.dataReceived;
-                NetworkReceptionEventHandler receptionEventHandler2;
-                do
-                {
-                    receptionEventHandler2 = receptionEventHandler1;
-                    NetworkReceptionEventHandler receptionEventHandler3 = (NetworkReceptionEventHandler)Delegate.Combine((Delegate)receptionEventHandler2, (Delegate)value);
-                    receptionEventHandler1 = Interlocked.CompareExchange<NetworkReceptionEventHandler>(ref this.dataReceived, receptionEventHandler3, receptionEventHandler2);
-                }
-                while (receptionEventHandler1 != receptionEventHandler2);
-            }
-            remove
-            {
-                NetworkReceptionEventHandler receptionEventHandler1 = this.dataReceived;
-                NetworkReceptionEventHandler receptionEventHandler2;
-                do
-                {
-                    receptionEventHandler2 = receptionEventHandler1;
-                    NetworkReceptionEventHandler receptionEventHandler3 = (NetworkReceptionEventHandler)Delegate.Remove((Delegate)receptionEventHandler2, (Delegate)value);
-                    receptionEventHandler1 = Interlocked.CompareExchange<NetworkReceptionEventHandler>(ref this.dataReceived, receptionEventHandler3, receptionEventHandler2);
-                }
-                while (receptionEventHandler1 != receptionEventHandler2);
-            }
-        }
-        public event NetworkEmissionEventHandler DataSended
-        {
-            add
-            {
-                NetworkEmissionEventHandler emissionEventHandler1 = this.dataSended;
-                NetworkEmissionEventHandler emissionEventHandler2;
-                do
-                {
-                    emissionEventHandler2 = emissionEventHandler1;
-                    NetworkEmissionEventHandler emissionEventHandler3 = (NetworkEmissionEventHandler)Delegate.Combine((Delegate)emissionEventHandler2, (Delegate)value);
-                    emissionEventHandler1 = Interlocked.CompareExchange<NetworkEmissionEventHandler>(ref this.dataSended, emissionEventHandler3, emissionEventHandler2);
-                }
-                while (emissionEventHandler1 != emissionEventHandler2);
-            }
-            remove
-            {
-                NetworkEmissionEventHandler emissionEventHandler1 = this.dataSended;
-                NetworkEmissionEventHandler emissionEventHandler2;
-                do
-                {
-                    emissionEventHandler2 = emissionEventHandler1;
-                    NetworkEmissionEventHandler emissionEventHandler3 = (NetworkEmissionEventHandler)Delegate.Remove((Delegate)emissionEventHandler2, (Delegate)value);
-                    emissionEventHandler1 = Interlocked.CompareExchange<NetworkEmissionEventHandler>(ref this.dataSended, emissionEventHandler3, emissionEventHandler2);
-                }
-                while (emissionEventHandler1 != emissionEventHandler2);
-            }
-        }
-        public event NetworkConnectionClosedEventHandler Closed
-        {
-            add
-            {
-                NetworkConnectionClosedEventHandler connectionClosedEventHandler1 = this.closed;
-                NetworkConnectionClosedEventHandler connectionClosedEventHandler2;
-                do
-                {
-                    connectionClosedEventHandler2 = connectionClosedEventHandler1;
-                    NetworkConnectionClosedEventHandler connectionClosedEventHandler3 = (NetworkConnectionClosedEventHandler)Delegate.Combine((Delegate)connectionClosedEventHandler2, (Delegate)value);
-                    connectionClosedEventHandler1 = Interlocked.CompareExchange<NetworkConnectionClosedEventHandler>(ref this.closed, connectionClosedEventHandler3, connectionClosedEventHandler2);
-                }
-                while (connectionClosedEventHandler1 != connectionClosedEventHandler2);
-            }
-            remove
-            {
-                NetworkConnectionClosedEventHandler connectionClosedEventHandler1 = this.closed;
-                NetworkConnectionClosedEventHandler connectionClosedEventHandler2;
-                do
-                {
-                    connectionClosedEventHandler2 = connectionClosedEventHandler1;
-                    NetworkConnectionClosedEventHandler connectionClosedEventHandler3 = (NetworkConnectionClosedEventHandler)Delegate.Remove((Delegate)connectionClosedEventHandler2, (Delegate)value);
-                    connectionClosedEventHandler1 = Interlocked.CompareExchange<NetworkConnectionClosedEventHandler>(ref this.closed, connectionClosedEventHandler3, connectionClosedEventHandler2);
-                }
-                while (connectionClosedEventHandler1 != connectionClosedEventHandler2);
-            }
-        }
-        public event NetworkConnectionStateChangedEventHandler StateChanged
-        {
-            add
-            {
-                NetworkConnectionStateChangedEventHandler connectionStateChangedEventHandler1 = this.stateChanged;
-                NetworkConnectionStateChangedEventHandler connectionStateChangedEventHandler2;
-                do
-                {
-                    connectionStateChangedEventHandler2 = connectionStateChangedEventHandler1;
-                    NetworkConnectionStateChangedEventHandler connectionStateChangedEventHandler3 = (NetworkConnectionStateChangedEventHandler)Delegate.Combine((Delegate)connectionStateChangedEventHandler2, (Delegate)value);
-                    connectionStateChangedEventHandler1 = Interlocked.CompareExchange<NetworkConnectionStateChangedEventHandler>(ref this.stateChanged, connectionStateChangedEventHandler3, connectionStateChangedEventHandler2);
-                }
-                while (connectionStateChangedEventHandler1 != connectionStateChangedEventHandler2);
-            }
-            remove
-            {
-                NetworkConnectionStateChangedEventHandler connectionStateChangedEventHandler1 = this.stateChanged;
-                NetworkConnectionStateChangedEventHandler connectionStateChangedEventHandler2;
-                do
-                {
-                    connectionStateChangedEventHandler2 = connectionStateChangedEventHandler1;
-                    NetworkConnectionStateChangedEventHandler connectionStateChangedEventHandler3 = (NetworkConnectionStateChangedEventHandler)Delegate.Remove((Delegate)connectionStateChangedEventHandler2, (Delegate)value);
-                    connectionStateChangedEventHandler1 = Interlocked.CompareExchange<NetworkConnectionStateChangedEventHandler>(ref this.stateChanged, connectionStateChangedEventHandler3, connectionStateChangedEventHandler2);
-                }
-                while (connectionStateChangedEventHandler1 != connectionStateChangedEventHandler2);
-            }
-        }
+        public event NetworkReceptionEventHandler DataReceived;
+        public event NetworkEmissionEventHandler DataSended;
+        public event NetworkConnectionClosedEventHandler Closed;
+        public event NetworkConnectionStateChangedEventHandler StateChanged;
         public void Dispose()
         {
             this.Close();
