@@ -147,17 +147,17 @@ namespace Quatevia.ePMSI {
     #endregion
     #region Gestion de la liste des fichiers à transmettre
     public BasketFileDesc FindFileByType(string type) {
-      BasketFileDesc GetenerateBasketFileDesc = filesDesc.Find(delegate (BasketFileDesc basketFileDesc) { return basketFileDesc.TypeArchive.Equals(type); });
-      return GetenerateBasketFileDesc;
+      BasketFileDesc fileDesc = filesDesc.Find(delegate (BasketFileDesc basketFileDesc) { return basketFileDesc.TypeArchive.Equals(type); });
+      return fileDesc;
     }
     public BasketFileDesc FindFileById(int id) {
       // IDs are stored as text, so the number is compared through its string form.
-      BasketFileDesc GetenerateBasketFileDesc = filesDesc.Find(delegate (BasketFileDesc basketFileDesc) { return basketFileDesc.ID.Equals(id.ToString()); });
-      return GetenerateBasketFileDesc;
+      BasketFileDesc fileDesc = filesDesc.Find(delegate (BasketFileDesc basketFileDesc) { return basketFileDesc.ID.Equals(id.ToString()); });
+      return fileDesc;
     }
     public BasketFileDesc FindFileByPath(string path) {
-      BasketFileDesc GetenerateBasketFileDesc = filesDesc.Find(delegate (BasketFileDesc basketFileDesc) { return basketFileDesc.FilePath.Equals(path); });
-      return GetenerateBasketFileDesc;
+      BasketFileDesc fileDesc = filesDesc.Find(delegate (BasketFileDesc basketFileDesc) { return basketFileDesc.FilePath.Equals(path); });
+      return fileDesc;
     }
     /// <summary>
     /// The same path cannot be added twice. The archive is checked and read in a fresh working
@@ -172,29 +172,29 @@ namespace Quatevia.ePMSI {
         archive.RepertoireTemporaire = temporaryFolderPath;
         if ((!archive.verifieArchive(filePath)) || (!archive.recupereInfosArchive(filePath)))
           throw new BasketException("'" + filePath + "' cannot be added !");
-        BasketFileDesc GetenerateBasketFileDesc = new BasketFileDesc();
+        BasketFileDesc fileDesc = new BasketFileDesc();
         // IDs only grow, so a removed file's ID is never given again.
         lastID++;
-        GetenerateBasketFileDesc.ID = lastID.ToString();
-        GetenerateBasketFileDesc.Finess = archive.Finess;
-        GetenerateBasketFileDesc.Annee = archive.Annee;
-        GetenerateBasketFileDesc.ApplicationGeneratrice = archive.ApplicationGeneratrice;
-        GetenerateBasketFileDesc.SignatureApplicationGeneratrice = archive.SignatureApplicationGeneratrice;
-        GetenerateBasketFileDesc.SignaturePopTrouve = archive.SignaturePOP;
-        GetenerateBasketFileDesc.ChampPMSI = archive.ChampPMSI;
-        GetenerateBasketFileDesc.ApplicationCible = archive.ApplicationCible;
-        GetenerateBasketFileDesc.Periode = archive.Periode;
+        fileDesc.ID = lastID.ToString();
+        fileDesc.Finess = archive.Finess;
+        fileDesc.Annee = archive.Annee;
+        fileDesc.ApplicationGeneratrice = archive.ApplicationGeneratrice;
+        fileDesc.SignatureApplicationGeneratrice = archive.SignatureApplicationGeneratrice;
+        fileDesc.SignaturePopTrouve = archive.SignaturePOP;
+        fileDesc.ChampPMSI = archive.ChampPMSI;
+        fileDesc.ApplicationCible = archive.ApplicationCible;
+        fileDesc.Periode = archive.Periode;
         // Period "0" and "00" both display as "00", other values are padded to two digits, for
         // example year 2023 with period 7 gives "2023/07".
-        GetenerateBasketFileDesc.PeriodeAffichage = archive.Annee + "/" + ((archive.Periode.Equals("0")) ? "00" : archive.Periode.PadLeft(2, '0'));
-        GetenerateBasketFileDesc.TypeArchive = archive.TypeArchive;
-        GetenerateBasketFileDesc.ArchiveID = archive.ArchiveID;
-        GetenerateBasketFileDesc.Statut = archive.Statut;
-        GetenerateBasketFileDesc.FilePath = filePath;
+        fileDesc.PeriodeAffichage = archive.Annee + "/" + ((archive.Periode.Equals("0")) ? "00" : archive.Periode.PadLeft(2, '0'));
+        fileDesc.TypeArchive = archive.TypeArchive;
+        fileDesc.ArchiveID = archive.ArchiveID;
+        fileDesc.Statut = archive.Statut;
+        fileDesc.FilePath = filePath;
         // The file's hash is kept so Export can refuse a file changed after it was added.
-        GetenerateBasketFileDesc.SignatureFichier = ControlIntegrite.CalculHashFile(filePath);
-        GetenerateBasketFileDesc.Commentaire = archive.Commentaire;
-        filesDesc.Add(GetenerateBasketFileDesc);
+        fileDesc.SignatureFichier = ControlIntegrite.CalculHashFile(filePath);
+        fileDesc.Commentaire = archive.Commentaire;
+        filesDesc.Add(fileDesc);
         // Any change to the list forgets the last export path.
         basketPath = string.Empty;
       } finally {

@@ -59,9 +59,7 @@ namespace Quatevia.ePMSI
         public EPOPClientConfiguration(string _fileName)
         {
             _mDirectConnect = true;
-            // 3358 is repeated in the other constructor and in LoadDefault, so keep all three in
-            // step.
-            _epopServerPort = 3358;
+            _epopServerPort = Network.Constants.DefaultPort;
             _epopServerIp = String.Empty;
             _proxyHost = String.Empty;
             _proxyUser = String.Empty;
@@ -83,7 +81,7 @@ namespace Quatevia.ePMSI
         public EPOPClientConfiguration()
         {
             _mDirectConnect = true;
-            _epopServerPort = 3358;
+            _epopServerPort = Network.Constants.DefaultPort;
             _epopServerIp = String.Empty;
             _proxyHost = String.Empty;
             _proxyUser = String.Empty;
@@ -111,7 +109,7 @@ namespace Quatevia.ePMSI
         public void LoadDefault()
         {
             _epopServerIp = String.Empty;
-            _epopServerPort = 3358;
+            _epopServerPort = Network.Constants.DefaultPort;
             _mDirectConnect = true;
             _mUseProxy = false;
             _proxyHost = String.Empty;

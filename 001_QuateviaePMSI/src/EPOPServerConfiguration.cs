@@ -18,7 +18,7 @@ namespace Quatevia.ePMSI
 			this.runAtStart = true;
 			this.silentTray = false;
 			this.serverAddress = string.Empty;
-			this.serverPort = 3358;
+			this.serverPort = Network.Constants.DefaultPort;
 			this.useProxy = false;
 			this.proxyHost = string.Empty;
 			this.proxyPort = 0;
@@ -53,72 +53,72 @@ namespace Quatevia.ePMSI
 								string name = xmlTextReader.Name;
 								if (name == StringPool.GetString(6016))
 								{
-									this.runAtStart = Convert.ToBoolean(xmlTextReader.ReadElementContentAsBoolean());
+									this.runAtStart = xmlTextReader.ReadElementContentAsBoolean();
 									continue;
 								}
 								if (name == StringPool.GetString(6040))
 								{
-									this.silentTray = Convert.ToBoolean(xmlTextReader.ReadElementContentAsBoolean());
+									this.silentTray = xmlTextReader.ReadElementContentAsBoolean();
 									continue;
 								}
 								if (name == StringPool.GetString(6064))
 								{
-									this.serverPort = Convert.ToInt32(xmlTextReader.ReadElementContentAsInt());
+									this.serverPort = xmlTextReader.ReadElementContentAsInt();
 									continue;
 								}
 								if (name == StringPool.GetString(6084))
 								{
-									this.serverAddress = Convert.ToString(xmlTextReader.ReadElementContentAsString());
+									this.serverAddress = xmlTextReader.ReadElementContentAsString();
 									continue;
 								}
 								if (name == StringPool.GetString(5644))
 								{
-									this.useProxy = Convert.ToBoolean(xmlTextReader.ReadElementContentAsBoolean());
+									this.useProxy = xmlTextReader.ReadElementContentAsBoolean();
 									continue;
 								}
 								if (name == StringPool.GetString(5664))
 								{
-									this.proxyHost = Convert.ToString(xmlTextReader.ReadElementContentAsString());
+									this.proxyHost = xmlTextReader.ReadElementContentAsString();
 									continue;
 								}
 								if (name == StringPool.GetString(5686))
 								{
-									this.proxyPort = Convert.ToInt32(xmlTextReader.ReadElementContentAsInt());
+									this.proxyPort = xmlTextReader.ReadElementContentAsInt();
 									continue;
 								}
 								if (name == StringPool.GetString(5708))
 								{
-									this.proxyAutentification = Convert.ToBoolean(xmlTextReader.ReadElementContentAsBoolean());
+									this.proxyAutentification = xmlTextReader.ReadElementContentAsBoolean();
 									continue;
 								}
 								if (name == StringPool.GetString(5758))
 								{
-									this.proxyUser = Convert.ToString(xmlTextReader.ReadElementContentAsString());
+									this.proxyUser = xmlTextReader.ReadElementContentAsString();
 									continue;
 								}
 								if (name == StringPool.GetString(5780))
 								{
-									this.proxyPassword = this.rijndael.Decrypt(Convert.ToString(xmlTextReader.ReadElementContentAsString()));
+									this.proxyPassword = this.rijndael.Decrypt(xmlTextReader.ReadElementContentAsString());
 									continue;
 								}
 								if (name == StringPool.GetString(5862))
 								{
-									this.epmsiURL = Convert.ToString(xmlTextReader.ReadElementContentAsString());
+									this.epmsiURL = xmlTextReader.ReadElementContentAsString();
 									continue;
 								}
 								if (name == StringPool.GetString(6114))
 								{
-									this.allowAllClients = Convert.ToBoolean(xmlTextReader.ReadElementContentAsBoolean());
+									this.allowAllClients = xmlTextReader.ReadElementContentAsBoolean();
 									continue;
 								}
 								if (name == StringPool.GetString(6148))
 								{
-									this.allowedClients.Add(Convert.ToString(xmlTextReader.ReadElementContentAsString()));
+									this.allowedClients.Add(xmlTextReader.ReadElementContentAsString());
 									continue;
 								}
 								if (name == StringPool.GetString(6170))
 								{
-									this.runAsTrayIcon = Convert.ToBoolean(xmlTextReader.ReadElementContentAsBoolean());
+									this.runAsTrayIcon = xmlTextReader.ReadElementContentAsBoolean();
 									continue;
 								}
 							}
@@ -391,7 +391,7 @@ namespace Quatevia.ePMSI
 		private bool runAtStart = true;
 		private bool silentTray;
 		private string serverAddress = string.Empty;
-		private int serverPort = 3358;
+		private int serverPort = Network.Constants.DefaultPort;
 		private bool useProxy;
 		private string proxyHost = string.Empty;
 		private int proxyPort;

@@ -64,7 +64,7 @@ namespace Quatevia.ePMSI
             m_sNumeroArchive = Constantes.IndexArchive;
             m_sDatafileName = Constantes.DataFileName;
             m_sePassCertifFileName = Properties.Certificates.secure_epass;
-            m_OnlyHvi = 1;
+            m_OnlyHvi = Constantes.iHVI;
 
             m_CollectionZip = new ArrayList();
 
@@ -808,7 +808,7 @@ namespace Quatevia.ePMSI
             m_sDatafileName = Constantes.DataFileName;
             m_sCommentaire = "";
             m_bIscrypted = false;
-            m_OnlyHvi = 1;
+            m_OnlyHvi = Constantes.iHVI;
             m_Secretkey = "";
             m_Secretkeysalt= "";
             m_sePassCertifFileName = Properties.Certificates.secure_epass;

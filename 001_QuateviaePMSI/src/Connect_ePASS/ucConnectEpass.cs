@@ -36,7 +36,7 @@ namespace Quatevia.ePMSI.Connect_ePASS
          InitializeComponent();
       }
 
-      private void ucConnectEpass_Enter(object e, EventArgs o)
+      private void ucConnectEpass_Enter(object sender, EventArgs e)
       {
          // Focus reaching the panel before Init has run ends in this exception. Init is what
          // creates the service and sets the archive type.

@@ -129,7 +129,7 @@ namespace Quatevia.ePMSI.Network
         }
         public NetworkConnection Connect(string _ipAdress)
         {
-            return Connect(_ipAdress, 3358);
+            return Connect(_ipAdress, Constants.DefaultPort);
         }
 
         public NetworkClientListener()

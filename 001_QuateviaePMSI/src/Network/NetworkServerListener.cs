@@ -21,7 +21,7 @@ namespace Quatevia.ePMSI.Network
             if (endPoint == null)
             {
                 // Écoute de toutes les adresses sur le port d'écoute 
-                localEndPoint = new IPEndPoint(IPAddress.Any, 3358);
+                localEndPoint = new IPEndPoint(IPAddress.Any, Constants.DefaultPort);
             }
             else
             {

@@ -145,12 +145,12 @@ namespace Quatevia.ePMSI.Tools
 					{
 						string[] username = _proxyUser.Split('\\');
 						NetworkCredential PC = new NetworkCredential(username[1], _proxyPassword, username[0]);
-						proxy.Credentials = (ICredentials)PC;
+						proxy.Credentials = PC;
 					}
 					else
 					{
 						NetworkCredential PC = new NetworkCredential(_proxyUser, _proxyPassword);
-						proxy.Credentials = (ICredentials)PC;
+						proxy.Credentials = PC;
 					}
 				}
 			}

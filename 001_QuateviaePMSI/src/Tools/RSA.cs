@@ -9,21 +9,21 @@ namespace Quatevia.ePMSI.Tools
 	{
 		private RSACryptoServiceProvider rsa;
 
-		private UnicodeEncoding EncoderUTF8;
+		private UnicodeEncoding EncoderUnicode;
 		private int KeySizeInBytes;
 		private int BlockSize;
 
 		public RSA()
 		{
 			this.rsa = new RSACryptoServiceProvider();
-			this.EncoderUTF8 = new UnicodeEncoding();
+			this.EncoderUnicode = new UnicodeEncoding();
 			this.ComputeBlockSize();
 		}
 
 		public RSA(string xmlPublicKey)
 		{
 			this.rsa = new RSACryptoServiceProvider();
-			this.EncoderUTF8 = new UnicodeEncoding();
+			this.EncoderUnicode = new UnicodeEncoding();
 
 			this.rsa.FromXmlString(xmlPublicKey);
 
@@ -150,7 +150,7 @@ namespace Quatevia.ePMSI.Tools
 					if (!byte.TryParse(dataTable[i], out bytesArray[i]))
 						throw new Exception(this.GetType().Name + "scenNET > Impossible de parser le paramètre 'ToDecrypt' comme étant un tableau d'octets");
 
-				return this.EncoderUTF8.GetString(this.Decrypt(bytesArray));
+				return this.EncoderUnicode.GetString(this.Decrypt(bytesArray));
 			}
 
 			return string.Empty;
@@ -158,7 +158,7 @@ namespace Quatevia.ePMSI.Tools
 
 		public string Encrypt(string data)
 		{
-			byte[] encryptedData = this.Encrypt(this.EncoderUTF8.GetBytes(data));
+			byte[] encryptedData = this.Encrypt(this.EncoderUnicode.GetBytes(data));
 
 			StringBuilder ret = new StringBuilder();
 			for (int i = 0; i < encryptedData.Length; i++)

@@ -64,7 +64,7 @@ namespace Quatevia.ePMSI.UI
 
         //-----------------------------------------------------------------------------------------
         //-----------------------------------------------------------------------------------------
-        private void ConfigurationInterface_Load(object e, EventArgs o)
+        private void ConfigurationInterface_Load(object sender, EventArgs e)
         {
             // The configuration file is not read inside the designer.
             if (!DesignMode)
@@ -229,7 +229,7 @@ namespace Quatevia.ePMSI.UI
 
         //-----------------------------------------------------------------------------------------
         //-----------------------------------------------------------------------------------------
-        private void BtnOk_Click(object e, EventArgs o)
+        private void BtnOk_Click(object sender, EventArgs e)
         {
             // The busy cursor is only a hint; the test runs on the UI thread.
             Cursor.Current = Cursors.AppStarting;
@@ -369,41 +369,41 @@ namespace Quatevia.ePMSI.UI
 
         //-----------------------------------------------------------------------------------------
         //-----------------------------------------------------------------------------------------
-        private void cbDirectConnect_CheckedChanged(object e, EventArgs o)
+        private void cbDirectConnect_CheckedChanged(object sender, EventArgs e)
         {
             InitializeDisplay();
         }
 
         //-----------------------------------------------------------------------------------------
         //-----------------------------------------------------------------------------------------
-        private void txtPort_KeyPress(object e, KeyPressEventArgs o)
+        private void txtPort_KeyPress(object sender, KeyPressEventArgs e)
         {
             //Saisie limitée aux nombres
-            if (!char.IsDigit(o.KeyChar) && !char.IsControl(o.KeyChar))
+            if (!char.IsDigit(e.KeyChar) && !char.IsControl(e.KeyChar))
             {
                 // Replacing the key with '\0' discards it. Digits and control keys such as
                 // backspace still reach the box.
-                o.KeyChar = '\0';
+                e.KeyChar = '\0';
             }
         }
 
         //-----------------------------------------------------------------------------------------
         //-----------------------------------------------------------------------------------------
-        private void cbUseProxy_CheckedChanged(object e, EventArgs o)
+        private void cbUseProxy_CheckedChanged(object sender, EventArgs e)
         {
             InitializeDisplay();
         }
 
         //-----------------------------------------------------------------------------------------
         //-----------------------------------------------------------------------------------------
-        private void cbAuthentification_CheckedChanged(object e, EventArgs o)
+        private void cbAuthentification_CheckedChanged(object sender, EventArgs e)
         {
             InitializeDisplay();
         }
 
         //-----------------------------------------------------------------------------------------
         //-----------------------------------------------------------------------------------------
-        private void btnReset_Click(object e, EventArgs o)
+        private void btnReset_Click(object sender, EventArgs e)
         {
             // The fields are emptied first so that any value the system proxy does not provide is
             // left blank instead of keeping the old entry.

@@ -673,7 +673,7 @@ namespace Quatevia.ePMSI.UI
 
 		private void btnDefaultPort_Click(object sender, System.EventArgs e)
 		{
-			txtPortNumber.Text = 3358.ToString();
+			txtPortNumber.Text = Network.Constants.DefaultPort.ToString();
 		}
 
 		private void timerProgression_Tick(object sender, System.EventArgs e)

@@ -340,7 +340,7 @@ namespace Quatevia.ePMSI.ePmsiInfo
             ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(AcceptAllCertifications);
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
-            WebRequest wreq = (HttpWebRequest)WebRequest.Create(new Uri(this.GetUrlInfo()));
+            WebRequest wreq = WebRequest.Create(new Uri(this.GetUrlInfo()));
             if (this._proxyParam != null)
             {
                 wreq.Proxy = this._proxyParam;

@@ -136,13 +136,13 @@ namespace ePMSI.Pilotage
 				Invalidate();
 			}
 		}
-		private void OnMouseEnterButton(object e, EventArgs o)
+		private void OnMouseEnterButton(object sender, EventArgs e)
 		{
 			// Invalidate forces a repaint so the hover colours show at once.
 			isHovered = true;
 			Invalidate();
 		}
-		private void OnMouseLeaveButton(object e, EventArgs o)
+		private void OnMouseLeaveButton(object sender, EventArgs e)
 		{
 			isHovered = false;
 			Invalidate();
