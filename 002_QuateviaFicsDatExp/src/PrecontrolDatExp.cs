@@ -136,37 +136,37 @@ namespace Quatevia.FicsDatExp
         /// </summary>
         public static Boolean RechercherEnq(String ligne,String fic)
         {
-            foreach (var sequede in htRefEnq.Keys)
+            foreach (var cleEnq in htRefEnq.Keys)
             {
-                if (ligne.IndexOf(htRefEnq[sequede].ToString(), StringComparison.OrdinalIgnoreCase) >= 0)
+                if (ligne.IndexOf(htRefEnq[cleEnq].ToString(), StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     // First file for a survey is retained as (survey key, file path).
-                    if (!htFicsEnq.ContainsKey(sequede))
+                    if (!htFicsEnq.ContainsKey(cleEnq))
                     {
-                        htFicsEnq.Add(sequede, fic);
-                        Tuple<String, String> t = new Tuple<String, String>(sequede.ToString(), fic);
+                        htFicsEnq.Add(cleEnq, fic);
+                        Tuple<String, String> t = new Tuple<String, String>(cleEnq.ToString(), fic);
                         fichiersRetenus.Add(t);
                     }
                     else
                     {
                         // The key is added once per extra file, so it can appear several times in
                         // this list.
-                        lstEnqEnDoublons.Add(sequede.ToString());
+                        lstEnqEnDoublons.Add(cleEnq.ToString());
 
                         Tuple<String, String> tpRetNon = new Tuple<String, String>(fic, TypeRejet.doublons.ToString());
                         fichiersNonRetenus.Add(tpRetNon);
 
                         // Count of files per survey: starts at "2" as a string, later stored as an
                         // integer; Convert.ToInt32 reads both forms, e.g. "2" then 3.
-                        if (htDoublons.ContainsKey(sequede))
+                        if (htDoublons.ContainsKey(cleEnq))
                         {
-                            Int32 nb = Convert.ToInt32(htDoublons[sequede])+ 1;
-                            htDoublons.Remove(sequede);
-                            htDoublons.Add(sequede, nb);
+                            Int32 nb = Convert.ToInt32(htDoublons[cleEnq])+ 1;
+                            htDoublons.Remove(cleEnq);
+                            htDoublons.Add(cleEnq, nb);
                         }
                         else
                         {
-                            htDoublons.Add(sequede, "2");
+                            htDoublons.Add(cleEnq, "2");
                         }
                     }
                     return true;
@@ -182,7 +182,7 @@ namespace Quatevia.FicsDatExp
         public static void ChargerRefDatexp()
         {
             String ligne = String.Empty;
-            String[] ligneDecoup = new String[10];
+            String[] ligneDecoup;
             Int32 positionCleEnq = 0;
             Int32 positionCleCorrespond = 2;
 
@@ -198,9 +198,9 @@ namespace Quatevia.FicsDatExp
                 }
             }
 
-            foreach (String lignedecoup in lstLignes)
+            foreach (String ligneRef in lstLignes)
             {
-                ligneDecoup = lignedecoup.Split('|');
+                ligneDecoup = ligneRef.Split('|');
                 // Hashtable.Add throws if two lines share the same upper-cased key.
                 if(ligneDecoup.Length>positionCleCorrespond)
                     htRefEnq.Add(ligneDecoup[positionCleEnq].ToUpper(), ligneDecoup[positionCleCorrespond]);
