@@ -294,7 +294,6 @@ namespace Utilite
 
 				if (!Util.DezipperDossier(Rep.RepSauvegarde + Moteur.nomSauvIn, rep))
 					throw new Exception("Décompression impossible : " + Rep.RepSauvegarde + Moteur.nomSauvIn);
-				Util.DezipperDossier(Rep.RepSauvegarde + Moteur.nomSauvIn, rep);
 						
 				fichs.AddRange(Directory.GetFiles(rep));
 

@@ -5,7 +5,7 @@ namespace Quatevia.Lets.TransMRC.Metier
     public class Cst
     {
         /// <summary>
-        /// Header line of the survey file: 65 semicolon-separated column names, in the order the
+        /// Header line of the survey file: 62 semicolon-separated column names, in the order the
         /// rows must follow.
         /// </summary>
         public const string entete =
@@ -36,8 +36,7 @@ namespace Quatevia.Lets.TransMRC.Metier
             /// </summary>
             public const string typeArchive = "mrc";
             /// <summary>
-            /// Suffix of the version file name. Export builds the same name from an inline literal,
-            /// so both must stay the same.
+            /// Suffix of the version file name written by Export.CreerFichierVer.
             /// </summary>
             public const string nomFicVer = "datexp_mrc_ver";
             /// <summary>

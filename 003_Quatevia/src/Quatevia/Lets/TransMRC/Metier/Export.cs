@@ -57,7 +57,7 @@ namespace Quatevia.Lets.TransMRC.Metier
             try
             {
                 // Example: a root of "123_" gives Rep.Exporter + "123_datexp_mrc_ver".
-                Moteur.fichierExport = Rep.Exporter + Moteur.RacineNomFichierTraitement + "datexp_mrc_ver";
+                Moteur.fichierExport = Rep.Exporter + Moteur.RacineNomFichierTraitement + Cst.App.nomFicVer;
 
                 // The folder is emptied or created so that only this run's files get packed into
                 // the archive.

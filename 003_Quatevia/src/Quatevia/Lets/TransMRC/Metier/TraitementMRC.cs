@@ -34,7 +34,7 @@ namespace Quatevia.Lets.TransMRC.Metier
         /// </summary>
         public static bool TraiterFicsDatexp()
         {
-            Moteur.RacineNomFichierTraitement = Moteur.Finess + ".2020.998.";
+            Moteur.RacineNomFichierTraitement = Moteur.Finess + "." + Moteur.anneeTransmission + ".998.";
 
             if (!File.Exists(Moteur.FichierMRCEntree))
             {
@@ -78,7 +78,7 @@ namespace Quatevia.Lets.TransMRC.Metier
             {
                 String line = sr.ReadLine();
                 // A file that is empty has a null first line and is rejected.
-                if (line != null && line.IndexOf("finess_geo;ipp;IDENQUETE;NUMFICHIER;finess_jur;ddn;sex;date_debut;date_fin;mode_sortie;assu_sant;patho_hta;patho_diab;patho_glom;patho_kyst;patho_pyelo;patho_vasc;patho_autr;patho_inco;stade_mrc_s1;dfg_s1;date_dfg_s1;prot_u_s1;spot_u_s1;stade_mrc_s2;dfg_s2;date_dfg_s2;prot_u_s2;spot_u_s2;dfg_prec;date_dfg_prec;com_pres;com_diab;com_tab;com_resp;com_sas;com_o2;com_card;com_coro;com_idm;com_ryth;com_aa;com_aomi;com_avc;com_ait;com_canc;com_hb;com_hc;com_cirr;com_hiv;com_sida;com_autr;mob_abm;sit_soc;cs_nephro;cs_diet;cs_ide;cs_so;cs_psy;eval_trans;envoi_synth;envoi_email",StringComparison.OrdinalIgnoreCase)>=0)
+                if (line != null && line.IndexOf(Cst.entete,StringComparison.OrdinalIgnoreCase)>=0)
                 {
                     return true;
                 }
@@ -143,7 +143,7 @@ namespace Quatevia.Lets.TransMRC.Metier
             // Set before processing. TraiterN99041 resets it to false when no usable line was
             // found or the processing failed.
             Moteur.trtMRC = true;
-            TraiterN99041(Moteur.FichierMRCEntree, "N99041");
+            TraiterN99041(Moteur.FichierMRCEntree, Cst.refEnquete);
         }
 
         /// <summary>
@@ -171,7 +171,7 @@ namespace Quatevia.Lets.TransMRC.Metier
             int nbLgnExp =0;
 
             //positionnement du référentiel des Finess
-            ControlesGenrsaDatExp.RefCtrlFiness = new Quatevia.ControlFiness.CtrlFinessSrv(Rep.Ref + "finess.ref");
+            ControlesGenrsaDatExp.RefCtrlFiness = new Quatevia.ControlFiness.CtrlFinessSrv(Rep.Ref + Cst.App.finessRef);
             try
             {
                 if (Directory.Exists(Rep.Wks) == false)
@@ -208,7 +208,7 @@ namespace Quatevia.Lets.TransMRC.Metier
                     // FirstOrDefault returns null and ToString throws. The catch below then
                     // reports it.
                     resultName = Quatevia.FicsDatExp.ControlDatExp.hsRefEnquete.Where(datexp => datexp.NumEnq == refenquete).Select(datexp => datexp.EnteteEnq).FirstOrDefault().ToString().Split(';').ToList();
-                    nbColFich = Convert.ToInt32(resultName.Count());
+                    nbColFich = resultName.Count;
                 }
                 else
                 {
@@ -254,8 +254,7 @@ namespace Quatevia.Lets.TransMRC.Metier
                                 ControlesGenrsaDatExp.DATEXP009(colFields[noChampStadeMRCs2], noLig);
 
                                 // TRAITEMENT DES DATES
-                                var lstChps = resultName;
-                                var noChampDdN = lstChps.IndexOf(nomChampsEnq.N99041.dates.ddn.ToString());
+                                var noChampDdN = resultName.IndexOf(nomChampsEnq.N99041.dates.ddn.ToString());
                                 string ddN = colFields[noChampDdN].Trim();
                                 // The birth date is replaced by the age at 1 January of the
                                 // transmission year. An invalid or missing date becomes "XXX". For
@@ -279,26 +278,26 @@ namespace Quatevia.Lets.TransMRC.Metier
                                 }
 
 
-                                var noChampDateDeb = lstChps.IndexOf(nomChampsEnq.N99041.dates.date_debut.ToString());
+                                var noChampDateDeb = resultName.IndexOf(nomChampsEnq.N99041.dates.date_debut.ToString());
                                 string dateDeb = colFields[noChampDateDeb].Trim();
                                 colFields[noChampDateDeb] = RenvoiDateMMAAAA(dateDeb, "Date de début", noLig);
 
 
-                                var noChampDateFin = lstChps.IndexOf(nomChampsEnq.N99041.dates.date_fin.ToString());
+                                var noChampDateFin = resultName.IndexOf(nomChampsEnq.N99041.dates.date_fin.ToString());
                                 string dateFin = colFields[noChampDateFin].Trim();
                                 colFields[noChampDateFin] = RenvoiDateMMAAAA(dateFin, "Date de fin", noLig);
 
 
-                                var noDateDfgs1 = lstChps.IndexOf(nomChampsEnq.N99041.dates.date_dfg_s1.ToString());
+                                var noDateDfgs1 = resultName.IndexOf(nomChampsEnq.N99041.dates.date_dfg_s1.ToString());
                                 string dateDfgs1 = colFields[noDateDfgs1].Trim();
                                 colFields[noDateDfgs1] = RenvoiDateMMAAAA(dateDfgs1, "Date DFG au 1er semestre", noLig);
 
 
-                                var noDateDfgs2 = lstChps.IndexOf(nomChampsEnq.N99041.dates.date_dfg_s2.ToString());
+                                var noDateDfgs2 = resultName.IndexOf(nomChampsEnq.N99041.dates.date_dfg_s2.ToString());
                                 string dateDfgs2 = colFields[noDateDfgs2].Trim();
                                 colFields[noDateDfgs2] = RenvoiDateMMAAAA(dateDfgs2, "Date DFG au 2e semestre", noLig);
 
-                                var noPrec = lstChps.IndexOf(nomChampsEnq.N99041.dates.date_dfg_prec.ToString());
+                                var noPrec = resultName.IndexOf(nomChampsEnq.N99041.dates.date_dfg_prec.ToString());
                                 string datePrec = colFields[noPrec].Trim();
                                 colFields[noPrec] = RenvoiDateMMAAAA(datePrec, "Date DFG au 2e semestre de l'année précédente", noLig);
 
@@ -310,9 +309,9 @@ namespace Quatevia.Lets.TransMRC.Metier
                                 // "123 " give the same hash. The raw IPP is never written to the
                                 // export.
                                 string identifiant = Quatevia.Outils.Crypto.CryptPMSI.hashIPP(colFields[FicN99xxx.IPP].Trim().PadRight(20, ' '));
-                                // The year and the "998" code are hard-coded here and in
+                                // The "998" code is hard-coded here and in
                                 // RacineNomFichierTraitement. They must be changed together.
-                                strMessage = Moteur.Finess + constanteDatexp + "2020" + ";" + "998" + ";" + identifiant + ";" + colFields[FicN99xxx.FinessGeo];
+                                strMessage = Moteur.Finess + constanteDatexp + Moteur.anneeTransmission + ";" + "998" + ";" + identifiant + ";" + colFields[FicN99xxx.FinessGeo];
                                 // Copies the columns from finess_jur onward, replacing decimal
                                 // commas with points.
                                 for (int i = 4; i < nbColFich; i++)
