@@ -41,7 +41,7 @@ namespace Quatevia.Lets
         /// </summary>
         IniFile iniUI = new IniFile(Moteur.FichierIniTransMRC);
         ArrayList maTable = new ArrayList();
-        private ePMSI.EPOPClientConfiguration ePOPClientConfig;
+        private EPOPClientConfiguration ePOPClientConfig;
 
         private IContainer components = null;
         private GroupBox gbEtabsAFusionner;
@@ -85,8 +85,6 @@ namespace Quatevia.Lets
 
         private void TransMRC_Load(object sender, EventArgs e)
         {
-            string pathOpen = string.Empty;
-            StreamReader sr = null;
             try
             {
                 // The signature is computed and checked before the engine is initialised; if the
@@ -111,7 +109,7 @@ namespace Quatevia.Lets
                 }
                 
                 // Affichage du statut d'établissement s'il est renseigné                
-                Moteur.StatutEtablissement = iniUI.Lit("Param", "Statut");
+                Moteur.StatutEtablissement = iniUI.Lit(Cst.Param.Section.Param, Cst.Param.Element.Statut);
                 if (!string.IsNullOrEmpty(Moteur.StatutEtablissement))
                 {
                     // Any stored value other than the DGF name, including an unknown one, selects
@@ -123,10 +121,6 @@ namespace Quatevia.Lets
             catch (Exception ex)
             {
                 MessageBox.Show("TransMRC - Une erreur s'est produite lors du chargement de l'application. " + Environment.NewLine + "L'erreur est la suivante : " + ex.Message, "TransMRC - Transmission des données MRC", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-            }
-            finally
-            {
-                if (sr != null) sr.Close();
             }
         }
         #endregion
@@ -168,11 +162,11 @@ namespace Quatevia.Lets
             if (tbNoFINESSTransmission.TextLength != 9)
             {
                 MessageBox.Show("Le N° FINESS de transmission n'est pas valide. Il ne peut pas être enregistrer. Veuillez vérifier votre saisie. ", "TransMRC - Transmission des données MRC", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                iniUI.Ecrit("Param", "Finess", "");
+                iniUI.Ecrit(Cst.Param.Section.Param, Cst.Param.Element.Finess, "");
             }
             else
             {
-                iniUI.Ecrit("Param", "Finess", tbNoFINESSTransmission.Text);
+                iniUI.Ecrit(Cst.Param.Section.Param, Cst.Param.Element.Finess, tbNoFINESSTransmission.Text);
             }
         }
 
@@ -185,14 +179,14 @@ namespace Quatevia.Lets
 
         private void btOuvrirRepTravail_Click(object sender, EventArgs e)
         {
-            string nomFichier = "TransMRC - Ouvrir le répertoire de travail";
+            string titre = "TransMRC - Ouvrir le répertoire de travail";
             try
             {
                 Process.Start(Rep.RepTravail);
             }
             catch (Exception ex)
             {
-                MessageBox.Show("Un problème est survenu lors de l'accès au répertoire de travail. L'erreur est la suivante : " + ex.Message, nomFichier, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show("Un problème est survenu lors de l'accès au répertoire de travail. L'erreur est la suivante : " + ex.Message, titre, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
@@ -207,7 +201,6 @@ namespace Quatevia.Lets
                 {
                     throw new Exception("Le fichier d'export n'existe pas, veuillez effectuer le traitement en cliquant sur [Générer].");
                 }
-                FileInfo fiMRC = new FileInfo(Moteur.fichierExport);
                 fbdExport.Description = "Sauvegarde du fichier d'export";
                 DialogResult dRes = fbdExport.ShowDialog(this);
                 switch (dRes)
@@ -278,10 +271,10 @@ namespace Quatevia.Lets
             // text box unchanged.
             if (pathOpen != string.Empty)
             {
-                iniUI.Ecrit("Param", "FichierMRCEntree", pathOpen);
+                iniUI.Ecrit(Cst.Param.Section.Param, Cst.Param.Element.FichierMRCEntree, pathOpen);
                 // Read back from the ini file so the engine and the text box show the value as
                 // stored.
-                Moteur.FichierMRCEntree = iniUI.Lit("Param", "FichierMRCEntree");
+                Moteur.FichierMRCEntree = iniUI.Lit(Cst.Param.Section.Param, Cst.Param.Element.FichierMRCEntree);
                 tbFicMRC.Text = Moteur.FichierMRCEntree;
             }
         }
@@ -303,10 +296,10 @@ namespace Quatevia.Lets
         {
             Cursor = Cursors.WaitCursor;
             //Ecriture dans le fichier Ini
-            iniUI.Ecrit("Param", "Finess", tbNoFINESSTransmission.Text);
-            if (rdbdgf.Checked) { iniUI.Ecrit("Param", "Statut", Moteur.enumStatut.dgf.ToString()); } else { iniUI.Ecrit("Param", "Statut", Moteur.enumStatut.oqn.ToString()); }
+            iniUI.Ecrit(Cst.Param.Section.Param, Cst.Param.Element.Finess, tbNoFINESSTransmission.Text);
+            if (rdbdgf.Checked) { iniUI.Ecrit(Cst.Param.Section.Param, Cst.Param.Element.Statut, Moteur.enumStatut.dgf.ToString()); } else { iniUI.Ecrit(Cst.Param.Section.Param, Cst.Param.Element.Statut, Moteur.enumStatut.oqn.ToString()); }
             // Read back from the ini file so the engine status matches exactly what was written.
-            Moteur.StatutEtablissement = iniUI.Lit("Param", "Statut");
+            Moteur.StatutEtablissement = iniUI.Lit(Cst.Param.Section.Param, Cst.Param.Element.Statut);
 
             // The cursor must be reset on every exit path; the early return below restores it
             // itself because it skips the reset at the end of the method.
