@@ -97,24 +97,24 @@ namespace Quatevia.ePMSI.Network
     public MethodInfo FindMethod(Int32 _connectionId, NetworkMessageMethodHeader _methodHeader)
     {
       // Recherche de la méthode
-      MemberInfo[] lMethodInfo = InstanciatedObjetById(_connectionId, _methodHeader.ObjectId).InstanciatedObject.GetType().FindMembers(MemberTypes.Method, BindingFlags.Instance | BindingFlags.Public, delegate(MemberInfo m, object toSearch) { return m.Name.ToString().ToUpper().Equals(toSearch.ToString().ToUpper()); }, _methodHeader.MethodName);
+      MemberInfo[] lCandidats = InstanciatedObjetById(_connectionId, _methodHeader.ObjectId).InstanciatedObject.GetType().FindMembers(MemberTypes.Method, BindingFlags.Instance | BindingFlags.Public, delegate(MemberInfo m, object toSearch) { return m.Name.ToString().ToUpper().Equals(toSearch.ToString().ToUpper()); }, _methodHeader.MethodName);
 
       // Si il y a des candidats
-      if ((lMethodInfo != null) && (lMethodInfo.Length > 0))
+      if ((lCandidats != null) && (lCandidats.Length > 0))
       {
         // On boucle sur tout les candidats
-        foreach (MemberInfo lMethod in lMethodInfo)
+        foreach (MemberInfo lMethod in lCandidats)
         {
           // Names are matched case-insensitively by ToUpper, so overloads and names differing only
           // in case are all candidates. The first candidate whose return type and parameters fit
           // wins, in reflection order.
-          MethodInfo lMethodInfo2 = lMethod as MethodInfo;
+          MethodInfo lMethodInfo = lMethod as MethodInfo;
 
           // Si le candidat est bien une méthode et qu'il retourne bien le bon type 
-          if ((lMethodInfo2 != null) && (lMethodInfo2.ReturnType.Equals(_methodHeader.ReturnedType)))
+          if ((lMethodInfo != null) && (lMethodInfo.ReturnType.Equals(_methodHeader.ReturnedType)))
           {
             // Recherche des paramètres de la méthode
-            ParameterInfo[] lParametersInfo = lMethodInfo2.GetParameters();
+            ParameterInfo[] lParametersInfo = lMethodInfo.GetParameters();
 
             // Si nous avons le même nombre de paramètres que le message
             if (lParametersInfo.Length == _methodHeader.ParametersTypes.ParametersCount)
@@ -123,7 +123,7 @@ namespace Quatevia.ePMSI.Network
               if (lParametersInfo.Length == 0)
               {
                 // On a trouvé ce que l'on cherchait
-                return lMethodInfo2;
+                return lMethodInfo;
               }
               else // Sinon
               {
@@ -147,7 +147,7 @@ namespace Quatevia.ePMSI.Network
                 if (lFound)
                 {
                   // On a trouvé ce que l'on cherchait
-                  return lMethodInfo2;
+                  return lMethodInfo;
                 }
               }
             }
@@ -269,23 +269,23 @@ namespace Quatevia.ePMSI.Network
     public PropertyInfo FindProperty(Int32 _connectionId, Int32 _objectId, NetworkMessagePropertyHeader _propertyHeader)
     {
       // Recherche de la propriété
-      MemberInfo[] lPropertyInfo = InstanciatedObjetById(_connectionId, _objectId).InstanciatedObject.GetType().FindMembers(MemberTypes.Property, BindingFlags.Instance | BindingFlags.Public, delegate(MemberInfo m, object toSearch) { return m.Name.ToString().ToUpper().Equals(toSearch.ToString().ToUpper()); }, _propertyHeader.PropertyName);
+      MemberInfo[] lCandidats = InstanciatedObjetById(_connectionId, _objectId).InstanciatedObject.GetType().FindMembers(MemberTypes.Property, BindingFlags.Instance | BindingFlags.Public, delegate(MemberInfo m, object toSearch) { return m.Name.ToString().ToUpper().Equals(toSearch.ToString().ToUpper()); }, _propertyHeader.PropertyName);
 
       // Si il y a des candidats
-      if ((lPropertyInfo != null) && (lPropertyInfo.Length > 0))
+      if ((lCandidats != null) && (lCandidats.Length > 0))
       {
         // On boucle sur tout les candidats
-        foreach (MemberInfo lMember in lPropertyInfo)
+        foreach (MemberInfo lMember in lCandidats)
         {
           // The property type must equal the header type exactly; assignability is not enough
           // here, unlike for methods.
-          PropertyInfo lPropertyInfo2 = lMember as PropertyInfo;
+          PropertyInfo lPropertyInfo = lMember as PropertyInfo;
 
           // Si le candidat est bien une propriété et qu'elle est du bon type
-          if ((lPropertyInfo2 != null) && (lPropertyInfo2.PropertyType.Equals(_propertyHeader.PropertyType)))
+          if ((lPropertyInfo != null) && (lPropertyInfo.PropertyType.Equals(_propertyHeader.PropertyType)))
           {
             // On a trouvé ce que l'on cherchait
-            return lPropertyInfo2;
+            return lPropertyInfo;
           }
         }
       }

@@ -253,7 +253,7 @@ namespace Quatevia.ePMSI.UI
                 strResult.AppendLine("</body></html>");
 
                 // Save file
-                File.WriteAllText(saveFileDialog1.FileName, strResult.ToString().ToString());
+                File.WriteAllText(saveFileDialog1.FileName, strResult.ToString());
                 // Opens the saved report with the program registered for its extension.
                 Process.Start(saveFileDialog1.FileName);
             }
