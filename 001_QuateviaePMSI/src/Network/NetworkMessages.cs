@@ -25,7 +25,7 @@ namespace Quatevia.ePMSI.Network
         {
             _Name = string.Empty;
             _Name = (string)info.GetValue("Name", typeof(string));
-            _Value = (object)info.GetValue("Value", typeof(object));
+            _Value = info.GetValue("Value", typeof(object));
         }
 
         public NetworkMessageField(string _name, object _value)
@@ -40,10 +40,10 @@ namespace Quatevia.ePMSI.Network
         	StringBuilder sb = new StringBuilder();
             
         	sb.Append("Nom = ");
-            sb.Append((string) (_Name == null ? "NULL" : _Name));
+            sb.Append(_Name == null ? "NULL" : _Name);
             
             sb.Append(" Valeur = ");
-            sb.Append((string) (_Value == null ? "NULL" : _Value.ToString()));
+            sb.Append(_Value == null ? "NULL" : _Value.ToString());
             
             sb.Append(Environment.NewLine);
             
@@ -194,7 +194,7 @@ namespace Quatevia.ePMSI.Network
     {
         protected override void CreateFields()
         {
-            Fields.Add(new NetworkMessageField("ObjectId", (Int32)0));
+            Fields.Add(new NetworkMessageField("ObjectId", 0));
             Fields.Add(new NetworkMessageField("MethodName", string.Empty));
             Fields.Add(new NetworkMessageField("ReturnedType", null));
             Fields.Add(new NetworkMessageField("ParametersTypes", null));
@@ -240,7 +240,7 @@ namespace Quatevia.ePMSI.Network
     {
         protected override void CreateFields()
         {
-            Fields.Add(new NetworkMessageField("ParametersCount", (Int32)0));
+            Fields.Add(new NetworkMessageField("ParametersCount", 0));
         }
 
         public NetworkMessageMethodParametersTypes(SerializationInfo info, StreamingContext context)
